@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using SUNNY.UFrame;
+
+/// <summary>
+/// Loading overlay window with no behaviour yet.
+/// </summary>
+public class GlobalLoadingTips : UIBaseWindow {
+	private Transform _loadingTips;
+
+	private void Start() {
+	}
+
+	private void Update() {
+	}
+}
