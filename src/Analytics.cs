@@ -41,6 +41,8 @@ public class Analytics
 
 	public static string buyPackageBullet = "Event_Buy_PackageBullet";
 
+	public static string settlementWeaponUpgrade = "Event_SettlementWeaponUpgrade";
+
 	public Analytics()
 	{
 		

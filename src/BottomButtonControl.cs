@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Facebook.Unity;
-using Invoke;
 using UnityEngine;
 using UnityEngine.UI;
 

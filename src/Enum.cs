@@ -32,7 +32,8 @@ public enum UIType
     SignIn = 23,
     GiftBox = 24,
     RatePlane = 25,
-    LeagueMatch = 26
+    LeagueMatch = 26,
+    FantasyCoinCard = 27
 }
 
 public enum ADSPlatform
@@ -107,7 +108,11 @@ public enum SoundType
     Sound_Hit_Wood2,
     Sound_Hit_Plate,
     Sound_Hit_Ballon,
-    Sound_WrongAction
+    Sound_WrongAction,
+    Sound_HitRing_AGround1,
+    Sound_HitRing_AGround3,
+    Sound_HitRing_BGround1,
+    Sound_HitRing_BGround3
 }
 public enum MusicType
 {
@@ -313,6 +318,7 @@ public enum GiftType
 {
     English = 1,
     Chinese = 2,
+    arabic = 3,
 }
 
 public enum TypeGradient

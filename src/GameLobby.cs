@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using SUNNY.UFrame;
 using DG.Tweening;
 using DG.Tweening.Core;
 using UnityEngine.Events;
@@ -97,7 +96,7 @@ public class GameLobby : UIBaseWindow
 				// meanwhile, so the state is checked again before pushing, and nothing is pushed
 				// over another HTTP window.
 				if(UIMainController.GetInstance().GetCurrentUIType() == UIType.GameLobby && !GamePlayData.Instance.IsOffline &&
-					UIMainController.GetInstance().GetCurrentHTTPUIType() == UIType.None)
+					UIMainController.GetInstance().GetCurrentHTTPUIType() == UIType.UnKnown)
 				{
 					UIMainController.GetInstance().HttpPush(UIType.LuckDraw);
 				}
@@ -106,7 +105,7 @@ public class GameLobby : UIBaseWindow
 			GameUtility.GetInstance().DelayTime(1.5f, () =>
 			{
 				if(UIMainController.GetInstance().GetCurrentUIType() == UIType.GameLobby && !GamePlayData.Instance.IsOffline && GamePlayData.Instance.IsCanRatePlane() &&
-					UIMainController.GetInstance().GetCurrentHTTPUIType() == UIType.None)
+					UIMainController.GetInstance().GetCurrentHTTPUIType() == UIType.UnKnown)
 				{
 					UIMainController.GetInstance().HttpPush(UIType.RatePlane);
 				}

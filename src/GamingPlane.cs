@@ -1,6 +1,4 @@
-using com.alrolia.scopewars;
 using DG.Tweening;
-using GameAnalyticsSDK;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using SUNNY.UFrame;
 
 /// <summary>
 /// Loading overlay window with no behaviour yet.

@@ -1,4 +1,3 @@
-using SUNNY.UFrame;
 using UnityEngine;
 using Debug = System.Diagnostics.Debug;
 

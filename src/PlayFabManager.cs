@@ -6,7 +6,6 @@ using PlayFab.ClientModels;
 using DG.Tweening;
 using UnityEngine.Purchasing;
 using GooglePlayGames;
-using ArabicSupport;
 using LitJson;
 using Random = UnityEngine.Random;
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
+using TelneDor.Services.SocialNetworking.Facebook;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using DG.Tweening;
-using ArabicSupport;
 
 /// <summary>
 /// One results window serves two flows. Init(LocalSettlementInfo) drives the single-player level

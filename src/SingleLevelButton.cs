@@ -265,7 +265,7 @@ public class SingleLevelButton : MonoBehaviour
 		}
 
 		// The star record is set a moment later rather than in this call.
-		GameUtility.GetInstance ().DelayTime (0.01f, delegate {
+		GameUtility.GetInstance ().DelayTime (0.01f, delegate () {
 			SetLevelRecordState ();
 		}, false);
 	}

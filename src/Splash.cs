@@ -49,7 +49,7 @@ public class Splash : MonoBehaviour
             }
         }
         //如果服务器obj存在，则需要使用重验证重载游戏方法了
-        if (GamePlayData.Instance != null && GamePlayData.Instance.IsRecollectInternet)
+        else if (GamePlayData.Instance != null && GamePlayData.Instance.IsRecollectInternet)
         {
             GamePlayData.Instance.IsRecollectInternet = false;
             LoadingOnces.Instance.ReloadGame();

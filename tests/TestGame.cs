@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Where the tests find the project and a fresh data folder for each start.</summary>
+static class TestGame
+{
+    public static string Root
+    {
+        get
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+    }
+
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "sniper-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Starts the game as the start program does (scene "Splash"), online or not, on a fresh data folder or the one given.</summary>
+    public static Shell Start(bool online = true, string dataDir = null)
+    {
+        Engine.InternetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        Engine.SystemLanguage = SystemLanguage.English;
+        return new Shell(Root, dataDir ?? NewDataDir());
+    }
+
+    /// <summary>The engine on an empty scene, with a fresh data folder (or the one given, as after a restart).</summary>
+    public static string BootEngine(string dataDir = null)
+    {
+        dataDir = dataDir ?? NewDataDir();
+        Engine.Boot(Root, dataDir);
+        return dataDir;
+    }
+}
