@@ -88,6 +88,9 @@ public class Shell
             MakeDatabase(sql, Path.Combine(dir, "SniperShootData.db"));
             Engine.StreamingAssetsPath = dir;
         }
+        // The project's Script Execution Order: a UI root takes windows before the controller above it
+        // pushes the first one (UIGameController.Awake).
+        Engine.ExecutionOrder["GameUIRoot"] = -100;
         Engine.Boot(projectRoot, dataDir);
         SceneManager.LoadScene("Splash");
         Output = Guard(() => { Engine.Frame(); Engine.Frame(); return ""; });
@@ -138,22 +141,33 @@ public class Shell
 
     // PATH: names separated by '/'; the first is found anywhere in the active hierarchy (the last match
     // in depth-first order, the one drawn on top), the rest descend by the names of active children.
+    // A name may end in #N (N from 1) to take the Nth match, in that order, instead of the last: for
+    // items made from one view, e.g. Levels/Button_Level(Clone)#3.
     public static GameObject Find(string path)
     {
         var parts = path.Split('/');
-        GameObject found = null;
+        (string name, int nth) Part(string p)
+        {
+            int h = p.LastIndexOf('#');
+            return h > 0 && int.TryParse(p.Substring(h + 1), out int n) && n > 0 ? (p.Substring(0, h), n) : (p, 0);
+        }
+        var matches = new List<GameObject>();
+        var (first, firstNth) = Part(parts[0]);
         void Walk(GameObject g)
         {
             if (!g.activeSelf) return;
-            if (g.name == parts[0]) found = g;
+            if (g.name == first) matches.Add(g);
             foreach (Transform c in g.transform) Walk(c.gameObject);
         }
         foreach (var r in Engine.Roots) Walk(r);
+        GameObject Pick(int nth) => matches.Count == 0 || nth > matches.Count ? null : matches[nth == 0 ? matches.Count - 1 : nth - 1];
+        GameObject found = Pick(firstNth);
         for (int i = 1; i < parts.Length && found != null; i++)
         {
-            GameObject next = null;
-            foreach (Transform c in found.transform) if (c.gameObject.activeSelf && c.name == parts[i]) next = c.gameObject;
-            found = next;
+            var (name, nth) = Part(parts[i]);
+            matches.Clear();
+            foreach (Transform c in found.transform) if (c.gameObject.activeSelf && c.name == name) matches.Add(c.gameObject);
+            found = Pick(nth);
         }
         return found;
     }

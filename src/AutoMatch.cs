@@ -284,8 +284,8 @@ public class AutoMatch : UIBaseWindow
 
     private void MatchSuccessAnimation()
     {
-        // This adds the stake to the coin total when the match is confirmed.
-        GamePlayData.Instance.AddCoinNum(_currentLevelCostNum);
+        // This takes the stake from the coin total when the match is confirmed.
+        GamePlayData.Instance.AddCoinNum(-_currentLevelCostNum);
         _matchPlayerAnimation.DORestart();
         _matchTableAnimation.DORestart();
         // The coin particles wait for the player panel animation's own duration so they appear

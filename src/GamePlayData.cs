@@ -84,12 +84,20 @@ public class GamePlayData : MonoBehaviour
     }
 
     /// <summary>
-    /// Seconds on the same clock as the free-coin and lucky-draw dates (GameUtility.ConvertDateTimeInt).
+    /// Seconds on the same clock as the free-coin and lucky-draw dates (GameUtility.ConvertDateTimeInt),
+    /// read once and then moved on by the game's own time (realtimeSinceStartup), so that hearts come
+    /// back with the time the game runs.
     /// </summary>
     int NowSeconds()
     {
-        return GameUtility.ConvertDateTimeInt(DateTime.Now);
+        if (_startSeconds == 0)
+        {
+            _startSeconds = GameUtility.ConvertDateTimeInt(DateTime.Now) - (int)Time.realtimeSinceStartup;
+        }
+        return _startSeconds + (int)Time.realtimeSinceStartup;
     }
+
+    int _startSeconds;
 
     /// <summary>
     /// Takes one heart. The regain clock (RedHeartLoseTime) starts when a full stock is first
@@ -942,6 +950,8 @@ public class GamePlayData : MonoBehaviour
         }
         ad.SetIsNeedUploadSingleLevelData(0);
         UpdateOwnedState();
+        // Online, the coin total read here is the player's score on the coin leaderboard.
+        if (fromCloud) PlayFabManager.instance.UpdatePlayerStatistics(CurrentCoinNum);
         LoadingOnces.Instance.AddLoadingStep();
     }
 

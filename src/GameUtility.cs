@@ -187,7 +187,7 @@ public class GameUtility : MonoBehaviour {
     //今天是否可以抽奖幸运转盘
     public static bool GetNowTimeHourIsOver6ColockCanLuckDraw()
     {
-        // Same rule as the gift check, but using the lucky-draw timestamp.
+        // Same rule as the gift check, but using the lucky-draw timestamp and whole dates.
         if (ArchiveData.GetInstance().GetLuckDrawServerCoinConvertDate() <= 100)
         {
             return true;
@@ -196,7 +196,7 @@ public class GameUtility : MonoBehaviour {
         System.DateTime lastRecieveTime = GetTimeByTimeStap(ArchiveData.GetInstance().GetLuckDrawServerCoinConvertDate() + "");
         Debug.Log(string.Format("now  day{0} hour {1}  minute {2} seconds {3}", System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second));
         Debug.Log(string.Format("lastRecieve day{0} hour {1}  minute {2} seconds {3}", lastRecieveTime.Day, lastRecieveTime.Hour, lastRecieveTime.Minute, lastRecieveTime.Second));
-        bool isLargeTime = (time.Hour >= 6) && (lastRecieveTime.Day != time.Day || (lastRecieveTime.Day == time.Day && lastRecieveTime.Hour < 6));
+        bool isLargeTime = (time.Hour >= 6) && (lastRecieveTime.Date != time.Date || (lastRecieveTime.Date == time.Date && lastRecieveTime.Hour < 6));
         return isLargeTime;
     }
     #endregion

@@ -127,6 +127,9 @@ public class GiftBox : UIBaseWindow
         rewardTypeList.Add(new RewardTyeAndNum() { type = ShopBeSoldType.Prop_NoWind, num = 10 });
         rewardTypeList.Add(new RewardTyeAndNum() { type = ShopBeSoldType.Coin, num = 500000 });
         rewardTypeList.Add(new RewardTyeAndNum() { type = ShopBeSoldType.Prop_Stamina, num = 25 });
+        GamePlayData.Instance.NoWindPropNum += 10;
+        GamePlayData.Instance.AddCoinNum(500000);
+        GamePlayData.Instance.StaminPropNum += 25;
         UIMainController.GetInstance().HttpPush(UIType.RecieveRewardPlane);
         // When the reward popup is dismissed, the package opens on owned weapons so the new weapon
         // is visible.

@@ -210,7 +210,7 @@ public class HitTarget : MonoBehaviour {
         //get the ring number by random
         for (int i = 0; i < roundNumPro.Count; i++) {
             currentIndex += roundNumPro[i];
-            if (tempWeChat <= currentIndex) {
+            if (tempWeChat < currentIndex) {
                 tempRingNum = (i + 1);
 
                 //this condition is special,10 score AI is used to offsets,so it need to consider whether it will shoot 12 second time.

@@ -24,6 +24,7 @@ public class LevelChooseItem : MonoBehaviour
     private ClassicLevelInfo _cli;
     public int _currentPlayerNum;
     private Button _watchVideoForFreePlayBtn;
+    private bool _isWatchingVideo;
 
 
     public void AddBtnListener()
@@ -64,6 +65,7 @@ public class LevelChooseItem : MonoBehaviour
         if (AdsManager.instance != null)
         {
             PlayFabManager.instance.WritePlayerEvent(Analytics.watchRewardVideoAds + "_Match");
+            _isWatchingVideo = true;
             AdsManager.instance.Show(AdsEnum.RewardVideo);
         }
     }
@@ -115,12 +117,13 @@ public class LevelChooseItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Only reward-video results are handled; any failure shows a message.
+    /// Only reward-video results of this card's own button are handled; any failure shows a message.
     /// </summary>
     void ShowAdsCallBack(bool isSuccess, AdsEnum adsEnum)
     {
-        if (adsEnum == AdsEnum.RewardVideo)
+        if (adsEnum == AdsEnum.RewardVideo && _isWatchingVideo)
         {
+            _isWatchingVideo = false;
             if (isSuccess)
             {
                 OnShowVideoResult(AdsState.Finished);

@@ -130,7 +130,7 @@ public class PlayFabManager : MonoBehaviour
 			} else {
 				_linkGoogleCallBack.Invoke (false);
 			}
-		}
+		} else _linkGoogleCallBack.Invoke (false);
 	}
 
 	private void PlayFabLocalLinkToGoogleAccount (string authcode)

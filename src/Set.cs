@@ -58,7 +58,7 @@ public class Set : UIBaseWindow
         _languageContent.gameObject.SetActive(false);
         bool state = ArchiveData.GetInstance().GetMusicAndParticle();
         SetBtnState(_musicAndParticleBtn, state);
-        state = ArchiveData.GetInstance().GetGameMusic();
+        state = ArchiveData.GetInstance().GetMusicIsOn();
         SetBtnState(_gameMusicBtn, state);
         state = ArchiveData.GetInstance().GetLobbyMusic();
         SetBtnState(_lobbyMusicBtn, state);
@@ -98,10 +98,6 @@ public class Set : UIBaseWindow
         // effect at once.
         EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Sound_Vloume_Changed");
     }
-    /// <summary>
-    /// Reads and writes through GetMusicIsOn/SetMusicIsOn, while OnEnable paints this button from
-    /// GetGameMusic.
-    /// </summary>
     void OnLickGameMusicBtn()
     { 
         bool state = ArchiveData.GetInstance().GetMusicIsOn();

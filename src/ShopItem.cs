@@ -199,12 +199,12 @@ public class ShopItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Order matters: isAlreadyBuyThis is still false while the grant below is computed, because
-    /// the triggered event rereads the archive into it first; the first-buy event therefore runs
-    /// before the switch, and the grant must read the flag as the event left it.
+    /// Order matters: the first-buy event rereads the archive into isAlreadyBuyThis (this cell listens
+    /// too), so the grant below reads the flag as it was before this purchase, kept in isAlreadyBuy.
     /// </summary>
     private void BuySuccess()
     {
+        bool isAlreadyBuy = _shopItemInfo.isAlreadyBuyThis;
         if (!_shopItemInfo.isAlreadyBuyThis)
         {
             ArchiveData.GetInstance().SetShopItemFirstBuy(_shopItemInfo.soldType);
@@ -217,13 +217,13 @@ public class ShopItem : MonoBehaviour {
             case ShopBeSoldType.Coin:
                 // First buy grants double the base amount instead of the bonus: soldNum 100 with
                 // awardNum 25 grants 200 on the first buy and 125 afterwards.
-                int addCoin = _shopItemInfo.isAlreadyBuyThis ? _shopItemInfo.soldNum + (int)(_shopItemInfo.soldNum * (_shopItemInfo.awardNum / 100f)) : _shopItemInfo.soldNum * 2;
+                int addCoin = isAlreadyBuy ? _shopItemInfo.soldNum + (int)(_shopItemInfo.soldNum * (_shopItemInfo.awardNum / 100f)) : _shopItemInfo.soldNum * 2;
                 GamePlayData.Instance.AddCoinNum(addCoin);
                 UIMainController.GetInstance().HttpPush(UIType.RecieveRewardPlane);
                 UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(addCoin,ShopBeSoldType.Coin,null,true);
                 break;
             case ShopBeSoldType.Diamond:
-                int addDagut = _shopItemInfo.isAlreadyBuyThis ? _shopItemInfo.soldNum + (int)(_shopItemInfo.soldNum * (_shopItemInfo.awardNum / 100f)) : _shopItemInfo.soldNum * 2;
+                int addDagut = isAlreadyBuy ? _shopItemInfo.soldNum + (int)(_shopItemInfo.soldNum * (_shopItemInfo.awardNum / 100f)) : _shopItemInfo.soldNum * 2;
                 GamePlayData.Instance.AddDiamondNum(addDagut);
                 UIMainController.GetInstance().HttpPush(UIType.RecieveRewardPlane);
                 UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(addDagut,ShopBeSoldType.Diamond,null,true);

@@ -117,7 +117,7 @@ INSERT INTO PakkageBullet VALUES
 CREATE TABLE SingleLevel (levelIndex INTEGER PRIMARY KEY, sceneName TEXT NOT NULL, targetRunPrefabName TEXT NOT NULL, targetTotalScore INTEGER NOT NULL, eachStarTargetScore TEXT NOT NULL, targetDistance TEXT NOT NULL, totalBulletNum INTEGER NOT NULL, windPower TEXT NOT NULL);
 INSERT INTO SingleLevel VALUES
 (1, 'Scene1', 'stand01_circle', 50, '20,30,40', '30', 5, '0,0'),
-(2, 'Scene1', 'stand01_circle', 50, '25,35,45', '50', 5, '0,0'),
+(2, 'Scene1', 'stand01_circle', 50, '25,35,45', '50', 6, '0,0'),
 (3, 'Scene1', 'stand01_circle', 50, '25,35,45', '30', 5, '0.5,1'),
 (4, 'Scene2', 'stand01_figure', 50, '25,35,45', '50,70', 5, '0.5,1.5'),
 (5, 'Scene2', 'stand01_figure', 60, '30,40,50', '70', 6, '1,1.5'),
@@ -131,7 +131,8 @@ INSERT INTO ClassicLevel VALUES
 (1, 'Scene1', 'stand01_figure', 50, 300, 30, 0.8, '0,0,0,0,2,4,8,14,16,12,2'),
 (2, 'Scene1', 'stand01_figure', 70, 500, 40, 1.2, '0,0,0,1,2,4,8,12,16,14,3'),
 (3, 'Scene2', 'stand01_figure', 70, 1000, 50, 1.5, '0,0,0,0,1,3,6,12,18,16,4'),
-(4, 'Scene2', 'stand01_figure', 90, 2000, 60, 2.0, '0,0,0,0,1,2,5,10,18,20,5');
+(4, 'Scene2', 'stand01_figure', 90, 2000, 60, 2.0, '0,0,0,0,1,2,5,10,18,20,5'),
+(5, 'Scene2', 'stand01_figure', 90, 5000, 70, 2.5, '0,0,0,0,0,2,4,10,18,22,6');
 
 -- Lucky wheels: 8 prizes each, in wheel order (drawType: LuckDrawType, itemType: LuckDrawRewrdType).
 CREATE TABLE LuckDraw (id INTEGER PRIMARY KEY, drawType TEXT NOT NULL, itemType TEXT NOT NULL, num INTEGER NOT NULL, weight INTEGER NOT NULL);

@@ -3,6 +3,7 @@
 // scripts set (Renderer, Animator, Canvas, AudioSource, ParticleSystem, IMGUI). No rendering, no sound.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -48,7 +49,13 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
     }
     public class AnimationClip : Object { public float length { get; internal set; } = 1f; }
-    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; internal set; } = new AnimationClip[0]; }
+    // Its file (.controller) lists the clips, one "name length" a line.
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; internal set; } = new AnimationClip[0];
+        internal void Read(string text) => animationClips = text.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+            .Select(l => l.Split(' ')).Select(p => new AnimationClip { name = p[0], length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture) }).ToArray();
+    }
 
     public class Renderer : Component
     {

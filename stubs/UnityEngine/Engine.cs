@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -97,16 +98,24 @@ namespace UnityEngine
         internal static void Register(GameObject g) { if (!g.isPrefab && !objects.Contains(g)) objects.Add(g); }
 
         // Puts a tree built off-scene (clone, view) into the scene and runs its Awake/OnEnable.
+        // Scripts with an order here wake (Awake, OnEnable) before (negative) or after (positive) the
+        // others of the same tree, which wake parent first: Unity's Script Execution Order, a project
+        // setting that the start program gives.
+        public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
+
         internal static void Adopt(GameObject root)
         {
+            var added = new List<MonoBehaviour>();
             void Add(GameObject g)
             {
                 g.building = false;
                 Register(g);
-                foreach (var c in g.comps) if (c is MonoBehaviour mb) behaviours.Add(mb);
+                foreach (var c in g.comps) if (c is MonoBehaviour mb) { behaviours.Add(mb); added.Add(mb); }
                 foreach (var ch in g.transform.children) Add(ch.go);
             }
             Add(root);
+            foreach (var mb in added.OrderBy(m => ExecutionOrder.TryGetValue(m.GetType().Name, out int o) ? o : 0))
+                if (!mb.destroyed && mb.go != null) RefreshState(mb.go, mb);
             RefreshState(root);
         }
 

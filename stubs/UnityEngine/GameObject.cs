@@ -41,7 +41,7 @@ namespace UnityEngine
             if (_transform is RectTransform) return;
             var rt = new RectTransform { go = this };
             rt.CopyFrom(_transform);
-            var p = _transform._parent;
+            var p = rt._parent = _transform._parent;
             if (p != null) p.children[p.children.IndexOf(_transform)] = rt;
             foreach (var c in _transform.children) c._parent = rt;
             rt.children.AddRange(_transform.children);

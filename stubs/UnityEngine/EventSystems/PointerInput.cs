@@ -91,13 +91,15 @@ namespace UnityEngine.EventSystems
 
         public static void Click(GameObject go) { Down(go); Up(go); }
 
-        // Press, move by delta (screen pixels) in a few steps one frame apart, lift.
+        // Press, move by delta (screen pixels) in a few steps one frame apart, lift. A finger already held
+        // (Down without Up) is moved instead and stays down.
         public static void Drag(GameObject go, Vector2 delta, int steps = 5)
         {
-            Down(go);
+            bool held = finger != null;
+            if (!held) Down(go);
             for (int i = 0; i < steps; i++) { Engine.Frame(); Move(delta * (1f / steps)); }
             Engine.Frame();
-            Up(go);
+            if (!held) Up(go);
         }
     }
 }

@@ -1,0 +1,31 @@
+using Xunit;
+
+/// <summary>The start: Splash, data load, login or the offline prompt, then the lobby.</summary>
+public class StartTests
+{
+    [Fact]
+    public void StartReachesTheLobbyOnlineWithTheCountersAndOfflineAfterThePrompt()
+    {
+        string data = TestGame.BootEngine();
+        ArchiveData.GetInstance().SetCurrentCoinNum(1234);
+        ArchiveData.GetInstance().SetCurrentDiamonNum(56);
+        var s = TestGame.Start(dataDir: data);
+        s.Run("wait 6");
+        Assert.Contains("GameLobby", s.Run("show UIRootFront"));
+        Assert.Contains("Text_Num  [text=\"1234\"]", s.Run("show AssetItem_Coin"));
+        Assert.Contains("Text_Num  [text=\"56\"]", s.Run("show AssetItem_Diamond"));
+        Assert.False(GamePlayData.Instance.IsOffline);
+
+        s = TestGame.Start(online: false, dataDir: data);
+        s.Run("wait 6");
+        Assert.Contains("Button_SureOffline", s.Run("show OffLineTipPlane"));
+        Assert.Null(Shell.Find("GameLobby"));
+        s.Run("click Button_SureOffline");
+        s.Run("wait 3");
+        Assert.True(GamePlayData.Instance.IsOffline);
+        Assert.Contains("GameLobby", s.Run("show UIRootFront"));
+        Assert.Contains("Offline", s.Run("show UIRootHelp"));
+        Assert.Contains("Text_Num  [text=\"0\"]", s.Run("show AssetItem_Coin"));   // AssetItem keeps its "0" offline
+        Assert.Contains("Image_OfflineBg", s.Run("show TopBar"));
+    }
+}
