@@ -39,16 +39,6 @@ public class DuelTests
     }
 
     [Fact]
-    public void TheShopOfferOpensTheShop()
-    {
-        var s = Picker();
-        ArchiveData.GetInstance().SetCurrentCoinNum(300);
-        s.Run("click Item1");
-        s.Run("click Button_Sure");
-        Assert.Contains("ShopPlane", s.Run("show UIRootFront"));
-    }
-
-    [Fact]
     public void AWatchedAdEntersAStakeUnder600FreeOnlyOnItsOwnCard()
     {
         var s = Picker();
@@ -168,7 +158,6 @@ public class DuelTests
             if (top != null) top.networkPlayerPoint = top.selfPlayerPoint;
             if (countdown == null && t.Run("show CountDownPlane").Contains("Num_")) countdown = t.Run("show BattleRoundShow");
         });
-        System.Console.WriteLine(judge + countdown);
         var rounds = Data.roundScoreDict;
         Assert.Equal(4, rounds.Count);
         Assert.All(rounds.Where(r => r.Key <= 3), r => Assert.Equal(r.Value[0], r.Value[1]));
@@ -176,10 +165,14 @@ public class DuelTests
         int own = rounds[4][0], other = rounds[4][1];
         Assert.Equal(own >= 0 && own < other, Data.GetIsSelfWin());
         Assert.Contains("cm", judge);
+        s.Run("wait 5");
+        s.Run("click Button_NetworkLeave");
+        s.Run("wait 2");
+        Assert.Contains("GameLobby", s.Run("show UIRootFront"));
     }
 
     [Fact]
-    public void ThePickerReopensOnTheSavedStakeKeptWithinTheLevels()
+    public void ThePickerReopensOnTheSavedStakeKeptWithinTheLevelsAndOffersTheShop()
     {
         var s = TestGame.Start();
         s.Run("wait 6");
@@ -188,6 +181,8 @@ public class DuelTests
         Assert.StartsWith("no such object", s.Run("show Button_GoRight"));
         s.Run("click Item5");
         Assert.Contains("Not enough coins", s.Run("show CommonSecondLevelMenu"));
+        s.Run("click Button_Sure");
+        Assert.Contains("ShopPlane", s.Run("show UIRootFront"));
     }
 
     static GamePlayData Rules(int stake = 300)
@@ -222,8 +217,8 @@ public class DuelTests
         Assert.False(d.GetIsSelfWin());
         d = Rounds(20, 10, 15, 5, 3, 9);
         Assert.True(d.GetIsGameEnd() && d.GetIsSelfWin());
-        Assert.True(Rounds(1, 10, 2, 10, 30, 9).GetIsGameEnd());
-        Assert.False(Rounds(1, 10, 2, 10, 30, 9).GetIsSelfWin());
+        d = Rounds(1, 10, 2, 10, 30, 9);
+        Assert.True(d.GetIsGameEnd() && !d.GetIsSelfWin());
     }
 
     [Fact]
@@ -253,5 +248,37 @@ public class DuelTests
         var rings = Enumerable.Range(0, 200).Select(_ => target.GetAIRingNum()).ToList();
         Assert.InRange(rings.Count(r => r == 12), 120, 170);
         Assert.All(rings, r => Assert.Contains(r, new[] { 7, 10, 12 }));
+    }
+
+    static void WaitFor(Shell s, string path, string text)
+    {
+        for (int i = 0; i < 200 && !s.Run("show " + path).Contains(text); i++) s.Run("wait 0.25");
+    }
+
+    [Fact]
+    public void ATurnLeftUnplayedFor25SecondsScoresNothingAndPasses()
+    {
+        var s = Duel();
+        WaitFor(s, "TurnTips/Text_Tips", "'s</size>");     // the computer's turn
+        WaitFor(s, "TurnTips/Text_Tips", "Your Turn");
+        string score = s.Run("show Text_PlayerScore");
+        s.Run("wait 24.5");
+        Assert.Contains("Your Turn", s.Run("show TurnTips/Text_Tips"));
+        s.Run("wait 1");
+        Assert.Contains("'s</size>", s.Run("show TurnTips/Text_Tips"));
+        Assert.Equal(score, s.Run("show Text_PlayerScore"));
+        Assert.Contains("Num_0", s.Run("show ScorePoint"));
+    }
+
+    [Fact]
+    public void EmotesShowForTheirSide()
+    {
+        var s = Duel();
+        s.Run("click Button_Talk");
+        s.Run("click Button_Sad");
+        Assert.Contains("Image_Face  [sprite=Sad]", s.Run("show SelfImageFace"));
+        Assert.StartsWith("no such object", s.Run("show FaceShowPlane"));
+        s.Run("wait 2.2");
+        Assert.StartsWith("no such object", s.Run("show SelfImageFace"));
     }
 }
