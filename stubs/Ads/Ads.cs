@@ -3,7 +3,6 @@
 // from the start, set up by its own settings), and an ad shown plays to its end: on a later frame Unity Ads reports
 // ShowResult.Finished and a Chartboost rewarded video calls didCompleteRewardedVideo.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace UnityEngine.Advertisements
@@ -22,7 +21,7 @@ namespace UnityEngine.Advertisements
         {
             if (initializing) return;
             initializing = true;
-            AdPlayer.Later(() => isInitialized = true);
+            Engine.Later(() => isInitialized = true);
         }
 
         public static bool IsReady(string placementId) => isInitialized;
@@ -30,27 +29,8 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             var result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
-            AdPlayer.Later(() => showOptions?.resultCallback?.Invoke(result));
+            Engine.Later(() => showOptions?.resultCallback?.Invoke(result));
         }
-    }
-
-    // Plays the ads: what an ad reports comes on a later frame than the call that showed it.
-    internal static class AdPlayer
-    {
-        static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
-        static AdPlayer()
-        {
-            Engine.Updated += () =>
-            {
-                var due = queue.FindAll(c => c.Key < Engine.frame);
-                queue.RemoveAll(c => c.Key < Engine.frame);
-                foreach (var call in due) try { call.Value(); } catch (Exception e) { Debug.LogException(e); }   // logged, as Unity does
-            };
-            Engine.Booted += queue.Clear;
-        }
-
-        internal static void Later(Action action) => queue.Add(new KeyValuePair<int, Action>(Engine.frame, action));
     }
 }
 
@@ -83,6 +63,6 @@ namespace ChartboostSDK
         public static bool hasRewardedVideo(CBLocation location) => true;
         // The interstitial plays; nothing the game listens to reports it.
         public static void showInterstitial(CBLocation location) { }
-        public static void showRewardedVideo(CBLocation location) => AdPlayer.Later(() => didCompleteRewardedVideo?.Invoke(location, 1));
+        public static void showRewardedVideo(CBLocation location) => Engine.Later(() => didCompleteRewardedVideo?.Invoke(location, 1));
     }
 }

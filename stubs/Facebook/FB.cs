@@ -35,15 +35,12 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        // Answers not yet given, with the frame in which each was asked.
-        static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
-
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return false; } }
 
         public static void Init(InitDelegate onInitComplete = null)
         {
-            Later(() => { IsInitialized = true; if (onInitComplete != null) onInitComplete(); });
+            Engine.Later(() => { IsInitialized = true; if (onInitComplete != null) onInitComplete(); });
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
@@ -69,25 +66,7 @@ namespace Facebook.Unity
 
         static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
         {
-            if (callback != null) Later(() => callback(result));
-        }
-
-        static void Later(Action answer)
-        {
-            if (pending.Count == 0) Engine.Updated += Deliver;
-            pending.Add(new KeyValuePair<int, Action>(Engine.frame, answer));
-        }
-
-        // Gives, after the Update calls of a frame, the answers asked before that frame began.
-        static void Deliver()
-        {
-            List<KeyValuePair<int, Action>> due = pending.FindAll(p => p.Key != Engine.frame);
-            pending.RemoveAll(p => p.Key != Engine.frame);
-            if (pending.Count == 0) Engine.Updated -= Deliver;
-            foreach (KeyValuePair<int, Action> answer in due)
-            {
-                try { answer.Value(); } catch (Exception e) { Debug.LogException(e); }
-            }
+            if (callback != null) Engine.Later(() => callback(result));
         }
     }
 }

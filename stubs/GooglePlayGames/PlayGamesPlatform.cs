@@ -3,7 +3,6 @@
 // the local user is never authenticated, there is no server auth code or picture, and the saved-game client answers
 // every request with an authentication error. Activate makes the platform Unity's active Social platform.
 using System;
-using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -60,19 +59,6 @@ namespace GooglePlayGames.OurUtils
     // Runs the plugin's callbacks on the game's thread, on a later frame than the call that asked.
     public static class PlayGamesHelperObject
     {
-        static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
-        static PlayGamesHelperObject()
-        {
-            Engine.Updated += () =>
-            {
-                var due = queue.FindAll(c => c.Key < Engine.frame);
-                queue.RemoveAll(c => c.Key < Engine.frame);
-                foreach (var call in due) try { call.Value(); } catch (Exception e) { Debug.LogException(e); }   // logged, as Unity does
-            };
-            Engine.Booted += queue.Clear;
-        }
-
-        public static void RunOnGameThread(Action action) => queue.Add(new KeyValuePair<int, Action>(Engine.frame, action));
+        public static void RunOnGameThread(Action action) => Engine.Later(action);
     }
 }

@@ -25,32 +25,21 @@ namespace Photon.Pun
 
         static LoadBalancingClient client => NetworkingClient;
         static readonly List<object> targets = new List<object>();
-        static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
         static PhotonNetwork()
         {
-            Engine.Updated += Dispatch;
-            // A new app start begins disconnected, with nothing pending.
+            // A new app start begins disconnected.
             Engine.Booted += () =>
             {
-                queue.Clear(); targets.Clear();
+                targets.Clear();
                 NetworkingClient = new LoadBalancingClient();
                 PhotonServerSettings = new ServerSettings();
                 GameVersion = null;
             };
         }
 
-        // Runs the answers queued on an earlier frame.
-        internal static void Dispatch()
-        {
-            var due = queue.FindAll(c => c.Key < Engine.frame);
-            queue.RemoveAll(c => c.Key < Engine.frame);
-            foreach (var call in due) try { call.Value(); } catch (Exception e) { Debug.LogException(e); }   // logged, as Unity does
-        }
-
         // The server's answer, on a later frame, unless the client has moved on from the state the call left it in.
         static void Later(ClientState expected, Action answer) =>
-            queue.Add(new KeyValuePair<int, Action>(Engine.frame, () => { if (client.State == expected) answer(); }));
+            Engine.Later(() => { if (client.State == expected) answer(); });
 
         static void Each<T>(Action<T> call) { foreach (var target in targets.OfType<T>().ToList()) call(target); }
 

@@ -33,7 +33,7 @@ namespace PlayFab
         public static string TitleId { get; set; }
     }
 
-    // The service's state for the run, and the queue that answers calls on a later frame.
+    // The service's state for the run; it answers calls on a later frame.
     internal static class PlayFabServer
     {
         internal class Account
@@ -49,22 +49,14 @@ namespace PlayFab
         internal static readonly List<string> StatisticNames = new List<string>();
         internal static Account Player;   // the account logged in on this device
         internal static int EventCount;
-        static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
         static PlayFabServer()
         {
-            Engine.Updated += () =>
-            {
-                var due = queue.FindAll(c => c.Key < Engine.frame);
-                queue.RemoveAll(c => c.Key < Engine.frame);
-                foreach (var call in due) try { call.Value(); } catch (Exception e) { Debug.LogException(e); }   // logged, as Unity does
-            };
-            // A new app start has no session and nothing pending; the service keeps its data.
-            Engine.Booted += () => { queue.Clear(); Player = null; };
+            // A new app start has no session; the service keeps its data.
+            Engine.Booted += () => Player = null;
         }
 
         internal static void Answer<T>(Func<object> handle, Action<T> ok, Action<PlayFabError> fail, bool login, string api) =>
-            queue.Add(new KeyValuePair<int, Action>(Engine.frame, () =>
+            Engine.Later(() =>
             {
                 object answer = Application.internetReachability == NetworkReachability.NotReachable
                     ? Error(PlayFabErrorCode.ConnectionError, "Cannot reach the PlayFab service")
@@ -72,7 +64,7 @@ namespace PlayFab
                     : handle();
                 if (answer is PlayFabError error) { error.ApiEndpoint = api; fail?.Invoke(error); }
                 else ok?.Invoke((T)answer);
-            }));
+            });
 
         internal static PlayFabError Error(PlayFabErrorCode code, string message) => new PlayFabError { Error = code, ErrorMessage = message };
 

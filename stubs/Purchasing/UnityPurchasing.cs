@@ -95,26 +95,11 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
-        static UnityPurchasing()
-        {
-            Engine.Updated += () =>
-            {
-                var due = queue.FindAll(c => c.Key < Engine.frame);
-                queue.RemoveAll(c => c.Key < Engine.frame);
-                foreach (var call in due) try { call.Value(); } catch (Exception e) { Debug.LogException(e); }   // logged, as Unity does
-            };
-            Engine.Booted += queue.Clear;
-        }
-
-        internal static void Later(Action action) => queue.Add(new KeyValuePair<int, Action>(Engine.frame, action));
-
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store(listener);
             store.products.all.AddRange(builder.products.Select(d => new Product { definition = d }));
-            Later(() => listener.OnInitialized(store, store));
+            Engine.Later(() => listener.OnInitialized(store, store));
         }
 
         class Store : IStoreController, IExtensionProvider
@@ -128,7 +113,7 @@ namespace UnityEngine.Purchasing
             {
                 bool paid = StandardPurchasingModule.nextPurchaseSucceeds;
                 StandardPurchasingModule.nextPurchaseSucceeds = false;
-                Later(() =>
+                Engine.Later(() =>
                 {
                     if (!paid) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                     // The receipt Unity IAP's own fake store gives.

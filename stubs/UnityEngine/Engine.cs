@@ -33,7 +33,7 @@ namespace UnityEngine
         public static void Boot(string projectRoot, string persistentDataPath)
         {
             foreach (var g in objects.ToArray()) if (g.transform._parent == null && !g.destroyed) DestroyNow(g);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
+            objects.Clear(); behaviours.Clear(); answers.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             frame = 0;
             Time.Reset();
             Application.targetFrameRate = -1;
@@ -66,6 +66,17 @@ namespace UnityEngine
             for (int i = 0; i < n && !QuitRequested; i++) Frame();
         }
 
+        // Answers of the outside services' stand-ins (stubs/), given on a later frame than the call that
+        // asked, after the Update calls, as a real service answers; a new Boot drops them.
+        static readonly List<KeyValuePair<int, Action>> answers = new List<KeyValuePair<int, Action>>();
+        internal static void Later(Action answer) => answers.Add(new KeyValuePair<int, Action>(frame, answer));
+        internal static void RunAnswers()
+        {
+            var due = answers.FindAll(c => c.Key < frame);
+            answers.RemoveAll(c => c.Key < frame);
+            foreach (var call in due) try { call.Value(); } catch (Exception e) { Debug.LogException(e); }   // logged, as Unity does
+        }
+
         public static void Frame()
         {
             frame++;
@@ -74,6 +85,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ProcessPending();
             RunStarts();
             foreach (var b in behaviours.ToArray()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "Update");
+            RunAnswers();
             try { Updated?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             RunInvokes();
             RunCoroutines(false);
