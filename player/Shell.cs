@@ -1,5 +1,5 @@
 // The player's touch screen and the driver of the engine: boots the game into scene "Splash" and runs
-// typed commands (show, wait, key escape, quit; more are added to Commands). Public so tests can drive
+// typed commands (show, click, down, up, drag, type, key escape, wait, quit). Public so tests can drive
 // the game in-process the same way.
 using System;
 using System.Collections.Generic;

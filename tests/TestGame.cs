@@ -7,16 +7,7 @@ using UnityEngine;
 /// <summary>Where the tests find the project and a fresh data folder for each start.</summary>
 static class TestGame
 {
-    public static string Root
-    {
-        get
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj")))
-                dir = dir.Parent;
-            return dir.FullName;
-        }
-    }
+    public static string Root => Shell.FindProjectRoot();
 
     public static string NewDataDir()
     {

@@ -21,7 +21,7 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static float Duration(this Tween t, bool includeLoops = true) => includeLoops ? t.Total : t.duration;
+        public static float Duration(this Tween t) => t.Total;
         public static bool IsComplete(this Tween t) => t.complete && !t.killed;
         public static void Kill(this Tween t, bool complete = false) => t.DoKill(complete);
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
@@ -120,8 +120,5 @@ namespace DG.Tweening
         internal static TweenerCore<Color, Color, ColorOptions> Fade(Graphic g, float endValue, float duration)
             => ShortcutExtensions.Make<Color, Color, ColorOptions>(g, duration, () => new V4(g.color.a, 0, 0, 0),
                 v => { var c = g.color; c.a = v.X; g.color = c; }, new V4(endValue, 0, 0, 0));
-        internal static TweenerCore<Color, Color, ColorOptions> ColorTo(Graphic g, Color endValue, float duration)
-            => ShortcutExtensions.Make<Color, Color, ColorOptions>(g, duration, () => new V4(g.color.r, g.color.g, g.color.b, g.color.a),
-                v => g.color = new Color(v.X, v.Y, v.Z, v.W), new V4(endValue.r, endValue.g, endValue.b, endValue.a));
     }
 }

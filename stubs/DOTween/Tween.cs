@@ -27,11 +27,11 @@ namespace DG.Tweening
     {
         public float timeScale = 1;
         internal UnityEngine.Object target;
-        internal float duration, delay, elapsed;
+        internal float duration, elapsed;
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool autoKill = true, isRelative, playing = true, started, complete, killed;
+        internal bool autoKill = true, playing = true, started, complete, killed;
         internal TweenCallback onComplete, onUpdate, onKill;
         // The animated values as up to four floats: read at start, written each step.
         internal Func<V4> getter;
@@ -47,15 +47,7 @@ namespace DG.Tweening
         {
             started = true;
             start = getter();
-            end = isRelative ? start + endValue : endOf != null ? endOf(start) : endValue;
-        }
-
-        // DOTween's From: jumps to the end value now and tweens back to where the target was.
-        internal void From()
-        {
-            Startup();
-            var s = start; start = end; end = s;
-            setter(start);
+            end = endOf != null ? endOf(start) : endValue;
         }
 
         internal void Step(float dt)
@@ -63,10 +55,9 @@ namespace DG.Tweening
             if (killed || !playing) return;
             if (target == null) { killed = true; return; }
             elapsed += dt * timeScale;
-            if (elapsed < delay) return;
             if (!started) Startup();
-            bool done = elapsed - delay >= Total;
-            Goto(done ? Total : elapsed - delay);
+            bool done = elapsed >= Total;
+            Goto(done ? Total : elapsed);
             Call(onUpdate);
             if (!done) return;
             complete = true;
@@ -104,10 +95,9 @@ namespace DG.Tweening
             Call(onKill);
         }
 
-        internal void DoRestart(bool fromHere)
+        internal void DoRestart()
         {
             if (killed) return;
-            if (fromHere) Startup();
             elapsed = 0;
             complete = false;
             playing = true;

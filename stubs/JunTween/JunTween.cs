@@ -66,34 +66,4 @@ public class Jun_TweenRuntime : MonoBehaviour
     }
 }
 
-// Moves its object (world position) from fromVector to toVector over animationTime, then calls the
-// callbacks added with AddOnFinished.
-public class Jun_PositionTween : MonoBehaviour
-{
-    public Vector3 fromVector, toVector;
-    public float animationTime = 1f;
-
-    float elapsed;
-    bool playing;
-    readonly List<Action> onFinished = new List<Action>();
-
-    public void AddOnFinished(Action callback) => onFinished.Add(callback);
-
-    public void Play()
-    {
-        elapsed = 0f;
-        playing = true;
-        transform.position = fromVector;
-    }
-
-    void Update()
-    {
-        if (!playing) return;
-        elapsed += Time.deltaTime;
-        float t = animationTime > 0 ? Math.Min(elapsed / animationTime, 1f) : 1f;
-        transform.position = fromVector + (toVector - fromVector) * t;
-        if (t < 1f) return;
-        playing = false;
-        foreach (var callback in onFinished.ToArray()) callback();
-    }
-}
+public class Jun_PositionTween : MonoBehaviour { }

@@ -8,7 +8,6 @@ namespace SUNNY.UFrame
     public class PageView : MonoBehaviour
     {
         public RectTransform content;
-        public float pageWidth;   // used when the content has no GridLayoutGroup to give the cell width
 
         public int CurrentPage { get; private set; }
 
@@ -16,7 +15,7 @@ namespace SUNNY.UFrame
         {
             CurrentPage = System.Math.Max(0, System.Math.Min(index, content.childCount - 1));
             var grid = content.GetComponent<GridLayoutGroup>();
-            float width = grid != null ? grid.cellSize.x + grid.spacing.x : pageWidth;
+            float width = grid.cellSize.x + grid.spacing.x;
             content.anchoredPosition = new Vector2(-CurrentPage * width, content.anchoredPosition.y);
         }
     }

@@ -132,7 +132,7 @@ namespace Photon.Pun
                 Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room, and the prefab in Resources with a PhotonView.");
                 return null;
             }
-            var go = UnityEngine.Object.Instantiate(prefab, position, rotation);
+            var go = UnityEngine.Object.Instantiate(prefab); go.transform.position = position; go.transform.rotation = rotation;
             var info = new PhotonMessageInfo(client.LocalPlayer, go.GetComponent<PhotonView>());
             foreach (var callback in go.GetComponents<IPunInstantiateMagicCallback>()) callback.OnPhotonInstantiate(info);
             return go;

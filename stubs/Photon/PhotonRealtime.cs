@@ -22,7 +22,7 @@ namespace Photon.Realtime
         internal bool IsConnected => State != ClientState.PeerCreated && State != ClientState.Disconnected;
 
         // Dispatches what has arrived (the answers to earlier calls), as PUN's own handler also does each frame.
-        public void Service() => UnityEngine.Engine.RunAnswers();
+        public void Service() { }
     }
 
     public class Player

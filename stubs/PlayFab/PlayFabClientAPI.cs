@@ -45,7 +45,6 @@ namespace PlayFab
         }
 
         static readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();   // by PlayFabId
-        internal static readonly Dictionary<string, string> TitleData = new Dictionary<string, string>();
         internal static readonly List<string> StatisticNames = new List<string>();
         internal static Account Player;   // the account logged in on this device
         internal static int EventCount;
@@ -144,7 +143,7 @@ namespace PlayFab
         public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback) =>
             Call(() => new GetTitleDataResult
             {
-                Data = PlayFabServer.TitleData.Where(p => request.Keys == null || request.Keys.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value)
+                Data = new Dictionary<string, string>()
             }, resultCallback, errorCallback);
 
         public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request, Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback) =>

@@ -85,7 +85,6 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public RenderMode renderMode;
-        public bool overrideSorting;
         public int sortingOrder;
         public float scaleFactor = 1;
     }
@@ -96,11 +95,10 @@ namespace UnityEngine
         public bool loop, mute;
         public float volume = 1;
         public bool isPlaying { get; private set; }
-        public List<AudioClip> oneShots = new List<AudioClip>();
         public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add(clip);
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class ParticleSystem : Component

@@ -43,16 +43,13 @@ namespace UnityEngine
         static GameObject Build(GameObject src, Dictionary<Object, Object> map)
         {
             var g = new GameObject(src.name, false, src.transform is RectTransform) { building = true };
-            g.tag = src.tag; g.layer = src.layer; g.activeSelfField = src.activeSelfField;
+            g.tag = src.tag; g.activeSelfField = src.activeSelfField;
             g.transform.CopyFrom(src.transform);
             map[src] = g; map[src.transform] = g.transform;
             foreach (var c in src.comps)
             {
                 if (c is Transform || c.destroyed) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.go = g;
-                g.comps.Add(n);
-                map[c] = n;
+                map[c] = g.AddComponent(c.GetType());
             }
             foreach (var ch in src.transform.children)
             {

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static float FrameStep = 1f / 30f;
+        public static float FrameStep => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
         public static string StreamingAssetsPath;
         public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage SystemLanguage = SystemLanguage.English;
@@ -57,7 +57,6 @@ namespace UnityEngine
 
         public static void KeyDown(KeyCode key) => Input.pending.Add(key);
         public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
-        public static void Focus(bool focus) => Broadcast("OnApplicationFocus", focus);
         internal static void Quit() { QuitRequested = true; Broadcast("OnApplicationQuit"); }
 
         public static void Run(float seconds)
@@ -107,7 +106,7 @@ namespace UnityEngine
         }
 
         // ---- objects and life cycle ----
-        internal static void Register(GameObject g) { if (!g.isPrefab && !objects.Contains(g)) objects.Add(g); }
+        internal static void Register(GameObject g) => objects.Add(g);
 
         // Puts a tree built off-scene (clone, view) into the scene and runs its Awake/OnEnable.
         // Scripts with an order here wake (Awake, OnEnable) before (negative) or after (positive) the
@@ -128,7 +127,6 @@ namespace UnityEngine
             Add(root);
             foreach (var mb in added.OrderBy(m => ExecutionOrder.TryGetValue(m.GetType().Name, out int o) ? o : 0))
                 if (!mb.destroyed && mb.go != null) RefreshState(mb.go, mb);
-            RefreshState(root);
         }
 
         internal static void ComponentAdded(Component c)
@@ -321,7 +319,6 @@ namespace UnityEngine
             {
                 case Coroutine c: return c.done;
                 case CustomYieldInstruction cy: return !cy.keepWaiting;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public Transform transform => _transform;
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => !isPrefab && !destroyed && activeSelfField && (_transform._parent == null || _transform._parent.go.activeInHierarchy);
 

@@ -33,18 +33,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
-        // Used by the Photon stand-in (PhotonNetwork.Instantiate).
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var c = (T)Cloner.Clone(original, null);
-            var tr = (c as GameObject)?.transform ?? (c as Component)?.transform;
-            tr.position = position; tr.rotation = rotation;
-            return c;
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var o in Engine.FindAll(typeof(T))) return (T)o;

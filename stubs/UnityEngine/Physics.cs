@@ -44,24 +44,6 @@ namespace UnityEngine
 
     public class MeshCollider : BoxCollider { }
 
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        internal override float? Hit(Ray ray, out Vector3 normal)
-        {
-            normal = Vector3.zero;
-            var ls = transform.lossyScale;
-            Vector3 c = transform.TransformPoint(center), oc = ray.origin - c;
-            float r = radius * Math.Max(Math.Abs(ls.x), Math.Max(Math.Abs(ls.y), Math.Abs(ls.z)));
-            float b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - r * r);
-            if (disc < 0 || oc.sqrMagnitude <= r * r) return null;
-            float dist = -b - (float)Math.Sqrt(disc);
-            if (dist < 0) return null;
-            normal = (ray.GetPoint(dist) - c).normalized;
-            return dist;
-        }
-    }
-
     public struct RaycastHit
     {
         public Vector3 point { get; set; }

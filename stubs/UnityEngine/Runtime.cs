@@ -54,7 +54,6 @@ namespace UnityEngine
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }
         internal static void EndFrame() => down.Clear();
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButtonUp(int button) => false;
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -78,9 +77,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static string identifier => "com.sniper.shoot";
         public static bool runInBackground { get; set; }
-        static int frameRate = -1;
-        // The player runs its frames at this rate as Unity's does (Engine.FrameStep); -1 gives the default 30.
-        public static int targetFrameRate { get => frameRate; set { frameRate = value; Engine.FrameStep = 1f / (value > 0 ? value : 30); } }
+        public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
         public static void Quit() => Engine.Quit();
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool allowSceneActivation { get; set; } = true;
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
     }
 }
 
@@ -40,7 +39,7 @@ namespace UnityEngine.SceneManagement
                 if (op != null) { op.progress = 0.9f; if (!op.allowSceneActivation) return; }
                 pending.RemoveAt(0);
                 Load(name);
-                if (op != null) { op.progress = 1; op.isDone = true; }
+                if (op != null) op.progress = 1;
             }
         }
 

@@ -92,7 +92,6 @@ namespace UnityEngine
             l.Remove(this);
             l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
         }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         // Find by name or path ("A/B"), children only, inactive ones too.
         public Transform Find(string n)

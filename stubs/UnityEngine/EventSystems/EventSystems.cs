@@ -41,7 +41,6 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public abstract class BaseRaycaster : UIBehaviour { }
 
     public enum EventTriggerType
     {

@@ -20,5 +20,4 @@ namespace UnityEngine.UI
         public float matchWidthOrHeight;
     }
 
-    public class GraphicRaycaster : BaseRaycaster { }
 }

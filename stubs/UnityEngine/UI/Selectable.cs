@@ -10,14 +10,12 @@ namespace UnityEngine.UI
 {
     // Selectables take the pointer themselves (Unity's do, for their highlight), so a press on a
     // button does not reach a handler on a parent.
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public bool interactable = true;
         public virtual bool IsInteractable() => interactable;
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -104,7 +102,6 @@ namespace UnityEngine.UI
         OnChangeEvent _onValueChanged;
         public OnChangeEvent onValueChanged => _onValueChanged ?? (_onValueChanged = new OnChangeEvent());
 
-        public Text textComponent;
         [SerializeField] string m_Text = "";
         public string text
         {
@@ -114,7 +111,6 @@ namespace UnityEngine.UI
                 value = value ?? "";
                 if (m_Text == value) return;
                 m_Text = value;
-                if (textComponent != null) textComponent.text = value;
                 onValueChanged.Invoke(value);
             }
         }
