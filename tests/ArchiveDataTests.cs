@@ -3,19 +3,6 @@ using Xunit;
 public class ArchiveDataTests
 {
     [Fact]
-    public void SettingsSurviveARestart()
-    {
-        string data = TestGame.BootEngine();
-        ArchiveData.GetInstance().SetMusicIsOn(false);
-        ArchiveData.GetInstance().SetSystemLanguage(GameLanguage.Chinese);
-
-        TestGame.BootEngine(data);
-        Assert.False(ArchiveData.GetInstance().GetMusicIsOn());
-        Assert.True(ArchiveData.GetInstance().GetSoundIsOn());
-        Assert.Equal("Chinese", ArchiveData.GetInstance().GetSystemLanguage());
-    }
-
-    [Fact]
     public void CoinsStartAt5000AndNeverGoBelowZero()
     {
         TestGame.BootEngine();

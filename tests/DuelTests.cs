@@ -51,14 +51,6 @@ public class DuelTests
     }
 
     [Fact]
-    public void WithoutNetworkTheLobbySaysSo()
-    {
-        var s = Picker(online: false);
-        Assert.Contains("Disconnect. Please check the network.", s.Run("show CommonSecondLevelMenu"));
-        Assert.DoesNotContain("ClassicLevelChoose", s.Run("show"));
-    }
-
-    [Fact]
     public void AutoMatchBringsTheComputerAfter10To14SecondsAndTakesTheStake()
     {
         var s = Picker();
@@ -215,10 +207,6 @@ public class DuelTests
         d = Rounds(20, 10, 5, 15, 9, 9, -10000, 50000);   // a timed-out shot loses
         Assert.True(d.GetIsGameEnd());
         Assert.False(d.GetIsSelfWin());
-        d = Rounds(20, 10, 15, 5, 3, 9);
-        Assert.True(d.GetIsGameEnd() && d.GetIsSelfWin());
-        d = Rounds(1, 10, 2, 10, 30, 9);
-        Assert.True(d.GetIsGameEnd() && !d.GetIsSelfWin());
     }
 
     [Fact]

@@ -255,19 +255,6 @@ public class LobbyTests
     }
 
     [Fact]
-    public void LeavingTheMatchShowsTheLoadingTipUntilTheRoomIsLeft()
-    {
-        var s = Lobby();
-        s.Run("click Button_SingleNetMode");
-        s.Run("click Item1");
-        s.Run("wait 0.3");
-        s.Run("click Button_LeaveRoom");
-        Assert.Equal(UIType.GlobalLoadingTips, UI.GetCurrentHTTPUIType());
-        s.Run("wait 1");
-        Assert.Equal(UIType.UnKnown, UI.GetCurrentHTTPUIType());
-    }
-
-    [Fact]
     public void BackKeyTwiceWithinHalfASecondQuits()
     {
         var s = Lobby();

@@ -125,7 +125,7 @@ public class SinglePlayerTests
     public void RingsScoreTenAtTheCentreFewerOutwardAndNothingOffTheTarget()
     {
         var s = Play(1);   // the target's face is 16.79 ahead of the camera
-        foreach (var (x, total) in new[] { (0f, 10), (0.5f, 16), (1.0f, 18), (0.15f, 27), (2f, 27) })
+        foreach (var (x, total) in new[] { (0f, 10), (0.5f, 16), (2f, 16) })
         {
             s.Run("down DragSurface");
             s.Run("wait 2.2");

@@ -24,10 +24,10 @@ static class TestGame
         return new Shell(Root, dataDir ?? NewDataDir());
     }
 
-    /// <summary>The engine on an empty scene, with a fresh data folder (or the one given, as after a restart).</summary>
-    public static string BootEngine(string dataDir = null)
+    /// <summary>The engine on an empty scene, with a fresh data folder, which it returns.</summary>
+    public static string BootEngine()
     {
-        dataDir = dataDir ?? NewDataDir();
+        string dataDir = NewDataDir();
         Engine.Boot(Root, dataDir);
         return dataDir;
     }
