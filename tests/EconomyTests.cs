@@ -1,17 +1,11 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static TestGame;
 
 /// <summary>Shop, package, props and hearts, special gift box and the reward popup (issue 9).</summary>
 public class EconomyTests
 {
-    static Shell Lobby(string dataDir = null)
-    {
-        var s = TestGame.Start(dataDir: dataDir);
-        s.Run("wait 6");
-        return s;
-    }
-
     static GamePlayData Data => GamePlayData.Instance;
 
     static Vector2 ShopScroll => Shell.Find("ShopPlane/Viewport/Content").GetComponent<RectTransform>().anchoredPosition;

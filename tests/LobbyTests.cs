@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 /// <summary>The lobby jobs: hub, profile, settings, language, rate us, leaderboard, dialogs, back key, pause.</summary>
 public class LobbyTests
@@ -14,14 +15,6 @@ public class LobbyTests
     static int Now => GameUtility.ConvertDateTimeInt(DateTime.Now);
 
     // The lobby online, with the daily wheel that pops over it on a fresh start closed.
-    static Shell Lobby(string dataDir = null)
-    {
-        var s = TestGame.Start(dataDir: dataDir);
-        s.Run("wait 6");
-        if (UI.GetCurrentHTTPUIType() == UIType.LuckDraw) s.Run("click LuckDraw/Button_Quit");
-        return s;
-    }
-
     // A data folder whose player has spun today's wheel, so the lobby offers the rating instead.
     static string DrawnToday()
     {

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 /// <summary>The reward jobs from the lobby: daily sign-in, lucky wheel, free coins, mail.</summary>
 public class RewardTests
@@ -13,14 +14,6 @@ public class RewardTests
     static GamePlayData Data => GamePlayData.Instance;
 
     // The lobby, with the daily wheel that pops over it closed (or left open).
-    static Shell Lobby(bool closeWheel = true)
-    {
-        var s = TestGame.Start();
-        s.Run("wait 6");
-        if (closeWheel) s.Run("click LuckDraw/Button_Quit");
-        return s;
-    }
-
     // A day of this week other than today: how tests move the stored sign-in date "a day back".
     static DateTime OtherDayThisWeek() => DateTime.Now.AddDays(DateTime.Now.DayOfWeek == DayOfWeek.Monday ? 1 : -1);
 

@@ -24,6 +24,15 @@ static class TestGame
         return new Shell(Root, dataDir ?? NewDataDir());
     }
 
+    /// <summary>The game started and waited into the lobby; the daily wheel that pops up on a fresh start is closed unless asked not to.</summary>
+    public static Shell Lobby(string dataDir = null, bool closeWheel = true)
+    {
+        var s = Start(dataDir: dataDir);
+        s.Run("wait 6");
+        if (closeWheel && UIMainController.GetInstance().GetCurrentHTTPUIType() == UIType.LuckDraw) s.Run("click LuckDraw/Button_Quit");
+        return s;
+    }
+
     /// <summary>The engine on an empty scene, with a fresh data folder, which it returns.</summary>
     public static string BootEngine()
     {
