@@ -1,6 +1,6 @@
 // The player's touch screen and the driver of the engine: boots the game into scene "Splash" and runs
-// typed commands (show, click, down, up, drag, type, key escape, wait, quit). Public so tests can drive
-// the game in-process the same way.
+// typed commands (show, click, down, up, drag, type, key escape, net, pause, wait, quit). Public so tests
+// can drive the game in-process the same way.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +41,9 @@ public class Shell
             Engine.KeyDown(KeyCode.Escape);
             return "";
         },
+        // The network (Application.internetReachability) and the app sent to the background and back.
+        ["net"] = (s, arg) => OnOff(arg, on => Engine.InternetReachability = on ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable),
+        ["pause"] = (s, arg) => OnOff(arg, on => Engine.Pause(on)),
         // The touch screen: a finger on the named object (see PointerInput for what is raised).
         ["click"] = (s, arg) => OnObject(arg, g => { PointerInput.Click(g); return null; }),
         ["down"] = (s, arg) => OnObject(arg, g => { PointerInput.Down(g); return null; }),
@@ -65,6 +68,12 @@ public class Shell
             });
         },
     };
+    static string OnOff(string arg, Action<bool> set)
+    {
+        if (arg != "on" && arg != "off") return "usage: on or off\n";
+        set(arg == "on");
+        return "";
+    }
     static string OnObject(string path, Func<GameObject, string> act)
     {
         var g = Find(path);

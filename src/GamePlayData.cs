@@ -923,10 +923,12 @@ public class GamePlayData : MonoBehaviour
     /// <summary>
     /// After login (step 3). With fromCloud the cloud save replaces the local one only on a device
     /// that has none yet (IsNeedUploadSingleLevelData still -1) and only if the cloud holds a save;
-    /// otherwise the local save stays. Then the loading moves on.
+    /// otherwise the local save stays. Only a successful login reads the cloud, so it ends offline play.
+    /// Then the loading moves on.
     /// </summary>
     public void ReadDataFromLocalOrCloud(bool fromCloud)
     {
+        if (fromCloud) IsOffline = false;
         ArchiveData ad = ArchiveData.GetInstance();
         CloudSavedData csd = cloudSaveDataClass;
         if (fromCloud && csd != null && csd.SaveTime > 0 && ad.GetIsNeedUploadSingleLevelData() == -1)

@@ -201,7 +201,7 @@ public class LoadingOnces : MonoBehaviour {
             }
         }
 
-        // IsOffline is only ever set to true here, never cleared.
+        // IsOffline is set to true here; a successful login clears it (GamePlayData.ReadDataFromLocalOrCloud).
         if (Application.internetReachability == NetworkReachability.NotReachable) {
             if (!GamePlayData.Instance.IsOffline) {
                 GamePlayData.Instance.IsOffline = true;

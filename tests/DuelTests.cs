@@ -103,7 +103,7 @@ public class DuelTests
         return s;
     }
 
-    /// <summary>Plays until the result shows: on the player's turn press, hold 3 s and release.</summary>
+    /// <summary>Plays until the result shows: on the player's turn in a duel still on, press, hold 3 s and release.</summary>
     static string PlayToResult(Shell s, System.Action<Shell> eachTick = null)
     {
         for (int i = 0; i < 1000; i++)
@@ -111,7 +111,8 @@ public class DuelTests
             eachTick?.Invoke(s);
             string judge = s.Run("show JudgeSettlement");
             if (judge.StartsWith("JudgeSettlement") && !judge.Contains("Text_JudgeTitle  [text=\"\"]")) return judge;
-            if (s.Run("show TurnTips/Text_Tips").Contains("Your Turn")) { s.Run("down DragSurface"); s.Run("wait 3"); s.Run("up DragSurface"); }
+            bool on = GameManager.Instance.CurrentGameState != GameState.End;   // the turn tip stays after the last shot
+            if (on && s.Run("show TurnTips/Text_Tips").Contains("Your Turn")) { s.Run("down DragSurface"); s.Run("wait 3"); s.Run("up DragSurface"); }
             s.Run("wait 0.5");
         }
         throw new System.Exception("no result:\n" + s.Run("show"));
@@ -143,13 +144,22 @@ public class DuelTests
     {
         var s = Duel();
         string countdown = null;
-        // Every round ends level: the computer's points are set to the player's.
-        string judge = PlayToResult(s, t =>
+        // Every round ends level: on each frame the computer's points are set to the player's.
+        System.Action level = () =>
         {
             var top = Object.FindObjectOfType<NetWorkSniperTop>();
             if (top != null) top.networkPlayerPoint = top.selfPlayerPoint;
-            if (countdown == null && t.Run("show CountDownPlane").Contains("Num_")) countdown = t.Run("show BattleRoundShow");
-        });
+        };
+        Engine.Updated += level;
+        string judge;
+        try
+        {
+            judge = PlayToResult(s, t =>
+            {
+                if (countdown == null && t.Run("show CountDownPlane").Contains("Num_")) countdown = t.Run("show BattleRoundShow");
+            });
+        }
+        finally { Engine.Updated -= level; }
         var rounds = Data.roundScoreDict;
         Assert.Equal(4, rounds.Count);
         Assert.All(rounds.Where(r => r.Key <= 3), r => Assert.Equal(r.Value[0], r.Value[1]));

@@ -28,4 +28,23 @@ public class StartTests
         Assert.Contains("Text_Num  [text=\"0\"]", s.Run("show AssetItem_Coin"));   // AssetItem keeps its "0" offline
         Assert.Contains("Image_OfflineBg", s.Run("show TopBar"));
     }
+
+    [Fact]
+    public void OfflinePlayEndsWhenTheNetworkIsBackAndTheLoginSucceeds()
+    {
+        var s = TestGame.Start(online: false);
+        s.Run("wait 6");
+        s.Run("click Button_SureOffline");
+        s.Run("wait 3");
+        s.Run("net on");
+        s.Run("click Offline/Button_GoogleLogin");
+        s.Run("click CommonSecondLevelMenu/Button_Sure");
+        s.Run("wait 8");
+        Assert.False(GamePlayData.Instance.IsOffline);
+        Assert.Contains("GameLobby", s.Run("show UIRootFront"));
+        Assert.DoesNotContain("Offline", s.Run("show UIRootHelp"));
+        Assert.DoesNotContain("Image_OfflineBg", s.Run("show TopBar"));
+        Assert.Contains("Text_Num  [text=\"5000\"]", s.Run("show AssetItem_Coin"));
+        Assert.Contains("Text_name  [text=\"Guest ", s.Run("show TopBar"));
+    }
 }

@@ -1,3 +1,5 @@
+// Replacement for DOTween Pro's DOTweenAnimation component (DG.Tweening; DOTween Pro is not available
+// here): the scale animation that the views set up, played on Awake unless autoPlay is off.
 using DG.Tweening.Core;
 using UnityEngine;
 namespace DG.Tweening.Core { public enum DOTweenAnimationType { None, Scale } }

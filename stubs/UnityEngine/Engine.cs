@@ -37,7 +37,7 @@ namespace UnityEngine
             frame = 0;
             Time.Reset();
             Application.targetFrameRate = -1;
-            Random.InitState(0);
+            Random.InitState(unchecked((int)DateTime.Now.Ticks));   // a new roll each launch, as Unity's
             Input.Reset();
             QuitRequested = false;
             ResourcesRoot = Path.Combine(projectRoot, "Assets", "Resources");
