@@ -9,6 +9,7 @@ public static class Program
     public static int Main()
     {
         if (Environment.GetEnvironmentVariable("GAME_INTERNET") == "off") Engine.InternetReachability = NetworkReachability.NotReachable;
+        PlayFab.PlayFabSettings.LoginCountry = Environment.GetEnvironmentVariable("GAME_COUNTRY");
         string lang = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
         if (!string.IsNullOrEmpty(lang)) Engine.SystemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), lang, true);
         string data = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? ".data");

@@ -231,6 +231,23 @@ public class LobbyTests
     }
 
     [Fact]
+    public void CountryTabListsThePlayersOfTheLoginCountryUnderItsStatistic()
+    {
+        var s = Lobby(country: "US");
+        Assert.Contains("Image_CountryImg  [sprite=US]", s.Run("show TopBar"));
+        s.Run("click Button_Rank");
+        s.Run("click Button_Country");
+        s.Run("wait 0.5");
+        Assert.Contains("Button_Country  [button] [sprite=TabSelected]", s.Run("show LeaderBoard"));
+        string top = s.Run("show Top1");
+        Assert.Contains($"Text_DisplayName  [text=\"{Data.GetSelfPlayFabInfo().displayName}\"]", top);
+        Assert.Contains($"Text_RankItemCount  [text=\"{Data.CurrentCoinNum}\"]", top);
+        Assert.Contains("Image_Country  [sprite=US]", top);
+        Assert.Contains("Text_LeaderBoardCount_Self  [text=\"1\"]", s.Run("show SelfRankItem"));
+        Assert.Equal(1, Data.SelfCountryRank);
+    }
+
+    [Fact]
     public void OfflineTheDuelButtonGivesANoticeWithOnlyItsSureButton()
     {
         var s = TestGame.Start(online: false);

@@ -16,18 +16,19 @@ static class TestGame
         return dir;
     }
 
-    /// <summary>Starts the game as the start program does (scene "Splash"), online or not, on a fresh data folder or the one given.</summary>
-    public static Shell Start(bool online = true, string dataDir = null)
+    /// <summary>Starts the game as the start program does (scene "Splash"), online or not, on a fresh data folder or the one given, logging in from the country given (GAME_COUNTRY) or none.</summary>
+    public static Shell Start(bool online = true, string dataDir = null, string country = null)
     {
+        PlayFab.PlayFabSettings.LoginCountry = country;
         Engine.InternetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         Engine.SystemLanguage = SystemLanguage.English;
         return new Shell(Root, dataDir ?? NewDataDir());
     }
 
     /// <summary>The game started and waited into the lobby; the daily wheel that pops up on a fresh start is closed unless asked not to.</summary>
-    public static Shell Lobby(string dataDir = null, bool closeWheel = true)
+    public static Shell Lobby(string dataDir = null, bool closeWheel = true, string country = null)
     {
-        var s = Start(dataDir: dataDir);
+        var s = Start(dataDir: dataDir, country: country);
         s.Run("wait 6");
         if (closeWheel && UIMainController.GetInstance().GetCurrentHTTPUIType() == UIType.LuckDraw) s.Run("click LuckDraw/Button_Quit");
         return s;

@@ -1,6 +1,7 @@
 // Stand-in for the PlayFab Unity SDK (PlayFabClientAPI, PlayFabAdminAPI, PlayFabSettings, PlayFabError; PlayFab's
 // web service, not available here): one in-memory service for the run. Login with a custom id succeeds, making the
-// account on first login with a PlayFabId derived from the custom id. Display name, avatar url, user publisher data,
+// account on first login with a PlayFabId derived from the custom id. Each login sets the account's location to the
+// country of PlayFabSettings.LoginCountry (none when unset). Display name, avatar url, user publisher data,
 // title data and statistics are kept here, and leaderboards are built from the statistics written, so every answer
 // comes from what the game itself wrote. Google sign-in never succeeds (no Google account is signed in). Each call
 // answers through its callbacks on the next frame, as the real SDK does when its web request returns.
@@ -31,6 +32,9 @@ namespace PlayFab
     public static class PlayFabSettings
     {
         public static string TitleId { get; set; }
+        // Stand-in only: the country this device logs in from, a CountryCode name such as "US"; null for none.
+        // The service takes a player's location from the login, so this stands for where the device is.
+        public static string LoginCountry;
     }
 
     // The service's state for the run; it answers calls on a later frame.
@@ -39,6 +43,7 @@ namespace PlayFab
         internal class Account
         {
             public string Id, DisplayName, AvatarUrl;
+            public CountryCode? Country;
             public DateTime Created = DateTime.UtcNow;
             public readonly Dictionary<string, string> PublisherData = new Dictionary<string, string>();
             public readonly Dictionary<string, int> Statistics = new Dictionary<string, int>();
@@ -76,6 +81,7 @@ namespace PlayFab
                 accounts[id] = account = new Account { Id = id };
             }
             Player = account;
+            account.Country = Enum.TryParse(PlayFabSettings.LoginCountry, true, out CountryCode country) ? country : (CountryCode?)null;
             return new LoginResult { PlayFabId = id };
         }
 
@@ -87,7 +93,7 @@ namespace PlayFab
         internal static PlayerProfileModel Profile(Account a) => new PlayerProfileModel
         {
             PlayerId = a.Id, DisplayName = a.DisplayName, AvatarUrl = a.AvatarUrl, Created = a.Created,
-            Locations = new List<LocationModel>()
+            Locations = a.Country == null ? new List<LocationModel>() : new List<LocationModel> { new LocationModel { CountryCode = a.Country } }
         };
 
         // Every account that has the statistic, highest value first.

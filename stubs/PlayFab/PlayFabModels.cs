@@ -24,8 +24,8 @@ namespace PlayFab.ClientModels
         public List<LocationModel> Locations;
     }
     public class LocationModel { public CountryCode? CountryCode; }
-    // ISO country codes in the real SDK; the stand-in's profiles carry no location, so it produces none.
-    public enum CountryCode { }
+    // ISO country codes in the real SDK; here the codes that the game's CountryCode table names.
+    public enum CountryCode { US, CN, GB, DE, FR, JP, BR, IN }
 
     public class GetAccountInfoRequest { public string PlayFabId; }
     public class GetAccountInfoResult { public UserAccountInfo AccountInfo; }
