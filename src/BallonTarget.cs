@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Falls while no shot is in flight. It is destroyed once its local z drops below
+/// Falls while no shot is in flight. It is destroyed once its local y drops below
 /// minTargetYPosition, counting as a miss.
 /// </summary>
 public class BallonTarget : MonoBehaviour {
@@ -37,7 +37,7 @@ public class BallonTarget : MonoBehaviour {
 
     void Update()
     {
-        if (this.transform.localPosition.z < minTargetYPosition)
+        if (this.transform.localPosition.y < minTargetYPosition)
         {
             if (SelfDownTarget.instance != null)
             {
@@ -48,7 +48,6 @@ public class BallonTarget : MonoBehaviour {
 
         if (_ismoveDown && SelfDownTarget.instance != null && !SelfDownTarget.instance.isGameEnd)
         {
-            // Moves down in world space, while the removal test above reads local z.
             this.transform.Translate(Vector3.down * moveSpeed * Time.deltaTime, Space.World);
         }
     }

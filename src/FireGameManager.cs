@@ -40,8 +40,8 @@ public class FireGameManager : MonoBehaviour
     //初始化单例，不需要调
     public static void InitGameManager()
     {
-        // Creates the instance without adding it to a GameObject.
-        instance = new FireGameManager();
+        // A MonoBehaviour lives on a GameObject, so the instance gets one of its own.
+        instance = new GameObject("FireGameManager").AddComponent<FireGameManager>();
     }
 
     public void InitLocalLevelInfo(LocalGameLevelInfo llgi)

@@ -89,6 +89,7 @@ public class GunBullet : MonoBehaviour
         {
 
             Debug.LogWarning("Position      ");
+            hit = _hits[_shootTargetId];
             if (_hits[_shootTargetId].transform.GetComponent<SniperBallon>() != null)
             {
                 _hits[_shootTargetId].transform.GetComponent<SniperBallon>().OnHitted();

@@ -90,9 +90,10 @@ public class GunFire : MonoBehaviour
 
             Ray ray = new Ray(m_mainCamera.transform.position, forwardDir);
 
-            // Only hits[0] is used, and RaycastAll does not order its results by distance. A shot
-            // that hits nothing creates no bullet.
+            // Only hits[0] is used, and RaycastAll does not order its results, so they are sorted
+            // nearest first. A shot that hits nothing creates no bullet.
             RaycastHit [] hits = Physics.RaycastAll(ray);
+            System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 
             if (hits.Length > 0)
             {

@@ -403,6 +403,7 @@ public class LocalPlayer : MonoBehaviour
     private void OnScopeChanged(int itemId, bool isNet)
     {
         if (isNetworkPlayer && !isNet) return;
+        scopeId = itemId;
         PackageItemInfo tempInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.SniperScope, itemId);
         if (tempInfo != currentScopeInfo)
         {
@@ -442,6 +443,7 @@ public class LocalPlayer : MonoBehaviour
     private void OnBulletChanged(int itemId, bool isNet)
     {
         if (isNetworkPlayer && !isNet) return;
+        bulletId = itemId;
         currentBulletInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.Bullet, itemId);
         gunFireInstance.SetBulletPrefab(itemId);
     }

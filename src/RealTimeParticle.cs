@@ -12,6 +12,12 @@ public class RealTimeParticle : MonoBehaviour
         _particle = GetComponent<ParticleSystem>();
     }
 
+    private void OnEnable()
+    {
+        // The real time is measured from now, not from startup or from when it was disabled.
+        _timeAtLastFrame = Time.realtimeSinceStartup;
+    }
+
     // Update is called once per frame
     private void Update()
     {

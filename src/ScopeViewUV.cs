@@ -134,6 +134,19 @@ public class ScopeViewUV : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        // The render texture and the lens's mesh copy belong to this object alone.
+        if (rt != null)
+        {
+            Destroy(rt);
+        }
+        if (meshFilter != null)
+        {
+            Destroy(meshFilter.mesh);
+        }
+    }
+
     Vector3[] GetCorners(Camera theCamera, float distance)
     {
         Transform tx = theCamera.transform;

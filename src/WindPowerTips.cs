@@ -22,7 +22,7 @@ public class WindPowerTips : MonoBehaviour {
         // half the width beyond 750, e.g. width 1125 adds 187.5.
         if (Screen.width / (float)Screen.height > 0.65f)
         {
-            _selfPosition += new Vector3(Mathf.Abs(Screen.width - 750) / 2, 0, 0);
+            _selfPosition += new Vector3(Mathf.Abs(Screen.width - 750) / 2f, 0, 0);
         }
         // Starts hidden; the rest position must be captured before deactivating.
         base.gameObject.SetActive(false);

@@ -140,6 +140,23 @@ public class DuelTests
     }
 
     [Fact]
+    public void AScopeAndBulletEquippedAgainAreMountedAtTheNextTurn()
+    {
+        var s = Picker();
+        Data.CurrentEquipScopeID = 3;
+        Data.CurrentEquipBulletId = 3;
+        s.Run("click Item1");
+        s.Run("wait 19");
+        var self = GameManager.Instance.selfPlayer;
+        Assert.Equal(3, self.currentScopeInfo.itemId);
+        Data.CurrentEquipScopeID = 1;
+        Data.CurrentEquipBulletId = 1;
+        self.CheckIsChangedPackageItem();   // as each turn's handover does
+        Assert.Equal(1, self.currentScopeInfo.itemId);
+        Assert.Equal(1, self.currentBulletInfo.itemId);
+    }
+
+    [Fact]
     public void ATieGoesToTheBattleRoundWonByTheShotNearerTheCentre()
     {
         var s = Duel();

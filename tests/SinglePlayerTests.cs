@@ -137,6 +137,57 @@ public class SinglePlayerTests
     }
 
     [Fact]
+    public void ABulletPopsABalloonOnItsWayAndScoresTheRingBehindIt()
+    {
+        var s = Play(1);
+        var balloon = new GameObject("Balloon");
+        balloon.AddComponent<BalloonTarget>();
+        var skin = new GameObject("Skin");
+        skin.transform.SetParent(balloon.transform);
+        skin.transform.position = GameManager.Instance.targetModelRootTransform.position - new Vector3(0, 0, 8);
+        skin.AddComponent<BoxCollider>().size = new Vector3(5, 5, 0.1f);
+        skin.AddComponent<SniperBallon>();
+        Shoot(s);
+        Assert.False(skin.activeSelf);
+        Assert.Equal(10, GameManager.Instance.TotalHittedRingNumber);
+    }
+
+    [Fact]
+    public void AFallingBalloonIsRemovedBelowItsFloorAndCountedOff()
+    {
+        TestGame.BootEngine();
+        var spawner = new GameObject("Spawner");
+        var model = new GameObject("Model");
+        model.transform.SetParent(spawner.transform);
+        model.AddComponent<BallonTarget>().minTargetYPosition = -1;
+        var down = spawner.AddComponent<SelfDownTarget>();
+        down.targetPosition.Add(Vector3.zero);
+        Engine.Run(0.3f);
+        Assert.Equal(1, down.targetNum);
+        Engine.Run(1);
+        Assert.Equal(0, down.targetNum);
+        Assert.Equal(1, spawner.transform.childCount);
+    }
+
+    [Fact]
+    public void AnEffectShownWhilePausedRunsOnTheRealTimeSinceItWasShown()
+    {
+        TestGame.BootEngine();
+        Engine.Run(5);
+        Time.timeScale = 0;
+        var effect = new GameObject("Effect");
+        var particle = effect.AddComponent<ParticleSystem>();
+        effect.AddComponent<RealTimeParticle>();
+        Engine.Run(0.5f);
+        Assert.InRange(particle.time, 0.4f, 0.6f);
+        effect.SetActive(false);
+        Engine.Run(5);
+        effect.SetActive(true);
+        Engine.Run(0.5f);
+        Assert.InRange(particle.time, 0.9f, 1.1f);
+    }
+
+    [Fact]
     public void TheFigureScoresTwelveForTheHeadCentreThreeAndOneAroundItAndItsChestByRing()
     {
         Play(4);

@@ -106,9 +106,10 @@ namespace UnityEngine
         public struct MainModule { internal ParticleSystem ps; public float duration { get => ps.duration; set => ps.duration = value; } }
         public float duration = 1f;
         public bool isPlaying { get; private set; }
+        public float time { get; private set; }
         public MainModule main => new MainModule { ps = this };
         public void Play() => isPlaying = true;
-        public void Simulate(float t, bool withChildren, bool restart) { }
+        public void Simulate(float t, bool withChildren, bool restart) => time = restart ? t : time + t;
     }
 
     // IMGUI: the debug overlays draw nothing here.
