@@ -209,9 +209,9 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        // Losing internet access during play is treated as the local player leaving, except once
-        // the game has ended.
-        if (Application.internetReachability == NetworkReachability.NotReachable && CurrentGameState != GameState.End)
+        // Losing internet access during play is treated as the local player leaving, once, and not
+        // after the game has ended.
+        if (Application.internetReachability == NetworkReachability.NotReachable && CurrentGameState != GameState.End && !isMiddleLeaveTheGame)
         {
             OnSelfLeaveTheGame();
         }
@@ -981,8 +981,8 @@ public class GameManager : MonoBehaviour
                 {
                     //击中点与靶心的距离
                     selfToTargetMiddleCircleDistance = Vector3.Distance(HitTarget.instance.BattleMiddlePosition.transform.position, hit.point);
-                    //放大系数
-                    selfToTargetMiddleCircleDistance = selfToTargetMiddleCircleDistance * 21f;
+                    //放大系数; a shot off the target is invalid (-1), as a timed-out one is
+                    selfToTargetMiddleCircleDistance = isShootted ? selfToTargetMiddleCircleDistance * 21f : -1;
                     //更新决胜局距离
                     GamingPlane.Instance.UpdateDistance(selfToTargetMiddleCircleDistance);
                 }
@@ -993,7 +993,7 @@ public class GameManager : MonoBehaviour
                 if (HitTarget.instance != null)
                 {
                     networkToTargetMiddleCircleDistance = Vector3.Distance(HitTarget.instance.BattleMiddlePosition.transform.position, hit.point);
-                    networkToTargetMiddleCircleDistance = networkToTargetMiddleCircleDistance * 21f;
+                    networkToTargetMiddleCircleDistance = isShootted ? networkToTargetMiddleCircleDistance * 21f : -1;
                     //更新决胜局距离
                     GamingPlane.Instance.UpdateDistance(networkToTargetMiddleCircleDistance);
                 }

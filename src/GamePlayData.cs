@@ -582,7 +582,8 @@ public class GamePlayData : MonoBehaviour
 
     /// <summary>
     /// Cups as Settlement counts them: in rounds 1 to 3 the higher score wins, from round 4 the
-    /// smaller distance wins and a negative own distance loses; a draw gives both a cup.
+    /// smaller distance wins, a negative own distance loses and a negative other one loses to a
+    /// valid own one; a draw gives both a cup.
     /// </summary>
     void GetCupNum(out int selfCup, out int otherCup)
     {
@@ -595,7 +596,7 @@ public class GamePlayData : MonoBehaviour
             int result = own == other ? 0 : (own > other ? 1 : -1);
             if (pair.Key > 3)
             {
-                result = own < 0 ? -1 : -result;
+                result = own < 0 ? -1 : other < 0 ? 1 : -result;
             }
             if (result >= 0) selfCup++;
             if (result <= 0) otherCup++;

@@ -122,7 +122,7 @@ public class GamingPlane : UIBaseWindow
         inputField = GameUtility.FindDeepChild<InputField>(gameObject, "InputField");
         inputField.onValueChanged.AddListener((string content) =>
         {
-            colorValue = int.Parse(content);
+            if (int.TryParse(content, out int value)) colorValue = value;
         });
 
         _timeOutTips.gameObject.SetActive(false);
@@ -161,7 +161,7 @@ public class GamingPlane : UIBaseWindow
 
     private void OnDisable()
     {
-        EventDispatcher.GetInstance().GetEventManagerInstance.AddEventListener<bool>("On_Player_time_out_tips", ShowOrHideTimeOutTips);
+        EventDispatcher.GetInstance().GetEventManagerInstance.RemoveEventListener<bool>("On_Player_time_out_tips", ShowOrHideTimeOutTips);
     }
 
     /// <summary>
@@ -279,8 +279,8 @@ public class GamingPlane : UIBaseWindow
             else
             {
                 // The smaller distance to the centre wins. A network distance greater than our own
-                // counts as a win, so 0.80 against 1.25 gives Lose.
-                mode = selfDistance == networkDistacne ? SettlementMode.Draw : networkDistacne > selfDistance ? SettlementMode.Win : SettlementMode.Lose;
+                // counts as a win, as does a negative (invalid) one, so 0.80 against 1.25 gives Lose.
+                mode = selfDistance == networkDistacne ? SettlementMode.Draw : networkDistacne > selfDistance || networkDistacne < 0 ? SettlementMode.Win : SettlementMode.Lose;
             }
             // Distances are kept as whole numbers by multiplying by 10000, so 1.2345 cm is stored
             // as 12345. Any digits past four decimals are cut off.
@@ -691,10 +691,10 @@ public class GamingPlane : UIBaseWindow
         _isShowTimeOutTips = true;
         _isActionHideTimeOutTips = false;
         _timeOutTips.gameObject.SetActive(true);
-        // The running fade loop is paused before a new one is made, so two loops never drive the
-        // same alpha.
+        // The old fade loop is killed before a new one is made, so two loops never drive the
+        // same alpha and none piles up.
         if (_timeOutTipsTweener != null)
-            _timeOutTipsTweener.Pause();
+            _timeOutTipsTweener.Kill();
         _timeOutTips.color = new Color(1, 1, 1, 1);
 
         _timeOutTipsTweener = _timeOutTips.DOFade(0.4f, 0.7f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);

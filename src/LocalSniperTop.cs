@@ -100,8 +100,8 @@ public class LocalSniperTop : MonoBehaviour {
     //得分和星星的动画
     private void Score2StarAnimation() {
         for (int i = 0; i < _eachStarTargetScore.Length; i++) {
-            // Strictly greater, so a score equal to a threshold does not light that star yet.
-            if (_eachStarTargetScore[i] < _nowScore) {
+            // A score equal to a threshold lights that star.
+            if (_eachStarTargetScore[i] <= _nowScore) {
                 _starList[i].DoPlayAni();
             }
         }

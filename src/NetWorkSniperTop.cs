@@ -117,21 +117,18 @@ public class NetWorkSniperTop : MonoBehaviour {
         if (selfPlayerInfo != null) {
             _selfHeadImg.sprite = selfPlayerInfo.headSprite;
             _selfNameTxt.text = selfPlayerInfo.playerName;
+            _selfCountryImg.sprite = ResourceManager.GetInstance().GetPlayerCountryImg(selfPlayerInfo.countryCode);
         }
-        // Runs outside the null check above, so a missing self player info throws here.
-        _selfCountryImg.sprite = ResourceManager.GetInstance().GetPlayerCountryImg(selfPlayerInfo.countryCode);
 
         //o	需要与不同国家的玩家匹配（匹配首轮前同步玩家头像和国家信息）；
         MatchPlayerInfo networkPlayerInfo = GamePlayData.Instance.GetNetworkMatchEnemyPlayerInfo();
         if (networkPlayerInfo != null) {
             _enemyHeadImg.sprite = networkPlayerInfo.headSprite;
             _enemyNameTxt.text = networkPlayerInfo.playerName;
-         
+            _networkPlayerCountryImg.sprite = ResourceManager.GetInstance().GetPlayerCountryImg(networkPlayerInfo.countryCode);
         }
         // Entry 39 of the translation table is the label prefixed to the level distance.
         _distanceTxt.text = _stringTranslateDic[39].strings[_gameLanguage] + GamePlayData.Instance.currentClassicLevelInfo.distance ;
-        // Like the self country, this needs a non-null opponent info.
-        _networkPlayerCountryImg.sprite = ResourceManager.GetInstance().GetPlayerCountryImg(networkPlayerInfo.countryCode);
         _nowScoreVsTxt.text = "0 : 0";
     }
 
@@ -267,8 +264,7 @@ public class NetWorkSniperTop : MonoBehaviour {
             if (GameManager.Instance._selfShootTimes < 3 && !isNewRound) {
                 selfPlayerPoint += score;
             }
-			// The self side stores the running round total, while the opponent side below stores
-			// only this shot's score.
+			// Both sides store the running round total.
 			GamePlayData.Instance.SelfCurrentRoundScore = selfPlayerPoint;
             GamePlayData.Instance.SelfOneBulletShootScore = score;
         } else {
@@ -278,7 +274,7 @@ public class NetWorkSniperTop : MonoBehaviour {
             if (GameManager.Instance._networkPlayerShootTimes < 3 && !isNewRound) {
                 networkPlayerPoint += score;
             }
-			GamePlayData.Instance.OtherCurrentRoundScore = score;
+			GamePlayData.Instance.OtherCurrentRoundScore = networkPlayerPoint;
         }
         // Format gives e.g. "3 : 2", with a space on each side of the colon.
         _nowScoreVsTxt.text = string.Format("{0}:{1}", selfPlayerPoint + " ", " " + networkPlayerPoint);

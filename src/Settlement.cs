@@ -532,14 +532,19 @@ public class Settlement : UIBaseWindow
         _networkWinCoinNumTxt.text = "0";
         _judgeTitleTxt.text = string.Empty;
         _roundNum = 0;
+        // The match background comes from the current classic level index. This index is also used
+        // in the success analytics event.
+        _matchSceneIndex = GamePlayData.Instance.currentClassicLevelInfo.index;
 
         // When the opponent has left, the round replay is skipped and the player is treated as the
-        // winner straight away.
+        // winner straight away, and credited as such.
         if(isNetworkPlayerLeaved)
         {
             _judgeSettlement.gameObject.SetActive(false);
             _realSettlement.gameObject.SetActive(true);
             _isSelfWin = true;
+            GamePlayData.Instance.BattleAddReward(_isSelfWin);
+            GamePlayData.Instance.AddNetWorkPlayTime(_isSelfWin);
             DealRealSettlemet();
 
         }
@@ -551,9 +556,6 @@ public class Settlement : UIBaseWindow
             }));
         }
 
-        // The match background comes from the current classic level index. This index is also used
-        // in the success analytics event.
-        _matchSceneIndex = GamePlayData.Instance.currentClassicLevelInfo.index;
         _matchBg.sprite = ResourceManager.GetInstance().GetMatchBGSprite(_matchSceneIndex);
     }
 
@@ -579,7 +581,8 @@ public class Settlement : UIBaseWindow
                 int _l_EnemyScore = _l_TheRoundScore[1];
 
                 // From index 3 onward, which is the fourth round, the comparison is inverted: the
-                // lower own score wins, and a negative own score always loses. Earlier rounds are
+                // lower own score wins, a negative own score always loses and a negative enemy score
+                // loses to a valid own one. Earlier rounds are
                 // won by the higher score. Example: a fourth round of 40 vs 60 is a Win, while a
                 // first round of 40 vs 60 is a Lose.
                 if(_roundNum >= 3)
@@ -590,7 +593,7 @@ public class Settlement : UIBaseWindow
                     }
                     else
                     {
-                        _l_TheRoundSettlement = _l_OwnScore == _l_EnemyScore ? SettlementMode.Draw : _l_OwnScore < _l_EnemyScore ? SettlementMode.Win : SettlementMode.Lose;                    
+                        _l_TheRoundSettlement = _l_OwnScore == _l_EnemyScore ? SettlementMode.Draw : _l_OwnScore < _l_EnemyScore || _l_EnemyScore < 0 ? SettlementMode.Win : SettlementMode.Lose;                    
 
                     }
                 }
@@ -648,8 +651,7 @@ public class Settlement : UIBaseWindow
 
     void ShowJudgeResultAnimation()
     {
-        // Several animation chains can end up here. The flag makes the reward, the play-time count
-        // and the title run only once per window.
+        // The flag makes the reward, the play-time count and the title run only once per window.
         if (_isDoJudgeResultAnimation)
             return;
 
@@ -703,8 +705,9 @@ public class Settlement : UIBaseWindow
                     _l_Float.SetEase(Ease.Linear);
 
                     // Each finished cup animation moves on to the next round by calling
-                    // DealJudgeSettlement with its default, which increments _roundNum.
-                    StartCoroutine(DelayTimeCallBack(0.6f, () =>
+                    // DealJudgeSettlement with its default, which increments _roundNum. Of a
+                    // draw's two animations only the self-side one does, so one chain goes on.
+                    if (!isDraw || isFromSelfWhileDraw) StartCoroutine(DelayTimeCallBack(0.6f, () =>
                     {
                         DealJudgeSettlement();
                     }));
@@ -934,7 +937,7 @@ public class Settlement : UIBaseWindow
 
                 _playerChangeCoinNum = _netTotalRewardNum;
 
-                _totalWinCoinNumTxt_White.text = ((int)_totalCoinChangeNum).ToString("###,###");
+                _totalWinCoinNumTxt_White.text = ((int)_totalCoinChangeNum).ToString("#,##0");
                 _winnerTxt.text = ((int)_playerChangeCoinNum).ToString("###,###");
             }
             else

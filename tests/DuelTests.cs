@@ -122,7 +122,13 @@ public class DuelTests
     public void ADuelIsPlayedFromTheLobbyToItsResult()
     {
         var s = Duel();
-        string judge = PlayToResult(s);
+        int apart = 0;   // checks on which the computer's round score differs from its HUD's
+        string judge = PlayToResult(s, t =>
+        {
+            var top = Object.FindObjectOfType<NetWorkSniperTop>();
+            if (top != null && top.networkPlayerPoint != Data.OtherCurrentRoundScore) apart++;
+        });
+        Assert.Equal(0, apart);
         bool win = Data.GetIsSelfWin();
         Assert.Contains(win ? "You Win!" : "You Lose", judge);
         Assert.Contains("Round3", judge);
@@ -139,16 +145,26 @@ public class DuelTests
         Assert.Contains("ClassicLevelChoose", s.Run("show UIRootFront"));
     }
 
-    [Fact]
-    public void ATieGoesToTheBattleRoundWonByTheShotNearerTheCentre()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ATieGoesToTheBattleRoundWonByTheShotNearerTheCentre(bool missTheTarget)
     {
         var s = Duel();
         string countdown = null;
+        int rowsShown = 0, rowsAtOnce = 0;
         // Every round ends level: on each frame the computer's points are set to the player's.
+        // The result replays the rounds one row at a time.
         System.Action level = () =>
         {
             var top = Object.FindObjectOfType<NetWorkSniperTop>();
             if (top != null) top.networkPlayerPoint = top.selfPlayerPoint;
+            if (missTheTarget && GameManager.Instance != null && GameManager.Instance.CurrentGameState == GameState.BattleRound)
+                GameManager.Instance.selfPlayer.transform.localEulerAngles = new Vector3(0, 15, 0);
+            var result = Object.FindObjectOfType<Settlement>();
+            int rows = result == null ? 0 : result.GetComponentsInChildren<RoundItemScore>().Length;
+            rowsAtOnce = System.Math.Max(rowsAtOnce, rows - rowsShown);
+            rowsShown = rows;
         };
         Engine.Updated += level;
         string judge;
@@ -164,13 +180,46 @@ public class DuelTests
         Assert.Equal(4, rounds.Count);
         Assert.All(rounds.Where(r => r.Key <= 3), r => Assert.Equal(r.Value[0], r.Value[1]));
         Assert.Contains("Image_CountDownNum  [sprite=Num_", countdown);
+        Assert.Equal(1, rowsAtOnce);
         int own = rounds[4][0], other = rounds[4][1];
         Assert.Equal(own >= 0 && own < other, Data.GetIsSelfWin());
+        if (missTheTarget) Assert.Equal(-10000, own);   // a shot off the target is no distance
         Assert.Contains("cm", judge);
         s.Run("wait 5");
         s.Run("click Button_NetworkLeave");
         s.Run("wait 2");
         Assert.Contains("GameLobby", s.Run("show UIRootFront"));
+    }
+
+    [Fact]
+    public void AnOpponentWhoRunsAwayGivesTheWinAndThePrize()
+    {
+        var s = Picker();
+        s.Run("click Item1");
+        s.Run("wait 14");
+        // The matched opponent is taken for a player, who then leaves, as Photon tells it.
+        Data.GetNetworkMatchEnemyPlayerInfo().isAI = false;
+        Data.IsNetworkPlayerLeavedTheGame = true;
+        s.Run("wait 6");
+        Assert.Contains("The opponent ran away and you won.", s.Run("show CommonSecondLevelMenu"));
+        s.Run("click Button_Sure");
+        s.Run("wait 4");
+        Assert.Contains("Text_SelfPlayerCostNum  [text=\"600\"]", s.Run("show RealSettlement"));
+        Assert.Equal(5300, Data.CurrentCoinNum);
+        Assert.Equal(1, Data.NetworkPlayNum);
+        Assert.Equal(1, Data.NetworkWinNum);
+    }
+
+    [Fact]
+    public void LosingTheNetworkInADuelShowsTheDisconnectDialogOnce()
+    {
+        var s = Duel();
+        s.Run("net off");
+        s.Run("wait 0.5");
+        Assert.Contains("Disconnect. Please check the network.", s.Run("show CommonSecondLevelMenu"));
+        s.Run("click Button_Quit");
+        s.Run("wait 0.5");
+        Assert.StartsWith("no such object", s.Run("show CommonSecondLevelMenu"));
     }
 
     [Fact]
@@ -217,6 +266,8 @@ public class DuelTests
         d = Rounds(20, 10, 5, 15, 9, 9, -10000, 50000);   // a timed-out shot loses
         Assert.True(d.GetIsGameEnd());
         Assert.False(d.GetIsSelfWin());
+        d = Rounds(20, 10, 5, 15, 9, 9, 50000, -10000);   // also the other's
+        Assert.True(d.GetIsGameEnd() && d.GetIsSelfWin());
     }
 
     [Fact]

@@ -199,6 +199,7 @@ public class SinglePlayerTests
     public void LeavingCostsAHeartOnlyAfterTheConfirm()
     {
         var s = Play(1);
+        var plane = GamingPlane.Instance;
         int hearts = Data.RedHeartNum;
         s.Run("click Button_Leave");
         Assert.Contains("Text_Content  [text=\"Quitting costs one heart. Quit this level?\"]", s.Run("show CommonSecondLevelMenu"));
@@ -210,6 +211,9 @@ public class SinglePlayerTests
         Assert.Equal(hearts - 1, Data.RedHeartNum);
         Assert.NotNull(Shell.Find("GameLobby"));
         Assert.Null(Shell.Find("GameManager"));
+        // The closed match screen hears no more timeout warnings.
+        var tips = EventDispatcher.GetInstance().GetEventManagerInstance.EventDict["On_Player_time_out_tips"];
+        Assert.DoesNotContain(tips == null ? new System.Delegate[0] : tips.GetInvocationList(), d => d.Target == (object)plane);
     }
 
     [Fact]
