@@ -49,6 +49,7 @@ public class BlingImage : MonoBehaviour {
                         }
                         else {
                             // With a single image it is the only choice and keeps twinkling alone.
+                            _blingImgList.Add(targetImg);
                             StartBlingImg(targetImg);
                         }
                     });

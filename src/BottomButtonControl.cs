@@ -87,9 +87,10 @@ public class BottomButtonControl : MonoBehaviour
 
         EventTriggerListener.OnClickAddListener(_button_Shop, delegate { OnClickShopBtn(); });
         EventTriggerListener.OnClickAddListener(_button_back, delegate { OnCliclBackBtn(); });
-        // Runs after the dictionary is filled, because it triggers the layout pass. Since the
-        // field already starts at 3, the setter skips that pass here.
+        // Runs after the dictionary is filled. The field already starts at 3, so the setter skips
+        // the layout pass, which is run here directly.
         CurrentButtonIndex = 3;
+        UpdateChooseBtnIndexState();
     }
 
     void OnEnable()

@@ -71,19 +71,21 @@ public class EmailItem : MonoBehaviour
         {
             if (FacebookGiftsManager.Get() != null && _giftInfo != null)
             {
-                // The result flag is not checked; the gift is marked received and granted whatever
-                // the callback reports.
+                // The gift is marked received and granted only when the server reports success.
                 FacebookGiftsManager.Get().GetGiftFromEmail(_giftInfo.Id, (bool isSuccess) =>
                 {
-                    FacebookGiftsManager.Get().RecieveSuccess(_giftInfo.Id);
-                    OnRecieveEmailSuccess();
+                    if (isSuccess)
+                    {
+                        FacebookGiftsManager.Get().RecieveSuccess(_giftInfo.Id);
+                        OnRecieveEmailSuccess();
+                    }
                 });
             }
         }
     }
 
     /// <summary>
-    /// Energy gifts add to EnlargePropNum and show the stamina reward icon; types outside the three
+    /// Energy gifts add stamina props and show the stamina reward icon; types outside the three
     /// cases grant nothing but the row is still removed.
     /// </summary>
     private void OnRecieveEmailSuccess()
@@ -93,7 +95,7 @@ public class EmailItem : MonoBehaviour
             switch (_giftInfo.GiftType)
             {
                 case GiftType.Energy:
-                    GamePlayData.Instance.EnlargePropNum += _giftInfo.Count;
+                    GamePlayData.Instance.StaminPropNum += _giftInfo.Count;
                     UIMainController.GetInstance().HttpPush(UIType.RecieveRewardPlane);
                     UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(_giftInfo.Count, ShopBeSoldType.Prop_Stamina, null, true);
                     break;

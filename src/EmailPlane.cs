@@ -30,8 +30,8 @@ public class EmailPlane : UIBaseWindow
 
     void OnEnable()
     {
-        // The list is cleared and then, if a social manager exists, replaced by the gifts
-        // manager's own list, so the daily and box entries below are added to that shared list.
+        // The list is cleared and then, if a social manager exists, replaced by a fresh copy of
+        // the gifts manager's list, so the daily and box entries below are added to that copy.
         _recieveGiftList.Clear();
         if (FaceBookManage.Get() != null)
         {

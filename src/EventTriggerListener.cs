@@ -115,6 +115,10 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IEventS
 		// AddListener stacks: registering twice calls the listener twice per change.
 		toggle2.onValueChanged.AddListener(delegate(bool value)
 		{
+			if (isNeedClickAudio)
+			{
+				AudioManager.instance.PlayEffect(SoundType.Sound_Button);
+			}
 			listener(value);
 		});
 	}

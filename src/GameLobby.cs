@@ -49,6 +49,7 @@ public class GameLobby : UIBaseWindow
 		_freeCoinBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_FreeCoin");
 		_shareFacebookBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_ShareBtn");
 		_sunLightImage = GameUtility.FindDeepChild<Image>(gameObject, "Image_SunLight");
+		_sunLightOldColor = _sunLightImage.color;
 		_giftBoxBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_GiftBox");
 		_leagueModeBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_LeagueMode");
 		// 单机模式
@@ -121,10 +122,9 @@ public class GameLobby : UIBaseWindow
 		_sunLightImage.gameObject.SetActive (!GamePlayData.Instance.IsOffline);
 		_shareFacebookBtn.gameObject.SetActive (false);
 		GiftBoxState ();
-		// The original color is captured only while the image is active, because the fade loop
+		// The original color is captured once in Awake, before any fade, because the fade loop
 		// below rebuilds its alpha from this value.
 		if (_sunLightImage.gameObject.activeSelf) {
-			_sunLightOldColor = _sunLightImage.color;
 			ChangeSunLightImgAlpha ();
 		}
 		// Google sign-in is attempted at most once, guarded by a flag kept in GamePlayData rather
@@ -134,6 +134,8 @@ public class GameLobby : UIBaseWindow
 
 
 	private void OnDisable() {
+		// The fade loop stops with the window; the next enable starts it again.
+		_sunLightImage.DOKill ();
         EventDispatcher.GetInstance().GetEventManagerInstance.RemoveEventListener("Buy_Gift_Box", GiftBoxState);
         EventDispatcher.GetInstance().GetEventManagerInstance.RemoveEventListener("On_Sound_Vloume_Changed", SoundVolumeChanged);
         EventDispatcher.GetInstance().GetEventManagerInstance.RemoveEventListener("On_Player_Offline", OnPlayerOffLine);

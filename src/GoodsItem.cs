@@ -40,8 +40,12 @@ public class GoodsItem : UnityEngine.MonoBehaviour
         _goodsItemToggle.onValueChanged.AddListener(
             (ison) => 
             {
-                IsOn = ison;
-                AudioManager.instance.PlayEffect(SoundType.Sound_ToggleOn);
+                // A change made through IsOn has already stored _ison, so it is not handled again.
+                if (ison != _ison)
+                {
+                    IsOn = ison;
+                    AudioManager.instance.PlayEffect(SoundType.Sound_ToggleOn);
+                }
             }
             );
     }

@@ -48,6 +48,7 @@ public class LuckDrawTypePlane : MonoBehaviour {
     private int _blingPointIndex = 0;
     private bool _isAllPointBling = false;
     private bool _isPointAllShow = false;
+    private Tween _completeChooseTween;
 
     private void Awake () {
         _dailyLuckDrawItemParent = GameUtility.FindDeepChild (gameObject, "LuckDrawItemParent");
@@ -106,8 +107,8 @@ public class LuckDrawTypePlane : MonoBehaviour {
                 _isInitItem = true;
                 CreateItems ();
                 InitDailyLuckDrawInfo ();
-                gameObject.SetActive (isShow);
             }
+            gameObject.SetActive (isShow);
         });
     }
 
@@ -237,10 +238,14 @@ public class LuckDrawTypePlane : MonoBehaviour {
     private void ParticleShow () {
         _completeChooseImg.gameObject.SetActive (true);
         // Alpha drops by 1, which makes the image transparent. The fade then pulses between clear
-        // and opaque for as long as the image stays active.
+        // and opaque until the next spin's pulse replaces it.
         _completeChooseImg.color += new Color (0, 0, 0, -1f);
         _particleTrans.gameObject.SetActive (true);
+        if (_completeChooseTween != null) {
+            _completeChooseTween.Kill ();
+        }
         var tween = _completeChooseImg.DOFade (1, 0.2f);
+        _completeChooseTween = tween;
         tween.SetEase (Ease.Linear);
         tween.SetLoops (-1, LoopType.Yoyo);
 
@@ -300,16 +305,15 @@ public class LuckDrawTypePlane : MonoBehaviour {
             // The speed eases from 50 toward 400 degrees per second with a 0.5 second smooth time.
             // velocity is a field, so SmoothDamp keeps its state from one spin to the next.
             _middleValue = Mathf.SmoothDamp (_middleValue, _maxRotateSpeed, ref velocity, 0.5f);
-            // Vector3.back turns the wheel clockwise on screen. This is the same direction as the
-            // -45 degree steps used to place the items in CreateItems.
-            _dailyLuckDrawItemParent.transform.Rotate (Vector3.back * Time.deltaTime * _middleValue);
+            // Vector3.forward raises the angle, so the wheel comes up to each target from below, as
+            // the stop window and the snap past the target expect.
+            _dailyLuckDrawItemParent.transform.Rotate (Vector3.forward * Time.deltaTime * _middleValue);
         }
         if (_isToTargetValue) {
             // The stop check only starts 4 seconds (_rotateTime) into a spin. It fires when the
             // angle falls between 15 and 5 degrees below the target. For index 2 the target is 90,
-            // so the window is 75 to 85. For target 0 the second clause fires at any angle under
-            // 350, so the stop is not held to a narrow window there.
-            if ((_dailyLuckDrawItemParent.localEulerAngles.z > _targetValue - 15 && _dailyLuckDrawItemParent.transform.localEulerAngles.z < _targetValue - 5) || (_targetValue == 0 && 360 - _dailyLuckDrawItemParent.transform.localEulerAngles.z > 10)) {
+            // so the window is 75 to 85. For target 0 the second clause gives the window 345 to 355.
+            if ((_dailyLuckDrawItemParent.localEulerAngles.z > _targetValue - 15 && _dailyLuckDrawItemParent.transform.localEulerAngles.z < _targetValue - 5) || (_targetValue == 0 && 360 - _dailyLuckDrawItemParent.transform.localEulerAngles.z > 5 && 360 - _dailyLuckDrawItemParent.transform.localEulerAngles.z < 15)) {
                 _isStartLuckDraw = false;
                 _isToTargetValue = false;
                 _middleValue = _maxRotateSpeed;

@@ -129,16 +129,22 @@ public class PackPropItem : MonoBehaviour {
 			
 			if(_itemType == ShopBeSoldType.Prop_Stamina)
 			{
-				// With 5 or more hearts the stamina prop is not consumed; a dialog is shown and
-				// the event is logged instead.
+				// With 5 or more hearts the stamina prop is not consumed and a dialog is shown; the
+				// use event is logged only when the prop is consumed.
 				if(GamePlayData.Instance.RedHeartNum >= 5)
 				{
-					UIMainController.GetInstance().HttpPush(UIType.CommonSecondLevelMenu);
+					if(UIMainController.GetInstance() != null)
+					{
+						UIMainController.GetInstance().HttpPush(UIType.CommonSecondLevelMenu);
+					}
+					else
+					{
+						UIGameController.GetInstance().Push(UIType.CommonSecondLevelMenu);
+					}
 					UIWindowManager.GetInstance().GetWindow(UIType.CommonSecondLevelMenu).GetComponent<CommonSecondLevelMenu>().Init(delegate() {
 						
 						
 					}, _stringTranslateDic[3].strings[_gameLanguage], _stringTranslateDic[37].strings[_gameLanguage], true);
-					PlayFabManager.instance.WritePlayerEvent(Analytics.useProp + "_Stamin");
 					
 				}
 				else
@@ -146,6 +152,7 @@ public class PackPropItem : MonoBehaviour {
 					// Trades one stamina prop for one heart.
 					GamePlayData.Instance.StaminPropNum --;
 					GamePlayData.Instance.RedHeartNum ++;
+					PlayFabManager.instance.WritePlayerEvent(Analytics.useProp + "_Stamin");
 				}
 			}
 		}

@@ -421,7 +421,7 @@ public class Package : UIBaseWindow, EventListener
         list.Sort(
             (p2, p1) =>
             {
-                return 10 * p1.isEquip.CompareTo(p2.isEquip) + 5 * p1.isOwned.CompareTo(p2.isOwned) + p2.costAssetType.CompareTo(p1.costAssetType) + p2.price.CompareTo(p1.price);
+                return 10 * p1.isEquip.CompareTo(p2.isEquip) + 5 * p1.isOwned.CompareTo(p2.isOwned) + 2 * p2.costAssetType.CompareTo(p1.costAssetType) + p2.price.CompareTo(p1.price);
             }
             );
         for (int i = _showGoodsItemList.Count; i < list.Count; i++)

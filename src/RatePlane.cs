@@ -84,6 +84,8 @@ public class RatePlane : UIBaseWindow {
 	private void CheckIsNeedSendEmail(int starNum)
 	{
 		_starNum = starNum;
+		// Fewer than five stars also offer the feedback email.
+		_sendEmailBtn.gameObject.SetActive(RateManager.GetInstance().ChceckIsNeedSendEmail(starNum));
 	}
 	
 	private int _starNum;

@@ -79,8 +79,8 @@ public class SelfInfo : UIBaseWindow {
 		
 		_countryImg.sprite = ResourceManager.GetInstance().GetPlayerCountryImg(selfPlayFabInfo.countryCode);
 		
-		// "###,###" prints an empty string for zero coins, and 1234567 as 1,234,567.
-		_coinNumTxt.text =  GamePlayData.Instance.CurrentCoinNum.ToString("###,###");
+		// "#,##0" prints 0 for zero coins, and 1234567 as 1,234,567.
+		_coinNumTxt.text =  GamePlayData.Instance.CurrentCoinNum.ToString("#,##0");
 		
 		
 		// No network games gives 0% rather than a division by zero.

@@ -63,6 +63,7 @@ public class UIGameController:MonoBehaviour
     public void Replace(UIType type)
     {
         windowStack.Pop();
+        windowStack.Push(type);
         UIFrontMain.Replace(type);
     }
 

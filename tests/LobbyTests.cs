@@ -38,6 +38,7 @@ public class LobbyTests
     public void HubButtonsOpenTheirWindows()
     {
         var s = Lobby();
+        Assert.Matches("Button_Fight  \\[button\\] \\[sprite=Selected\\]\\n(.*\\n){2}.*Image_Left\\n.*Image_Right", s.Run("show BottomBar"));
         string tips = s.Run("show LittleTip");
         Assert.Contains(Data.littleTipsList, t => tips.Contains("[text=\"" + t.englishTips + "\"]"));
         s.Run("wait 3.5");
@@ -193,6 +194,7 @@ public class LobbyTests
         s.Run("click Star5");
         s.Run("click Star3");
         Assert.Equal(3, Regex.Matches(s.Run("show RatePlane"), "sprite=Star").Count);
+        Assert.Contains("Button_SendEmail", s.Run("show RatePlane"));
         Assert.Equal("", ConsoleOf(() => s.Run("click Button_RateUs")));
         Assert.Equal(UIType.UnKnown, UI.GetCurrentHTTPUIType());
         Assert.False(Archive.GetIsRateUs());
@@ -200,7 +202,15 @@ public class LobbyTests
         s = TestGame.Start(dataDir: data);
         s.Run("wait 6");
         Assert.DoesNotContain("sprite=Star", s.Run("show RatePlane"));
+        s.Run("click Star2");
+        Assert.Contains("OpenURL: mailto:", ConsoleOf(() => s.Run("click Button_SendEmail")));
+        Assert.Equal(UIType.UnKnown, UI.GetCurrentHTTPUIType());
+        Assert.False(Archive.GetIsRateUs());
+
+        s = TestGame.Start(dataDir: data);
+        s.Run("wait 6");
         s.Run("click Star5");
+        Assert.DoesNotContain("Button_SendEmail", s.Run("show RatePlane"));
         Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", ConsoleOf(() => s.Run("click Button_RateUs")));
         Assert.True(Archive.GetIsRateUs());
         Assert.Equal(UIType.UnKnown, UI.GetCurrentHTTPUIType());

@@ -213,6 +213,26 @@ public class SinglePlayerTests
     }
 
     [Fact]
+    public void InAMatchTheStaminaPropWithFullHeartsSaysSoAndAReplacedWindowPopsBackToThePackage()
+    {
+        var s = Play(1);
+        Data.RedHeartNum = 5;
+        Data.StaminPropNum = 3;
+        s.Run("click Button_Equip");
+        s.Run("click Toggle_Prop");
+        s.Run("click PackPropItem_Stamina");
+        Assert.Contains("Your hearts are full.", s.Run("show CommonSecondLevelMenu"));
+        Assert.Equal(3, Data.StaminPropNum);
+
+        var ui = UIGameController.GetInstance();
+        ui.Replace(UIType.Set);
+        Assert.Equal(UIType.Set, ui.GetCurrentUIType());
+        s.Run("click Set/Content/Button_Close");
+        Assert.Equal(UIType.Package, ui.GetCurrentUIType());
+        Assert.NotNull(Shell.Find("Package"));
+    }
+
+    [Fact]
     public void AWinEndsAtTheTargetScoreShowsItsMedalOpensTheNextLevelAndNextGoesThere()
     {
         var s = Play(2);   // 6 bullets; the level ends at 50

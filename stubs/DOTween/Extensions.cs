@@ -1,6 +1,6 @@
 // Replacement for DOTween's extension methods (DG.Tweening: TweenSettingsExtensions, TweenExtensions,
 // ShortcutExtensions, DOTweenModuleUI; DOTween is not available here): the settings and controls the
-// scripts chain on a tween, and the shortcuts that create tweens on a Transform or an Image.
+// scripts chain on a tween, and the shortcuts that create or kill tweens on a Transform or an Image.
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -87,6 +87,14 @@ namespace DG.Tweening
                 float a = strength * (fadeOut ? 1 - v.X : 1) * (float)Math.Sin(v.X * vibrato * 2 * Math.PI);
                 target.localScale = s0 + Vector3.one * a;
             }, new V4(1, 0, 0, 0));
+        }
+
+        // Kills the live tweens whose target is this component; returns how many.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            var live = TweenManager.tweens.FindAll(t => ReferenceEquals(t.target, target) && !t.killed);
+            foreach (var t in live) t.DoKill(complete);
+            return live.Count;
         }
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
