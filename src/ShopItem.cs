@@ -107,7 +107,8 @@ public class ShopItem : MonoBehaviour {
             _costImg.sprite = ResourceManager.GetInstance().GeAssetCostSprite(shopItemInfo.costAsset);
         }
         _iconImg.sprite = ResourceManager.GetInstance().GetShopItemSprite(_shopItemInfo.shopItemSpriteName);
-        // isProp is reset on each Init, so a cell reused with Init for another offer drops the prop look.
+        // isProp is reset on each Init, so a cell reused with Init for another offer drops the
+        // prop look.
         isProp = false;
         if (_shopItemInfo.soldType== ShopBeSoldType.Prop_Enlarge|| _shopItemInfo.soldType == ShopBeSoldType.Prop_NoWind ||_shopItemInfo.soldType == ShopBeSoldType.Prop_Stamina)
         {
