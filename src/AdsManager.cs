@@ -60,7 +60,7 @@ public class AdsManager : MonoBehaviour
 
     void InitAds()
     {
-        Advertisement.Initialize(appAdsID_Unity_Android);
+        Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? appAdsID_Unity_IOS : appAdsID_Unity_Android);
 
         // Chartboost setup is deferred by 0.5 s after starting the Unity Ads initialization.
         GameUtility.GetInstance().DelayTime(0.5f, () => {

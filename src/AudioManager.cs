@@ -192,8 +192,8 @@ public class AudioManager : MonoBehaviour {
 
     public void SetMusicAndSoundVolume()
     {
-        isMusicMute = isSoundVolumeOn;
-        isSoundMute = isSoundVolumeOn;
+        isMusicMute = !isMusicVolumeOn;
+        isSoundMute = !isSoundVolumeOn;
     }
 
     public void ReduceVolume()

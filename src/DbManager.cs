@@ -53,6 +53,15 @@ public class DbManager : MonoBehaviour {
         WWW www = new WWW(dbpath);
         yield return www;
         bytes = www.bytes;
+        string error = www.error;
+        www.Dispose();
+        // A failed read only sets the flag, as a failure below does, and leaves the copy as it was.
+        if (!string.IsNullOrEmpty(error))
+        {
+            LoadingOnces.Instance.LoadingDataWrong = true;
+            Debug.Log(error);
+            yield break;
+        }
 
         string filename = Application.persistentDataPath + "/" + dbfilename;
         try

@@ -358,7 +358,7 @@ public class EventManager
 				// Same exact-type rule for three arguments.
 				if (delegteArray [i].GetType () != typeof(Action<T, U, K>)) {
 					throw new Exception (String.Format (
-                        "triggerEvnet {0} error : eventCode of parameters are not match. Needed type{1}, given p1 p2 p3 type [{2}], [type{3}],[4].",
+                        "triggerEvnet {0} error : eventCode of parameters are not match. Needed type{1}, given p1 p2 p3 type [{2}], [type{3}],[{4}].",
 						eventCode,
 						delegteArray [i].GetType (),
 						params01.GetType (),

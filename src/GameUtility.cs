@@ -50,9 +50,12 @@ public class GameUtility : MonoBehaviour {
         StartCoroutine(DelayTimeCoroutine(time, callBack, arg1));
     }
 
+    // StopCoroutine by name does not stop coroutines started from an IEnumerator, as DelayTime's are,
+    // so the ones waiting when this is called drop their callbacks instead.
+    private int _delayTimeStops = 0;
     public void stopAllDelayTime()
     {
-        StopCoroutine("DelayTimeCoroutine");
+        _delayTimeStops++;
     }
 
     public void DelayTimeChangeSkin(float time,Action callBack)
@@ -71,8 +74,9 @@ public class GameUtility : MonoBehaviour {
 
     IEnumerator DelayTimeCoroutine(float time, Action callBack, bool isInGame)
     {
+        int stops = _delayTimeStops;
         yield return new WaitForSeconds(time);
-        if (callBack != null)
+        if (callBack != null && stops == _delayTimeStops)
         {
             if ((isInGame && GameManager.Instance) || isInGame == false)
             {
@@ -83,8 +87,9 @@ public class GameUtility : MonoBehaviour {
 
     IEnumerator DelayTimeCoroutine<T>(float time, Action<T> callBack, T arg1)
     {
+        int stops = _delayTimeStops;
         yield return new WaitForSeconds(time);
-        if (callBack != null)
+        if (callBack != null && stops == _delayTimeStops)
         {
             callBack(arg1);
         }
@@ -306,7 +311,7 @@ public class GameUtility : MonoBehaviour {
         screenShot.Apply();
         byte[] bytes = screenShot.EncodeToPNG();
         // The same file name is used every time, so each capture overwrites the previous one.
-        string filename = Application.dataPath + "/Screenshot.png";
+        string filename = Application.persistentDataPath + "/Screenshot.png";
         File.WriteAllBytes(filename, bytes);
         Debug.Log(String.Format("截屏了一张图片: {0}", filename));
         return screenShot;

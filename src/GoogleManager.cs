@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
@@ -101,10 +102,10 @@ public class GoogleManager : MonoBehaviour {
                 Debug.Log("Failed Login In  " + content);
             }
 
-            // The callback runs before isLoginIn is updated, so code inside it that reads
-            // Authenticated or IsLoginGoogleIn still sees the previous state.
-            _loginCallBack(isSuccess);
+            // isLoginIn is updated before the callback, so code inside it that reads
+            // Authenticated or IsLoginGoogleIn sees the new state.
             isLoginIn = isSuccess ;
+            _loginCallBack(isSuccess);
 
         }, silent);
 
@@ -262,8 +263,12 @@ public class GoogleManager : MonoBehaviour {
     private void LoadGameData(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
         ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
-        // The open status is not checked here; a failed open still reaches OnSavedGameDataRead
-        // through the read status.
+        // A failed open has no save to read, so it reaches OnSavedGameDataRead with its own status.
+        if (status != SavedGameRequestStatus.Success)
+        {
+            OnSavedGameDataRead(status, null);
+            return;
+        }
         savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
     }
 
@@ -513,7 +518,7 @@ public class GoogleManager : MonoBehaviour {
             x -= 360;
         }
 
-        string sendRotation = x.ToString() + "@" + y.ToString();
+        string sendRotation = x.ToString(CultureInfo.InvariantCulture) + "@" + y.ToString(CultureInfo.InvariantCulture);
         byte[] s = Encoding.Default.GetBytes(sendRotation);
         byte[] data = new byte[s.Length + 1];
         data[0] = (byte)MessageType.Rotation;
@@ -545,9 +550,9 @@ public class GoogleManager : MonoBehaviour {
 	/// </summary>
     public void SendIsFired(bool isFired, Vector3 hitPoint)
     {
-        // The hit point travels as "x@y@z" text built with ToString(), so the receiver must parse
-        // it with the same number format. The isFired argument is not sent.
-        string s = hitPoint.x.ToString() + "@" + hitPoint.y.ToString() + "@" + hitPoint.z.ToString();
+        // The hit point travels as "x@y@z" text in the invariant culture, which the receiver parses
+        // back. The isFired argument is not sent.
+        string s = hitPoint.x.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.y.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.z.ToString(CultureInfo.InvariantCulture);
         byte[] ss = Encoding.Default.GetBytes(s);
         byte[] data = new byte[ss.Length + 1];
         data[0] = (byte)MessageType.IsFirePoint;

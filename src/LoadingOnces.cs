@@ -221,14 +221,15 @@ public class LoadingOnces : MonoBehaviour {
         WWW www = new WWW(otherUrl);
         yield return www;
         // The texture is applied only if an opponent is still matched when the download ends. A
-        // null texture falls back to NoNetHeadShow.
+        // failed download or a null texture falls back to NoNetHeadShow.
         if (GamePlayData.Instance.GetNetworkMatchEnemyPlayerInfo() != null)
         {
             Debug.LogError("wwww  loading  matching");
-            Texture headTexture = www.texture == null ? ResourceManager.GetInstance().NoNetHeadShow : www.texture;
+            Texture headTexture = !string.IsNullOrEmpty(www.error) || www.texture == null ? ResourceManager.GetInstance().NoNetHeadShow : www.texture;
             GamePlayData.Instance.GetNetworkMatchEnemyPlayerInfo().headSprite = GameUtility.TextureToSprite(headTexture);
             EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Google_HeadLoad_Success_Other");
         }
+        www.Dispose();
     }
 
     IEnumerator DelayTimeCallback(float time, System.Action callBack) {

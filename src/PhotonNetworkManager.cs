@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Random = UnityEngine.Random;
 using System;
 using System.Collections;
+using System.Globalization;
 
 public class PhotonNetworkManager : MonoBehaviourPunCallbacks, IOnEventCallback, IPunInstantiateMagicCallback
 {
@@ -29,6 +30,7 @@ public class PhotonNetworkManager : MonoBehaviourPunCallbacks, IOnEventCallback,
     {
         Debug.Log("To Connect Server");
         _isJoinedRandomRoom = false;
+        _playFabId = userPlayFabId;
 
 
         GamePlayData.Instance.isInRoomGame = false;
@@ -292,21 +294,21 @@ public class PhotonNetworkManager : MonoBehaviourPunCallbacks, IOnEventCallback,
 
                     if (otherInfo.weaponId != weaponId)
                     {
-                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Selected_Weapon_Changed", otherInfo.weaponId, true);
+                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Selected_Weapon_Changed", weaponId, true);
                     }
 
                     otherInfo.weaponId = weaponId;
 
                     if (otherInfo.scopeId != scopeId)
                     {
-                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Selected_Scope_Changed", otherInfo.weaponId, true);
+                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Selected_Scope_Changed", scopeId, true);
                     }
 
                     otherInfo.scopeId = scopeId;
 
                     if (otherInfo.bulletId != bulletid)
                     {
-                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Selected_Bullet_Changed", otherInfo.weaponId, true);
+                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Selected_Bullet_Changed", bulletid, true);
                     }
 
                     otherInfo.bulletId = bulletid;
@@ -322,7 +324,7 @@ public class PhotonNetworkManager : MonoBehaviourPunCallbacks, IOnEventCallback,
                     string infoValue = content.ToString();
                     string[] infos = infoValue.Split('@');
 
-                    Vector3 destPos = new Vector3(Single.Parse(infos[0]), Single.Parse(infos[1]), Single.Parse(infos[2]));
+                    Vector3 destPos = new Vector3(Single.Parse(infos[0], CultureInfo.InvariantCulture), Single.Parse(infos[1], CultureInfo.InvariantCulture), Single.Parse(infos[2], CultureInfo.InvariantCulture));
 
                     if (GameManager.Instance != null)
                     {
@@ -363,7 +365,7 @@ public class PhotonNetworkManager : MonoBehaviourPunCallbacks, IOnEventCallback,
 
                     if (GameManager.Instance != null)
                     {
-                        GameManager.Instance.SetNetworkPlayerRotation(float.Parse(rotations[0]), float.Parse(rotations[1]));
+                        GameManager.Instance.SetNetworkPlayerRotation(float.Parse(rotations[0], CultureInfo.InvariantCulture), float.Parse(rotations[1], CultureInfo.InvariantCulture));
                     }
 
                     break;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.Advertisements;
+using System.Globalization;
 
 /// <summary>
 /// Wraps the Photon client for one-on-one matches: connects with the player's PlayFab identity,
@@ -196,9 +197,8 @@ public class PhotonRaceManager : MonoBehaviour
             Debug.Log("You Just Not In A Room Now");
             return;
         }
-        // Floats are formatted with the current culture, so both ends must agree on the decimal
-        // separator.
-        string rotation = x + "@" + y;
+        // Floats are formatted in the invariant culture, which the receiver parses back.
+        string rotation = x.ToString(CultureInfo.InvariantCulture) + "@" + y.ToString(CultureInfo.InvariantCulture);
         photonInstance.SendMessage_Reliable('C', rotation);
     }
 
@@ -223,7 +223,7 @@ public class PhotonRaceManager : MonoBehaviour
             return;
         }
         // Only the hit point is sent; the isFired flag is not part of the message.
-        string fired = hitPoint.x + "@" + hitPoint.y + "@" + hitPoint.z;
+        string fired = hitPoint.x.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.y.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.z.ToString(CultureInfo.InvariantCulture);
         photonInstance.SendMessage_Reliable('F', fired);
     }
 

@@ -683,7 +683,7 @@ public class PlayFabManager : MonoBehaviour
 			}
 
 		}
-	
+		www.Dispose ();
 	}
 	#endregion
 

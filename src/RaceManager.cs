@@ -2,6 +2,7 @@ using GooglePlayGames.BasicApi.Multiplayer;
 using GooglePlayGames;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class RaceManager : RealTimeMultiplayerListener
@@ -109,8 +110,8 @@ public class RaceManager : RealTimeMultiplayerListener
                     }
                     string rotatinStr = System.Text.Encoding.Default.GetString(messageData);
                     string[] hors = rotatinStr.Split('@');
-                    float hor = float.Parse(hors[0]);
-                    float ver = float.Parse(hors[1]);
+                    float hor = float.Parse(hors[0], CultureInfo.InvariantCulture);
+                    float ver = float.Parse(hors[1], CultureInfo.InvariantCulture);
                     Debug.Log(hor + "   rotation   " + ver);
                     if (GameManager.Instance != null)
                     {
@@ -143,7 +144,7 @@ public class RaceManager : RealTimeMultiplayerListener
 
                     string[] infos = rotationStr.Split('@');
 
-                    Vector3 destPos = new Vector3(Single.Parse(infos[0]), Single.Parse(infos[1]), Single.Parse(infos[2]));
+                    Vector3 destPos = new Vector3(Single.Parse(infos[0], CultureInfo.InvariantCulture), Single.Parse(infos[1], CultureInfo.InvariantCulture), Single.Parse(infos[2], CultureInfo.InvariantCulture));
 
                     if (GameManager.Instance != null)
                     {

@@ -279,4 +279,21 @@ public class DuelTests
         s.Run("wait 2.2");
         Assert.StartsWith("no such object", s.Run("show SelfImageFace"));
     }
+
+    [Fact]
+    public void TheOpponentsRotationIsReadTheSameUnderAnotherCulture()
+    {
+        var s = Duel();
+        WaitFor(s, "TurnTips/Text_Tips", "'s</size>");     // the opponent's turn
+        var other = GameManager.Instance.networkPlayer;
+        other.isCanStartNetworkplayerRotate = true;
+        var e = new ExitGames.Client.Photon.EventData { Code = NetWorkRaceMatchState.Rotation };
+        e.Parameters[Photon.Realtime.ParameterCode.Data] = "1.5@-2.25";
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { PhotonRaceManager.instance.photonInstance.OnEvent(e); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(1.5f, other.networkPlayerRotateTargetX);
+        Assert.Equal(-2.25f, other.networkPlayerRotateTargetY);
+    }
 }

@@ -227,4 +227,34 @@ public class RewardTests
         s.Run("click Button_Gift");
         Assert.Contains("No mail", s.Run("show EmailPlane"));
     }
+
+    static System.Collections.Generic.Dictionary<string, object> AppRequest(string id, string data, string from) =>
+        new System.Collections.Generic.Dictionary<string, object> { ["id"] = id, ["data"] = data, ["message"] = "Hi", ["from"] = new System.Collections.Generic.Dictionary<string, object> { ["id"] = from, ["name"] = from } };
+
+    [Fact]
+    public void AFacebookGiftIsClaimedFromTheMailOnceAndAsksGoToTheRequests()
+    {
+        var s = Lobby();
+        var pending = new System.Collections.Generic.List<object> { AppRequest("r1", "Hello", "Ann"), AppRequest("r2", "AskForCoins", "Bob"), AppRequest("r3", "SentCoins", "Cid") };
+        // Signed in; the server keeps listing every request, as when a delete has not taken effect yet.
+        Facebook.Unity.FB.SignInForTest((query, method) => new System.Collections.Generic.Dictionary<string, object> { ["data"] = query == "/me/apprequests" ? pending : new System.Collections.Generic.List<object>() });
+        s.Run("pause on");
+        s.Run("pause off");   // a refresh on resume
+        s.Run("wait 0.1");
+        var manager = TelneDor.Services.SocialNetworking.Facebook.FacebookGiftsManager.Get();
+        Assert.Equal(new[] { "r2" }, manager.Requests.Select(r => r.Id));
+        Assert.True(manager.IsRequestAvailable("Bob"));
+
+        int coins = Data.CurrentCoinNum;
+        s.Run("click Button_Gift");
+        s.Run("wait 1");
+        Assert.Contains("Text_FromName  [text=\"Cid\"]", s.Run("show EmailItem(Clone)#1"));   // the gift alone, before the local offers
+        s.Run("click EmailItem(Clone)#1/Button_RecieveGift");
+        s.Run("wait 1");
+        Assert.Equal(coins + 100, Data.CurrentCoinNum);
+        s.Run("pause on");
+        s.Run("pause off");
+        s.Run("wait 0.1");
+        Assert.Empty(manager.GiftList);
+    }
 }

@@ -47,4 +47,34 @@ public class StartTests
         Assert.Contains("Text_Num  [text=\"5000\"]", s.Run("show AssetItem_Coin"));
         Assert.Contains("Text_name  [text=\"Guest ", s.Run("show TopBar"));
     }
+
+    [Fact]
+    public void AFailedDatabaseReadStopsTheLoadingAndKeepsTheCopy()
+    {
+        string data = TestGame.NewDataDir();
+        var s = TestGame.Start(dataDir: data);
+        s.Run("wait 6");
+        string copy = System.IO.Path.Combine(data, "SniperShootData.db");
+        long size = new System.IO.FileInfo(copy).Length;
+        System.IO.File.Delete(System.IO.Path.Combine(UnityEngine.Application.streamingAssetsPath, "SniperShootData.db"));
+        LoadingOnces.Instance.LoadingStep = 0;   // as Splash loads it
+        LoadingOnces.Instance.dbManager.LoadGameData();
+        s.Run("wait 0.1");
+        Assert.True(LoadingOnces.Instance.LoadingDataWrong);
+        Assert.Equal(0, LoadingOnces.Instance.LoadingStep);
+        Assert.Equal(size, new System.IO.FileInfo(copy).Length);
+    }
+
+    [Fact]
+    public void ACloudLoadThatCannotOpenTheSaveAnswersWithNoData()
+    {
+        var s = TestGame.Start();
+        s.Run("wait 6");
+        bool answered = false;
+        GoogleManager.Instance.ConfigGameServices();
+        GoogleManager.Instance._loadFromCloudCallBack = saved => answered = saved == null;
+        GoogleManager.Instance.LoadFromCloud();
+        s.Run("wait 0.1");
+        Assert.True(answered);
+    }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity; not available here), as a sign-in
 // service on which no account is signed in: Init succeeds, login answers cancelled with an error, and
 // every Graph call, app request and share answers with that error. Each answer comes asynchronously,
-// in the next frame, after its Update calls (UnityEngine.Engine.Updated).
+// in the next frame, after its Update calls (UnityEngine.Engine.Updated). Only a test may sign an account in
+// (FB.SignInForTest), whose Graph calls then answer with the data that the test gives; a new start signs it out.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,10 +34,22 @@ namespace Facebook.Unity
         public IEnumerable<string> To { get { return null; } }
     }
 
+    class SignedInResult : IGraphResult
+    {
+        public string Error { get { return null; } }
+        public bool Cancelled { get { return false; } }
+        public IDictionary<string, object> ResultDictionary { get; set; }
+        public Texture2D Texture { get { return null; } }
+    }
+
     public static class FB
     {
+        static Func<string, HttpMethod, IDictionary<string, object>> graphForTest;
+        static FB() => Engine.Booted += () => graphForTest = null;
+        public static void SignInForTest(Func<string, HttpMethod, IDictionary<string, object>> graph) => graphForTest = graph;
+
         public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn { get { return false; } }
+        public static bool IsLoggedIn { get { return graphForTest != null; } }
 
         public static void Init(InitDelegate onInitComplete = null)
         {
@@ -50,6 +63,7 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
+            if (graphForTest != null) { Answer(callback, new SignedInResult { ResultDictionary = graphForTest(query, method) }); return; }
             Answer(callback, new NotSignedInResult());
         }
 

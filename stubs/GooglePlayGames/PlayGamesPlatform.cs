@@ -1,7 +1,7 @@
 // Stand-in for the Google Play Games plugin 0.9.x (GooglePlayGames, GooglePlayGames.OurUtils; Google's game services,
 // not available here): no Google account is signed in on this device. Authenticate answers false on a later frame,
 // the local user is never authenticated, there is no server auth code or picture, and the saved-game client answers
-// every request with an authentication error. Activate makes the platform Unity's active Social platform.
+// every request with an authentication error (a read of no save throws, as the plugin's does). Activate makes the platform Unity's active Social platform.
 using System;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
@@ -48,7 +48,11 @@ namespace GooglePlayGames
                 PlayGamesHelperObject.RunOnGameThread(() => callback(SavedGameRequestStatus.AuthenticationError, default(T)));
 
             public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) => Fail(callback);
-            public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback) => Fail(completedCallback);
+            public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+            {
+                if (metadata == null) throw new ArgumentNullException(nameof(metadata));
+                Fail(completedCallback);
+            }
             public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) => Fail(callback);
         }
     }

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         public byte[] bytes { get; } = new byte[0];
         public string error { get; }
@@ -19,6 +19,8 @@ namespace UnityEngine
             else if (!File.Exists(path)) error = "Couldn't open file " + path;
             else { bytes = File.ReadAllBytes(path); texture = new Texture2D(1, 1) { name = Path.GetFileNameWithoutExtension(path) }; }
         }
+
+        public void Dispose() { }
 
         public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
     }

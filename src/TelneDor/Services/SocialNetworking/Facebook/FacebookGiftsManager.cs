@@ -150,6 +150,7 @@ namespace TelneDor.Services.SocialNetworking.Facebook
         {
             if (gifts.ContainsKey(giftId))
             {
+                claimedRequestIds.Add(giftId);
                 gifts.Remove(giftId);
             }
         }
@@ -290,15 +291,28 @@ namespace TelneDor.Services.SocialNetworking.Facebook
                             text = text.Replace("\"", string.Empty);
                         }
                         Request request = new Request();
-                        // Enum.Parse throws on any name that is not a RequestType member, which
-                        // ends processing of the whole batch inside this callback.
-                        request.requesType = (RequestType)Enum.Parse(typeof(RequestType), text);
+                        // A request whose data is not a RequestType name is skipped, and the rest
+                        // of the batch goes on.
+                        if (!Enum.TryParse(text, out request.requesType))
+                        {
+                            return;
+                        }
                         request.Id = ((!dict.ContainsKey("id")) ? null : (dict["id"] as string));
+                        // A claimed request whose server delete has not taken effect yet is not
+                        // taken in again.
+                        if (this.claimedRequestIds.Contains(request.Id))
+                        {
+                            return;
+                        }
                         request.message = ((!dict.ContainsKey("message")) ? null : (dict["message"] as string));
-                        // Received requests are keyed by request id, so a repeated refresh
+                        // Received gifts are keyed by request id, so a repeated refresh
                         // overwrites rather than duplicates. A missing id gives a null key, which
-                        // Dictionary rejects with an exception.
-                        this.gifts[request.Id] = request;
+                        // Dictionary rejects with an exception. Asks go to requests, below.
+                        request.IsAskfor = request.requesType < RequestType.SentDiamonds;
+                        if (!request.IsAskfor)
+                        {
+                            this.gifts[request.Id] = request;
+                        }
                         string text3 = (!dict.ContainsKey("created_time")) ? null : (dict["created_time"] as string);
                         if (!string.IsNullOrEmpty(text3))
                         {
@@ -312,6 +326,11 @@ namespace TelneDor.Services.SocialNetworking.Facebook
                             Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
                             request.fromId = ((!dictionary.ContainsKey("id")) ? null : (dictionary["id"] as string));
                             request.fromName = (dictionary.ContainsKey("name") ? (dictionary["name"] as string) : null);
+                        }
+                        // Asks are keyed by the asking friend's id, as ClaimRequest looks them up.
+                        if (request.IsAskfor && request.fromId != null)
+                        {
+                            this.requests[request.fromId] = request;
                         }
 
                         Debug.Log(string.Concat(new object[]
@@ -534,8 +553,8 @@ namespace TelneDor.Services.SocialNetworking.Facebook
             {
                 return null;
             }
-            // The local entry is removed before the delete result is known, so a failed delete can
-            // bring it back on the next Refresh.
+            // The local entry is removed before the delete result is known; Refresh skips the
+            // claimed id while the server still returns it.
             this.claimedRequestIds.Add(request.Id);
             this.facebook.Delete(request.Id, null);
             this.gifts.Remove(facebookId);
