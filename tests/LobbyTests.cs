@@ -154,6 +154,18 @@ public class LobbyTests
     }
 
     [Fact]
+    public void TheGoogleSignInCallbackSeesThePlayerSignedIn()
+    {
+        var s = Lobby();
+        GooglePlayGames.PlayGamesPlatform.SignInForTest();
+        GoogleManager.Instance.ConfigGameServices();
+        bool signedIn = false;
+        GoogleManager.Instance.Login(false, ok => signedIn = ok && GoogleManager.Instance.Authenticated);
+        s.Run("wait 0.1");
+        Assert.True(signedIn);
+    }
+
+    [Fact]
     public void ChoosingChineseAsksThenStoresItAndRelocalizesTheOpenWindows()
     {
         string data = TestGame.NewDataDir();

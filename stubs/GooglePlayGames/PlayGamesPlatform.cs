@@ -1,7 +1,9 @@
 // Stand-in for the Google Play Games plugin 0.9.x (GooglePlayGames, GooglePlayGames.OurUtils; Google's game services,
 // not available here): no Google account is signed in on this device. Authenticate answers false on a later frame,
 // the local user is never authenticated, there is no server auth code or picture, and the saved-game client answers
-// every request with an authentication error (a read of no save throws, as the plugin's does). Activate makes the platform Unity's active Social platform.
+// every request with an authentication error (a read of no save throws, as the plugin's does). Activate makes the
+// platform Unity's active Social platform. Only a test may sign an account in (SignInForTest): Authenticate then
+// answers true and the local user is authenticated.
 using System;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
@@ -16,7 +18,9 @@ namespace GooglePlayGames
     {
         static PlayGamesPlatform instance;
         // A new app start has Unity's own Social platform active again.
-        static PlayGamesPlatform() => Engine.Booted += () => { instance = null; Social.Active = new Local(); };
+        static PlayGamesPlatform() => Engine.Booted += () => { instance = null; signedInForTest = false; Social.Active = new Local(); };
+        static bool signedInForTest;
+        public static void SignInForTest() => signedInForTest = true;
 
         public static bool DebugLogEnabled { get; set; }
         public static PlayGamesPlatform Instance => instance ?? (instance = new PlayGamesPlatform());
@@ -30,13 +34,13 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        public ILocalUser localUser { get; } = new SignedOutUser();
+        public ILocalUser localUser => signedInForTest ? (ILocalUser)new SignedInUser() : new SignedOutUser();
         public ISavedGameClient SavedGame { get; } = new SignedOutSavedGameClient();
         // Real-time multiplayer needs a signed-in player (and Google has since shut it down): nothing connects.
         public IRealTimeMultiplayerClient RealTime => null;
 
         public void Authenticate(Action<bool, string> callback, bool silent) =>
-            PlayGamesHelperObject.RunOnGameThread(() => callback(false, "No Google account is signed in"));
+            PlayGamesHelperObject.RunOnGameThread(() => callback(signedInForTest, signedInForTest ? "" : "No Google account is signed in"));
 
         public string GetServerAuthCode() => null;
         public string GetUserImageUrl() => null;

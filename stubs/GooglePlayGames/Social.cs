@@ -17,6 +17,12 @@ namespace UnityEngine.SocialPlatforms
         public string userName => "";
     }
 
+    internal class SignedInUser : ILocalUser
+    {
+        public bool authenticated => true;
+        public string userName => "Player";
+    }
+
     internal class Local : ISocialPlatform { public ILocalUser localUser { get; } = new SignedOutUser(); }
 }
 
