@@ -481,12 +481,12 @@ public class LuckDrawTypePlane : MonoBehaviour {
     private void CreateItems () {
         var item = ResourceManager.GetInstance ().GetLuckDrawItem ();
         for (int i = 0; i < 8; i++) {
-            var obj = Instantiate (item);
-            obj.transform.SetParent (_dailyLuckDrawItemParent);
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localEulerAngles = new Vector3 (0, 0, -45 * i);
-            _luckDrawItemList.Add (obj);
+            var luckDrawItem = Instantiate (item);
+            luckDrawItem.transform.SetParent (_dailyLuckDrawItemParent);
+            luckDrawItem.transform.localScale = Vector3.one;
+            luckDrawItem.transform.localPosition = Vector3.zero;
+            luckDrawItem.transform.localEulerAngles = new Vector3 (0, 0, -45 * i);
+            _luckDrawItemList.Add (luckDrawItem);
         }
     }
 
