@@ -75,10 +75,10 @@ public class Package : UIBaseWindow, EventListener
         {
             _packGoodsTypeList.Add(packGoodsTypItem.GetComponent<PackageGoodsItemTypeToggle>());
         }
-        Transform packageGoodsType = GameUtility.FindDeepChild(this.gameObject, "PackageTypeGrid");
-        foreach (Transform packGoodsTypItem in packageGoodsType)
+        Transform packageTypeGrid = GameUtility.FindDeepChild(this.gameObject, "PackageTypeGrid");
+        foreach (Transform packTypeItem in packageTypeGrid)
         {
-            _packItemTypeList.Add(packGoodsTypItem.GetComponent<PackageItemTypeToggle>());
+            _packItemTypeList.Add(packTypeItem.GetComponent<PackageItemTypeToggle>());
         }
         _goodsItemGrid = GameUtility.FindDeepChild<ToggleGroup>(this.gameObject, "GoodsItemGrid");
         _text_ModelPrice = GameUtility.FindDeepChild<Text>(this.gameObject, "Text_ModelPrice");
@@ -408,7 +408,7 @@ public class Package : UIBaseWindow, EventListener
         List<PackageItemInfo> list = new List<PackageItemInfo>();
         foreach (PackageItemInfo pif in _packType2PackaItemInfo[_currentPackageItemType])
         {
-            if (_currentGoodsItemType != GoodsType.Owned && (AssetType)pif.costAssetType == (AssetType)_currentGoodsItemType)
+            if (_currentGoodsItemType != GoodsType.Owned && pif.costAssetType == (AssetType)_currentGoodsItemType)
             {
                 list.Add(pif);
             }
