@@ -19,7 +19,7 @@ public class ShopItem : MonoBehaviour {
     private Image _addRewardImg;
     private Text _addRewardTxt;
     private Text _oldNumTxt;
-    private GameObject _particlePrefab;
+    private GameObject _particleObj;
     private ShopItemInfo _shopItemInfo;
     private Image shingingImg;
     private bool isProp = false;
@@ -31,7 +31,7 @@ public class ShopItem : MonoBehaviour {
         _iconImg = GameUtility.FindDeepChild<Image>(gameObject, "Image_Icon");
         _costImg = GameUtility.FindDeepChild<Image>(gameObject, "Image_AssetIcon");
         _buyBtn = GameUtility.FindDeepChild<Button>(gameObject, "Button_BuyBtn");
-        _particlePrefab = GameUtility.FindDeepChild(gameObject, "Particle").gameObject;
+        _particleObj = GameUtility.FindDeepChild(gameObject, "Particle").gameObject;
         shingingImg = GameUtility.FindDeepChild<Image>(gameObject, "Image_Shining");
         _firstButTips = GameUtility.FindDeepChild<Text>(gameObject, "Text_FirsrtBuyTips");
         _addRewardImg= GameUtility.FindDeepChild<Image>(gameObject, "Image_AddReward");
@@ -125,8 +125,7 @@ public class ShopItem : MonoBehaviour {
     /// </summary>
     public void SetParticleState(bool isShow)
     {
-        bool isS = isProp ? false : isShow;
-        _particlePrefab.gameObject.SetActive(isS);
+        _particleObj.gameObject.SetActive(isProp ? false : isShow);
     }
 
     /// <summary>
@@ -224,10 +223,10 @@ public class ShopItem : MonoBehaviour {
                 UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(addCoin,ShopBeSoldType.Coin,null,true);
                 break;
             case ShopBeSoldType.Diamond:
-                int addDagut = isAlreadyBuy ? _shopItemInfo.soldNum + (int)(_shopItemInfo.soldNum * (_shopItemInfo.awardNum / 100f)) : _shopItemInfo.soldNum * 2;
-                GamePlayData.Instance.AddDiamondNum(addDagut);
+                int addDiamond = isAlreadyBuy ? _shopItemInfo.soldNum + (int)(_shopItemInfo.soldNum * (_shopItemInfo.awardNum / 100f)) : _shopItemInfo.soldNum * 2;
+                GamePlayData.Instance.AddDiamondNum(addDiamond);
                 UIMainController.GetInstance().HttpPush(UIType.RecieveRewardPlane);
-                UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(addDagut,ShopBeSoldType.Diamond,null,true);
+                UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(addDiamond,ShopBeSoldType.Diamond,null,true);
                 break;
             case ShopBeSoldType.Prop_Stamina:
                 PlayFabManager.instance.WritePlayerEvent(Analytics.useProp + "_Stamina");
