@@ -258,14 +258,14 @@ public class LeaderBoard : UIBaseWindow
     {
         for (int i = 0; i < num; i++)
         {
-            LeaderBoardItem obj = Instantiate(_leaderBoardItemPrefab);
-            obj.gameObject.transform.localPosition = Vector3.zero;
+            LeaderBoardItem leaderBoardItem = Instantiate(_leaderBoardItemPrefab);
+            leaderBoardItem.gameObject.transform.localPosition = Vector3.zero;
             // Position is zeroed before reparenting, then scale and rotation are reset to undo any
             // prefab or parent transform.
-            obj.transform.SetParent(_leaderBoardItemParent);
-            obj.gameObject.transform.localScale = Vector3.one;
-            obj.gameObject.transform.localEulerAngles = Vector3.zero;
-            _allLeaderBoardItemList.Add(obj);
+            leaderBoardItem.transform.SetParent(_leaderBoardItemParent);
+            leaderBoardItem.gameObject.transform.localScale = Vector3.one;
+            leaderBoardItem.gameObject.transform.localEulerAngles = Vector3.zero;
+            _allLeaderBoardItemList.Add(leaderBoardItem);
         }
     }
 
