@@ -131,7 +131,7 @@ public class PackPropItem : MonoBehaviour {
 			{
 				// With 5 or more hearts the stamina prop is not consumed and a dialog is shown; the
 				// use event is logged only when the prop is consumed.
-				if(GamePlayData.Instance.RedHeartNum >= 5)
+				if(GamePlayData.Instance.RedHeartNum >= GameConfig.redHeartNum)
 				{
 					if(UIMainController.GetInstance() != null)
 					{
