@@ -84,10 +84,10 @@ public class SelfInfo : UIBaseWindow {
 		
 		
 		// No network games gives 0% rather than a division by zero.
-		float _networkWinPercent = GamePlayData.Instance.NetworkPlayNum == 0? 0: ((float)GamePlayData.Instance.NetworkWinNum)/((float)GamePlayData.Instance.NetworkPlayNum);
+		float _networkWinPercent = GamePlayData.Instance.NetworkPlayNum == 0? 0: ((float)GamePlayData.Instance.NetworkWinNum)/GamePlayData.Instance.NetworkPlayNum;
 		
 		// Not guarded like the line above; a TotalSingleLevel of zero gives a non-numeric result.
-		float _singlelevelWinPercent = (float) GamePlayData.Instance.CurrentSingleLevel / (float)GamePlayData.Instance.TotalSingleLevel;
+		float _singlelevelWinPercent = (float) GamePlayData.Instance.CurrentSingleLevel / GamePlayData.Instance.TotalSingleLevel;
 		
 		// For example 3 wins of 4 games shows "3/4( 75% )".
 		string _networkPlayTimesStr = GamePlayData.Instance.NetworkWinNum + string.Empty + "/" + GamePlayData.Instance.NetworkPlayNum + string.Empty + "( "+  (_networkWinPercent * 100).ToString("f0") + "%" + " )";
