@@ -30,9 +30,9 @@ public class GoldCoinHeap : MonoBehaviour
         repeatRate = 0.05f;
         animationList.Clear();
         AddItemToAnimationList();
-        foreach(GameObject obj in animationList)
+        foreach(GameObject coin in animationList)
         {
-            obj.transform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
+            coin.transform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         }
 
         InvokeRepeating("DoAnimation", delayTime, repeatRate);
@@ -45,9 +45,9 @@ public class GoldCoinHeap : MonoBehaviour
         repeatRate = 0.05f;
         animationList.Clear();
         AddItemToAnimationList();
-        foreach(GameObject obj in animationList)
+        foreach(GameObject coin in animationList)
         {
-            obj.transform.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            coin.transform.GetComponent<Image>().color = new Color(1, 1, 1, 1);
         }
 
         InvokeRepeating("DoAnimation", delayTime, repeatRate);
@@ -60,11 +60,10 @@ public class GoldCoinHeap : MonoBehaviour
     /// </summary>
     void DoAnimation()
     {
-        int count = animationList.Count;
-        int index = UnityEngine.Random.Range(0, count);
-        GameObject obj = animationList[index];
-        animationList.Remove(obj);
-        var tween = obj.GetComponent<Image>().DOFade(isIn ? 1 : 0, duration);
+        int index = UnityEngine.Random.Range(0, animationList.Count);
+        GameObject coin = animationList[index];
+        animationList.Remove(coin);
+        var tween = coin.GetComponent<Image>().DOFade(isIn ? 1 : 0, duration);
         tween.SetEase(Ease.Linear);
         if(animationList.Count < 1)
         {
@@ -75,9 +74,9 @@ public class GoldCoinHeap : MonoBehaviour
 
     void AddItemToAnimationList()
     {
-        foreach(Transform obj in transform)
+        foreach(Transform child in transform)
         {
-            animationList.Add(obj.gameObject);
+            animationList.Add(child.gameObject);
         }
     }
 
