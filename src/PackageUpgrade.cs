@@ -132,22 +132,22 @@ public class PackageUpgrade : UIBaseWindow
     {
         // Text 10 is the default, so Null, the reward types and unknown values fall back to the
         // same text as Force.
-        string str = _stringTranslateDic[10].strings[_gameLanguage];
+        string attributeStr = _stringTranslateDic[10].strings[_gameLanguage];
         switch (type)
         {
             case AddAttribute.Null:
                 break;
             case AddAttribute.Force:
-                str = _stringTranslateDic[10].strings[_gameLanguage];
+                attributeStr = _stringTranslateDic[10].strings[_gameLanguage];
                 break;
             case AddAttribute.ReboundTime:
-                str = _stringTranslateDic[42].strings[_gameLanguage];
+                attributeStr = _stringTranslateDic[42].strings[_gameLanguage];
                 break;
             case AddAttribute.WindResistance:
-                str = _stringTranslateDic[11].strings[_gameLanguage];
+                attributeStr = _stringTranslateDic[11].strings[_gameLanguage];
                 break;
             case AddAttribute.Enlarge:
-                str = _stringTranslateDic[12].strings[_gameLanguage];
+                attributeStr = _stringTranslateDic[12].strings[_gameLanguage];
                 break;
             case AddAttribute.WinRewardAdd:
                 break;
@@ -156,6 +156,6 @@ public class PackageUpgrade : UIBaseWindow
             default:
                 break;
         }
-        return str;
+        return attributeStr;
     }
 }
