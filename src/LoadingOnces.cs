@@ -241,11 +241,11 @@ public class LoadingOnces : MonoBehaviour {
     void OnGUI() {
         if (GameConfig.isShowFps) {//显示FPS帧数
 
-            GUIStyle bb = new GUIStyle();
-            bb.normal.background = null;    //这是设置背景填充的
-            bb.normal.textColor = new Color(1.0f, 0.5f, 0.0f);   //设置字体颜色的
-            bb.fontSize = 40;       //当然，这是字体大小
-              GUI.Label(new Rect(140, 0, 200, 200), "FPS: " + m_FPS.ToString("f2"), bb);
+            GUIStyle fpsStyle = new GUIStyle();
+            fpsStyle.normal.background = null;    //这是设置背景填充的
+            fpsStyle.normal.textColor = new Color(1.0f, 0.5f, 0.0f);   //设置字体颜色的
+            fpsStyle.fontSize = 40;       //当然，这是字体大小
+              GUI.Label(new Rect(140, 0, 200, 200), "FPS: " + m_FPS.ToString("f2"), fpsStyle);
 
         }
     }
