@@ -11,7 +11,7 @@ public class SingleLevelButton : MonoBehaviour
 {
 	private bool _isLocked = true;
 
-	private Image _levelStateSprite;
+	private Image _levelStateImage;
 
 
 	public Image _lineImage;
@@ -104,7 +104,7 @@ public class SingleLevelButton : MonoBehaviour
 		_btnClickAnimator = GetComponentInChildren<Animator> ();
 		_numberImagePrefab = GameUtility.FindDeepChild<Image> (gameObject, "Image_Number");
 		_lineImage = GameUtility.FindDeepChild<Image> (gameObject, "Image_Line");
-		_levelStateSprite = GameUtility.FindDeepChild<Image> (gameObject, "Image_LevelState");
+		_levelStateImage = GameUtility.FindDeepChild<Image> (gameObject, "Image_LevelState");
 		_lockImage = GameUtility.FindDeepChild<Image> (gameObject, "Image_Lock");
 		_starImg = GameUtility.FindDeepChild<Image> (gameObject, "Image_Star");
 		_numParent = _numberImagePrefab.transform.parent;
@@ -212,7 +212,7 @@ public class SingleLevelButton : MonoBehaviour
 	private void SetLevelIndexImageState()
 	{
 		_frameState = (_levelIndex < _currentLevel) ? 1 : ((_currentLevel == _levelIndex) ? 2 : 3);
-		_levelStateSprite.sprite = ResourceManager.GetInstance ().GetLevelStateSprite (_frameState);
+		_levelStateImage.sprite = ResourceManager.GetInstance ().GetLevelStateSprite (_frameState);
 
 		_isLocked = _currentLevel < _levelIndex;
 		_numParent.gameObject.SetActive (!_isLocked);
@@ -237,16 +237,16 @@ public class SingleLevelButton : MonoBehaviour
 			allNumImageList.Add (_numberImagePrefab);
 
 			for (int i = 1; i < currentNumberCount; i++) {
-				Image se = Instantiate (_numberImagePrefab, _numberImagePrefab.transform.parent);
+				Image numberImage = Instantiate (_numberImagePrefab, _numberImagePrefab.transform.parent);
 
-				se.rectTransform.SetSiblingIndex (i);
-				se.rectTransform.localScale = Vector2.one;
-				se.rectTransform.localEulerAngles = Vector2.zero;
-				se.rectTransform.sizeDelta = numberSize;
+				numberImage.rectTransform.SetSiblingIndex (i);
+				numberImage.rectTransform.localScale = Vector2.one;
+				numberImage.rectTransform.localEulerAngles = Vector2.zero;
+				numberImage.rectTransform.sizeDelta = numberSize;
 				// Digits sit side by side one width apart; with two digits the second starts at
 				// -15 + 29.5 = 14.5.
-				se.rectTransform.anchoredPosition = new Vector2 (startPos.x + numberSize.x * i, startPos.y);
-				allNumImageList.Add (se);
+				numberImage.rectTransform.anchoredPosition = new Vector2 (startPos.x + numberSize.x * i, startPos.y);
+				allNumImageList.Add (numberImage);
 			}
 
 			//遍历关卡数对对应图的遍历
