@@ -86,7 +86,7 @@ public class Set : UIBaseWindow
         // The knob sits at x zero when off and is shifted right by its own width when on; a 40
         // wide knob moves to x 40.
         RectTransform img = btn.transform.Find("Image_IsOn").GetComponent<RectTransform>();
-        img.anchoredPosition = isOn ? new Vector2(img.sizeDelta.x, 0) : (Vector2)Vector2.zero;
+        img.anchoredPosition = isOn ? new Vector2(img.sizeDelta.x, 0) : Vector2.zero;
     }     
     void OnLickGameAndParticleBtn()
     { 

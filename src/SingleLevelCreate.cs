@@ -65,7 +65,7 @@ public class SingleLevelCreate : MonoBehaviour
 			createitem.gameObject.SetActive (true);
 			createitem.transform.localScale = Vector3.one;
 			createitem.transform.localEulerAngles = Vector3.zero;
-			createitem.GetComponent<RectTransform> ().anchoredPosition = (Vector2)new Vector3 (_startPos.x + startSpace, _startPos.y + downSpace, 0);
+			createitem.GetComponent<RectTransform> ().anchoredPosition = new Vector3 (_startPos.x + startSpace, _startPos.y + downSpace, 0);
 			// The direction must be set before LevelIndex, because assigning the index draws the
 			// line.
 			createitem.SetLineDirection = starDirection;

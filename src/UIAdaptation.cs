@@ -11,7 +11,7 @@ public class UIAdaptation : MonoBehaviour
     void Start()
     {
         //Get Aspect Ratio of device
-        float aspectRatio = (float)Screen.width / (float)Screen.height;
+        float aspectRatio = (float)Screen.width / Screen.height;
 
         // This runs once in Start, so a later change of screen shape is not re-applied.
         CanvasScaler canvasScaler = transform.GetComponent<CanvasScaler>();//scaler component

@@ -40,7 +40,7 @@ public class UIMainController : MonoBehaviour {
 
         if (!LoadingOnces.Instance)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("LoadingOnce/LoadingOnce")) as GameObject;
+            GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("LoadingOnce/LoadingOnce"));
             go.name = "LoadingOnces";
         }
     }
