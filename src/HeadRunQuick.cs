@@ -44,12 +44,11 @@ public class HeadRunQuick : MonoBehaviour
 
     private void CreateHeadImgRunAnimation()
     {
-        float time = duration;
         // Picks whichever image is still on screen, taking a y below -10 as parked below the view,
         // to scroll it up 170. The other image follows 170 below it.
         RectTransform targetTrans = (_firstImg.rectTransform.anchoredPosition.y) < -10f ? _secondImg.rectTransform : _firstImg.rectTransform;
         RectTransform otherTrans = targetTrans == _firstImg.rectTransform ? _secondImg.rectTransform : _firstImg.rectTransform;
-        _runTweener = targetTrans.DOLocalMoveY(170f, time).SetEase(Ease.Linear);
+        _runTweener = targetTrans.DOLocalMoveY(170f, duration).SetEase(Ease.Linear);
         _runTweener.SetLoops(1);
         _runTweener.SetEase(Ease.Linear);
         _runTweener.OnComplete(() =>
