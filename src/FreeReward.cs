@@ -162,7 +162,7 @@ public class FreeReward : UIBaseWindow
         {
             _freeGetBtn.GetComponent<Image>().material = null;
             _freeTipsTxt.text = _stringTranslateDic[8].strings[_gameLanguage];
-            _freeNumAndTimeTxt.text = 500 + _stringTranslateDic[1].strings[_gameLanguage];
+            _freeNumAndTimeTxt.text = freeCoinNum + _stringTranslateDic[1].strings[_gameLanguage];
             isCanFreeGetCoin = true;
         }
         else
