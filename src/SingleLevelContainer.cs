@@ -52,9 +52,9 @@ public class SingleLevelContainer : MonoBehaviour
             // clicks above the neighbouring page.
             if (createIndex == 20)
             {
-                Canvas c = item.gameObject.AddComponent<Canvas>();
-                c.overrideSorting = true;
-                c.sortingOrder = 15;
+                Canvas canvas = item.gameObject.AddComponent<Canvas>();
+                canvas.overrideSorting = true;
+                canvas.sortingOrder = 15;
                 item.gameObject.AddComponent<GraphicRaycaster>();
             }
 
@@ -63,21 +63,21 @@ public class SingleLevelContainer : MonoBehaviour
             {
                 // The copy is laid out as the original's sibling, then parented under it so the
                 // gray image sits exactly on the lit one.
-                Image m_image = Instantiate(image);
-                m_image.rectTransform.parent = image.rectTransform.parent;
-                m_image.rectTransform.localScale = image.rectTransform.localScale;
-                m_image.rectTransform.localPosition = image.rectTransform.localPosition;
-                m_image.rectTransform.localRotation = image.rectTransform.localRotation;
-                m_image.rectTransform.sizeDelta = image.rectTransform.sizeDelta;
-                m_image.rectTransform.parent = image.rectTransform;
+                Image grayImage = Instantiate(image);
+                grayImage.rectTransform.parent = image.rectTransform.parent;
+                grayImage.rectTransform.localScale = image.rectTransform.localScale;
+                grayImage.rectTransform.localPosition = image.rectTransform.localPosition;
+                grayImage.rectTransform.localRotation = image.rectTransform.localRotation;
+                grayImage.rectTransform.sizeDelta = image.rectTransform.sizeDelta;
+                grayImage.rectTransform.parent = image.rectTransform;
                 // Corner pieces use gray sprite 2, straight pieces gray sprite 1.
                 if (image.sprite.name.Contains("zhuanjiao"))
                 {
-                    m_image.sprite = ResourceManager.GetInstance().GetSingleLevelGraySprite(2);
+                    grayImage.sprite = ResourceManager.GetInstance().GetSingleLevelGraySprite(2);
                 }
                 else
                 {
-                    m_image.sprite = ResourceManager.GetInstance().GetSingleLevelGraySprite(1);
+                    grayImage.sprite = ResourceManager.GetInstance().GetSingleLevelGraySprite(1);
                 }
 
                 // The lit original stays in place but hidden until UpdateLineState enables it
