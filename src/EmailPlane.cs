@@ -93,15 +93,15 @@ public class EmailPlane : UIBaseWindow
     /// Removes both the row and its gift so a later rebuild does not show the claimed gift again;
     /// the empty notice appears when the last row goes.
     /// </summary>
-    public void RemoveEmailItem(EmailItem et)
+    public void RemoveEmailItem(EmailItem emailItem)
     {
-        if (_emailItemList.Contains(et))
+        if (_emailItemList.Contains(emailItem))
         {
-            _emailItemList.Remove(et);
+            _emailItemList.Remove(emailItem);
         }
-        if (_recieveGiftList.Contains(et.GiftInfo))
+        if (_recieveGiftList.Contains(emailItem.GiftInfo))
         {
-            _recieveGiftList.Remove(et.GiftInfo);
+            _recieveGiftList.Remove(emailItem.GiftInfo);
         }
         _noEmail.gameObject.SetActive(_emailItemList.Count <= 0);
     }
@@ -126,11 +126,11 @@ public class EmailPlane : UIBaseWindow
         Debug.Log("Create Friend Items _friendInfoList  " + _recieveGiftList.Count);
         foreach (Gift item in _recieveGiftList)
         {
-            var _items = Instantiate<EmailItem>(ResourceManager.GetInstance().GetEmailItem());
-            _items.transform.SetParent(_emailItemListParent);
-            _items.transform.localScale = Vector3.one;
-            _items.Init(item);
-            _emailItemList.Add(_items);
+            var emailItem = Instantiate<EmailItem>(ResourceManager.GetInstance().GetEmailItem());
+            emailItem.transform.SetParent(_emailItemListParent);
+            emailItem.transform.localScale = Vector3.one;
+            emailItem.Init(item);
+            _emailItemList.Add(emailItem);
         }
     }
 
