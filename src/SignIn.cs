@@ -72,7 +72,7 @@ public class SignIn : UIBaseWindow
 			_recieveTxt.text = _stringTranslateDic[50].strings[_gameLanguage];
 		}
 		
-		foreach (var obj in _rewardItemList)
+		foreach (var rewardItem in _rewardItemList)
 		{
 			// Items before the count are claimed; the next one is claimable only if today is
 			// unclaimed; the rest are locked. With a count of 2 and no claim today: 0 and 1
@@ -108,16 +108,16 @@ public class SignIn : UIBaseWindow
 			signNum = SignInManager.GetInstance().GetSignInNum();
 			RefreshView();
 			//领取界面触发 并且加写奖励
-			int num = signNum - 1;
-			bool isHasAnotherReward = _rewardItemList[num].isHasAnotherReward;
+			int todayIndex = signNum - 1;
+			bool isHasAnotherReward = _rewardItemList[todayIndex].isHasAnotherReward;
 			List<RewardTyeAndNum> rewardLists = new List<RewardTyeAndNum>();
 			// The first reward and every extra reward are both shown in the popup and granted.
-			rewardLists.Add(new RewardTyeAndNum() { type = _rewardItemList[num].firstType, num = _rewardItemList[num].rewardNum });
-			AddSiginInReward(_rewardItemList[num].firstType, _rewardItemList[num].rewardNum);
-			foreach (var obj in _rewardItemList[num].rewardList)
+			rewardLists.Add(new RewardTyeAndNum() { type = _rewardItemList[todayIndex].firstType, num = _rewardItemList[todayIndex].rewardNum });
+			AddSiginInReward(_rewardItemList[todayIndex].firstType, _rewardItemList[todayIndex].rewardNum);
+			foreach (var reward in _rewardItemList[todayIndex].rewardList)
 			{
-				rewardLists.Add(obj);
-				AddSiginInReward(obj.type, obj.num);
+				rewardLists.Add(reward);
+				AddSiginInReward(reward.type, reward.num);
 			}
 			UIMainController.GetInstance().HttpPush(UIType.RecieveRewardPlane);
 			UIWindowManager.GetInstance().GetWindow(UIType.RecieveRewardPlane).GetComponent<RecieveReward>().Init(rewardLists, null);
