@@ -32,8 +32,8 @@ public class Splash : MonoBehaviour
         if (!LoadingOnces.Instance)
         {
             Debug.Log("Init LoadingOnces LoadingOnce");
-            GameObject spashPrefab = Instantiate(Resources.Load("LoadingOnce/LoadingOnce")) as GameObject;
-            spashPrefab.name = "LoadingOnces";
+            GameObject loadingOnce = Instantiate(Resources.Load("LoadingOnce/LoadingOnce")) as GameObject;
+            loadingOnce.name = "LoadingOnces";
             Debug.Log("Init GamePlayData");
             if (GamePlayData.Instance != null && GamePlayData.Instance.IsRecollectInternet)
             {
