@@ -45,11 +45,11 @@ namespace Sniper.UI.Menus {
 				// Reciprocal of the horizontal span, mapping the left edge to 0 and the right edge
 				// to 1. The vertices must span a nonzero width. With left -50 and right 50 this is
 				// 0.01, so x = 0 maps to 0.5; an Offset of 0.2 makes it 0.3.
-				float uiElementHeight = 1 / (_rightX - _leftX);
+				float inverseWidth = 1 / (_rightX - _leftX);
 				UIVertex uiVertex = new UIVertex();
 				for (int i = 0; i < helper.currentVertCount; i++) {
 					helper.PopulateUIVertex(ref uiVertex, i);
-					uiVertex.color = BlendColor(uiVertex.color, EffectGradient.Evaluate((uiVertex.position.x - _leftX) * uiElementHeight - Offset));
+					uiVertex.color = BlendColor(uiVertex.color, EffectGradient.Evaluate((uiVertex.position.x - _leftX) * inverseWidth - Offset));
 					helper.SetUIVertex(uiVertex, i);
 				}
 				break;
@@ -67,11 +67,11 @@ namespace Sniper.UI.Menus {
 					}
                 }
 				// Same mapping over the vertical span, with the bottom edge at 0 and the top at 1.
-				float uiElementWidth = 1 / (_topY - _bottomY );
+				float inverseHeight = 1 / (_topY - _bottomY );
 				UIVertex uiVertexx = new UIVertex();
 				for (int i = 0; i < helper.currentVertCount; i++) {
 					helper.PopulateUIVertex(ref uiVertexx, i);
-                    uiVertexx.color = BlendColor(uiVertexx.color, EffectGradient.Evaluate((uiVertexx.position.y - _bottomY) * uiElementWidth - Offset));
+                    uiVertexx.color = BlendColor(uiVertexx.color, EffectGradient.Evaluate((uiVertexx.position.y - _bottomY) * inverseHeight - Offset));
                     helper.SetUIVertex(uiVertexx, i);
 				}
 				break;
