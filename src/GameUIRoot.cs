@@ -26,13 +26,13 @@ public class GameUIRoot : MonoBehaviour
     void SetCameraBlurRadius(UIType uiType)
     {
         // The front root is found by name. If it is absent, the render mode is left unchanged.
-        var cam = GameObject.Find("UIRootFront");
-        if (cam == null)
+        var frontRoot = GameObject.Find("UIRootFront");
+        if (frontRoot == null)
         {
             return;
         }
 
-        var canvas = cam.GetComponent<Canvas>();
+        var canvas = frontRoot.GetComponent<Canvas>();
         bool overlap = true;
         // Only FantasyCoinCard draws as an overlay. Every other window type puts the front canvas
         // into camera space.
