@@ -14,9 +14,9 @@ public class BlingImage : MonoBehaviour {
     void Start() {
         foreach (Transform item in transform) {
             _blingImgList.Add(item.GetComponent<Image>());
-            var currentSprite = item.GetComponent<Image>();
+            var currentImage = item.GetComponent<Image>();
             // Subtracting 1 from alpha hides every child image before the first twinkle.
-            currentSprite.color += new Color(0f, 0f, 0f, -1f);
+            currentImage.color += new Color(0f, 0f, 0f, -1f);
         }
 
         StartBlingImg();
@@ -43,9 +43,9 @@ public class BlingImage : MonoBehaviour {
                         if (_blingImgList.Count > 0) {
                             // The next image is picked before this one goes back into the pool, so
                             // it cannot repeat immediately.
-                            var lastRandomItem = GetRandomImg();
+                            var nextImg = GetRandomImg();
                             _blingImgList.Add(targetImg);
-                            StartBlingImg(lastRandomItem);
+                            StartBlingImg(nextImg);
                         }
                         else {
                             // With a single image it is the only choice and keeps twinkling alone.
