@@ -72,7 +72,7 @@ public class SignInItem : MonoBehaviour
         }
         switch (dayState)
         {
-            case 1:
+            case (int)ItemState.Checked:
                 gameObject.GetComponent<Image>().sprite = ResourceManager.GetInstance().GetSignInItemBg(1);
                 gameObject.GetComponent<Image>().material = ResourceManager.GetInstance().GetGrayMaterial();
 
@@ -101,7 +101,7 @@ public class SignInItem : MonoBehaviour
                     gameObject.transform.localScale = Vector3.one;
                 }
                 break;
-            case 2:
+            case (int)ItemState.Tobe:
                 gameObject.GetComponent<Image>().material = null;
                 gameObject.GetComponent<Image>().sprite = ResourceManager.GetInstance().GetSignInItemBg(2);
 
@@ -132,7 +132,7 @@ public class SignInItem : MonoBehaviour
                 // out. SetLoops(-1) repeats it until Kill is called in state 1 or OnDisable.
                 _tweener = transform.DOShakeScale(2.0f, 0.1f, 5, 16f, true).SetEase(Ease.Linear).SetLoops(-1);
                 break;
-            case 3:
+            case (int)ItemState.UnTobe:
                 gameObject.GetComponent<Image>().sprite = ResourceManager.GetInstance().GetSignInItemBg(1);
                 gameObject.GetComponent<Image>().material = null;
 
