@@ -40,8 +40,8 @@ public class UIMainController : MonoBehaviour {
 
         if (!LoadingOnces.Instance)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("LoadingOnce/LoadingOnce"));
-            go.name = "LoadingOnces";
+            GameObject loadingOnce = (GameObject)GameObject.Instantiate(Resources.Load("LoadingOnce/LoadingOnce"));
+            loadingOnce.name = "LoadingOnces";
         }
     }
 
