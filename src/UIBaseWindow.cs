@@ -17,10 +17,10 @@ public abstract class UIBaseWindow : MonoBehaviour
 		}
 	}
 
-	public void InitUI(UIType uiType, UIWindowPanel uiWindow)
+	public void InitUI(UIType uiType, UIWindowPanel windowPanel)
 	{
 		selfUIType = uiType;
-		uiWindowPanel = uiWindow;
+		uiWindowPanel = windowPanel;
 	}
 
 	public virtual void OnWindowEnable()
