@@ -29,8 +29,7 @@ namespace TelneDor.Services.SocialNetworking.Facebook
         {
             get
             {
-                Config config = GetConfig();
-                return config.Enabled;
+                return GetConfig().Enabled;
             }
         }
 
@@ -159,8 +158,8 @@ namespace TelneDor.Services.SocialNetworking.Facebook
         {
             get
             {
-                int dailyRequest = GetConfig().DailyGifts;
-                return (dailyRequest <= 0) ? _dailyGifts : dailyRequest;
+                int dailyGifts = GetConfig().DailyGifts;
+                return (dailyGifts <= 0) ? _dailyGifts : dailyGifts;
             }
         }
 
@@ -313,19 +312,19 @@ namespace TelneDor.Services.SocialNetworking.Facebook
                         {
                             this.gifts[request.Id] = request;
                         }
-                        string text3 = (!dict.ContainsKey("created_time")) ? null : (dict["created_time"] as string);
-                        if (!string.IsNullOrEmpty(text3))
+                        string createdTimeText = (!dict.ContainsKey("created_time")) ? null : (dict["created_time"] as string);
+                        if (!string.IsNullOrEmpty(createdTimeText))
                         {
                             // DateTime.Parse uses the current culture and throws on text it cannot
                             // read.
-                            request.createdTime = DateTime.Parse(text3);
+                            request.createdTime = DateTime.Parse(createdTimeText);
                         }
-                        object obj;
-                        if (dict.TryGetValue("from", out obj))
+                        object fromValue;
+                        if (dict.TryGetValue("from", out fromValue))
                         {
-                            Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-                            request.fromId = ((!dictionary.ContainsKey("id")) ? null : (dictionary["id"] as string));
-                            request.fromName = (dictionary.ContainsKey("name") ? (dictionary["name"] as string) : null);
+                            Dictionary<string, object> fromDict = fromValue as Dictionary<string, object>;
+                            request.fromId = ((!fromDict.ContainsKey("id")) ? null : (fromDict["id"] as string));
+                            request.fromName = (fromDict.ContainsKey("name") ? (fromDict["name"] as string) : null);
                         }
                         // Asks are keyed by the asking friend's id, as ClaimRequest looks them up.
                         if (request.IsAskfor && request.fromId != null)
@@ -425,7 +424,7 @@ namespace TelneDor.Services.SocialNetworking.Facebook
             // synchronously with a failure, its Remove finds nothing and this line still records
             // the friend as on cooldown. The entry expires RequestIntervalHours later, 24 by
             // default.
-            this.outgoingRequests[facebookId] = (AppDateTime.UtcNow + TimeSpan.FromHours((double)GetConfig().RequestIntervalHours));
+            this.outgoingRequests[facebookId] = (AppDateTime.UtcNow + TimeSpan.FromHours(GetConfig().RequestIntervalHours));
         }
 
         public void SendDiamonds(string facebookId, Action<bool> succeeded)
@@ -468,7 +467,7 @@ namespace TelneDor.Services.SocialNetworking.Facebook
             // As with requests, this is written after the send call, so a synchronous failure
             // callback runs before the entry exists. The entry blocks this friend in
             // IsAvailableGift until it expires.
-            this.outgoingGifts[facebookId] = (AppDateTime.UtcNow + TimeSpan.FromHours((double)GetConfig().RequestIntervalHours));
+            this.outgoingGifts[facebookId] = (AppDateTime.UtcNow + TimeSpan.FromHours(GetConfig().RequestIntervalHours));
         }
 
         private void ClaimRequest(string facebookId)
@@ -594,8 +593,7 @@ namespace TelneDor.Services.SocialNetworking.Facebook
             // Rewarded ids are removed from the invite list, so ReferralsJoined no longer reports
             // them and they cannot be collected twice.
             this.sentInviteIds = this.sentInviteIds.Except(referralIds).ToList<string>();
-            int num = this.GiftForReferall(referralIds);
-            return new Gift(GiftType.Diamond, num);
+            return new Gift(GiftType.Diamond, this.GiftForReferall(referralIds));
         }
 
         public void InviteFriends(Action<bool> actionResult)
