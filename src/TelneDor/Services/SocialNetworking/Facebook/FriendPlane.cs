@@ -75,10 +75,10 @@ namespace TelneDor.Services.SocialNetworking.Facebook
             Debug.Log("Create Friend Items _friendInfoList  " + _friendInfoList.Count);
             foreach (IUser item in _friendInfoList)
             {
-                var _items = Instantiate<FriendItem>(ResourceManager.GetInstance().GetFriendItem());
-                _items.transform.SetParent(_friendItemParent);
-                _items.transform.localScale = Vector3.one;
-                _items.Init(item);
+                var friendItem = Instantiate<FriendItem>(ResourceManager.GetInstance().GetFriendItem());
+                friendItem.transform.SetParent(_friendItemParent);
+                friendItem.transform.localScale = Vector3.one;
+                friendItem.Init(item);
             }
         }
 
