@@ -859,10 +859,9 @@ public class ArchiveData
     /// <param name="value">数据的值</param>
     private void SetLocalArchiveData(string key, int value)
     {
-        string localKey = key;
         // PlayerPrefs holds writes in memory until PlayerPrefs.Save or a normal quit, so a crash
         // can lose recent changes.
-        UnityEngine.PlayerPrefs.SetInt(localKey, value);
+        UnityEngine.PlayerPrefs.SetInt(key, value);
     }
 
     /// <summary>
@@ -872,8 +871,7 @@ public class ArchiveData
     /// <param name="value">数据的值</param>
     private void SetLocalArchiveData(string key, float value)
     {
-        string localKey = key;
-        UnityEngine.PlayerPrefs.SetFloat(localKey, value);
+        UnityEngine.PlayerPrefs.SetFloat(key, value);
     }
 
     /// <summary>
@@ -883,8 +881,7 @@ public class ArchiveData
     /// <param name="value">数据的值</param>
     private void SetLocalArchiveData(string key, string value)
     {
-        string localKey = key;
-        UnityEngine.PlayerPrefs.SetString(localKey, value);
+        UnityEngine.PlayerPrefs.SetString(key, value);
     }
 
     /// <summary>
@@ -895,10 +892,9 @@ public class ArchiveData
     /// <returns></returns>
     private int GetLocalArchiveData(string key, int defaultValue)
     {
-        string localKey = key;
         // The default is returned when the key is missing. Read each key with the same type it was
         // written with, since a getter of a different type also returns the default.
-        return UnityEngine.PlayerPrefs.GetInt(localKey, defaultValue);
+        return UnityEngine.PlayerPrefs.GetInt(key, defaultValue);
     }
 
     /// <summary>
@@ -909,8 +905,7 @@ public class ArchiveData
     /// <returns></returns>
     private float GetLocalArchiveData(string key, float defaultValue)
     {
-        string localKey = key;
-        return UnityEngine.PlayerPrefs.GetFloat(localKey, defaultValue);
+        return UnityEngine.PlayerPrefs.GetFloat(key, defaultValue);
     }
 
     /// <summary>
@@ -921,8 +916,7 @@ public class ArchiveData
     /// <returns></returns>
     private string GetLocalArchiveData(string key, string defaultValue)
     {
-        string localKey = key;
-        return UnityEngine.PlayerPrefs.GetString(localKey, defaultValue);
+        return UnityEngine.PlayerPrefs.GetString(key, defaultValue);
     }
 
     private void DeletePrefsValue(string userName)
