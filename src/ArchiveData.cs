@@ -742,10 +742,10 @@ public class ArchiveData
     /// <summary>
     /// 最后一次签到时间
     /// </summary>
-    /// <param name="num"></param>
-    public void SetSignInDateTime(string num)
+    /// <param name="dateTime"></param>
+    public void SetSignInDateTime(string dateTime)
     {
-        SetLocalArchiveData("GetSignInDateTime", num);
+        SetLocalArchiveData("GetSignInDateTime", dateTime);
     }
 
     /// <summary>
@@ -763,10 +763,10 @@ public class ArchiveData
     /// <summary>
     /// 设置宝藏最后一次展示的时间
     /// </summary>
-    /// <param name="num"></param>
-    public void SetSignInLastShowDateTime(string num)
+    /// <param name="dateTime"></param>
+    public void SetSignInLastShowDateTime(string dateTime)
     {
-        SetLocalArchiveData("SignInLastShowDateTime", num);
+        SetLocalArchiveData("SignInLastShowDateTime", dateTime);
     }
 
     /// <summary>
@@ -785,10 +785,10 @@ public class ArchiveData
     /// <summary>
     /// 设置超值礼包最后一次展示的时间
     /// </summary>
-    /// <param name="num"></param>
-    public void SetSpecialBoxShowDateTime(string num)
+    /// <param name="dateTime"></param>
+    public void SetSpecialBoxShowDateTime(string dateTime)
     {
-        SetLocalArchiveData("SpecialBoxShowDateTime", num);
+        SetLocalArchiveData("SpecialBoxShowDateTime", dateTime);
     }
 
     /// <summary>
@@ -919,9 +919,9 @@ public class ArchiveData
         return UnityEngine.PlayerPrefs.GetString(key, defaultValue);
     }
 
-    private void DeletePrefsValue(string userName)
+    private void DeletePrefsValue(string key)
     {
-        UnityEngine.PlayerPrefs.DeleteKey(userName);
+        UnityEngine.PlayerPrefs.DeleteKey(key);
     }
     #endregion
 }
