@@ -408,14 +408,12 @@ public class PlayFabManager : MonoBehaviour
 
 	public List<PlayFabPlayerInfo> GetGlobalLeaderBoardInfoList ()
 	{
-		List<PlayFabPlayerInfo> returnList = new List<PlayFabPlayerInfo> (_globalPlayFabLeaderBoardInfos.Values);
-		return returnList;
+		return new List<PlayFabPlayerInfo> (_globalPlayFabLeaderBoardInfos.Values);
 	}
 
 	public List<PlayFabPlayerInfo> GetSelfCountryLeaderBoardInfoList ()
 	{
-		List<PlayFabPlayerInfo> returnList = new List<PlayFabPlayerInfo> (_countryPlayFabLeaderBoardInfos.Values);
-		return returnList;
+		return new List<PlayFabPlayerInfo> (_countryPlayFabLeaderBoardInfos.Values);
 	}
 	 
 	
@@ -588,8 +586,7 @@ public class PlayFabManager : MonoBehaviour
 			update = new StatisticUpdate();
 			update.StatisticName = _selfCountryName;
 			update.Value = updateValue;
-			StatisticUpdate update1 = update;
-			statistics.Add(update1);
+			statistics.Add(update);
 		}
 
 		Debug.Log("UpdatePlayerStatistics    "+_selfCountryName);
