@@ -93,7 +93,7 @@ public class PlayFabManager : MonoBehaviour
 			Splash.Instance.HideOffLineBtn();
 		}
 
-		GetPlayerProfileInfo (result.PlayFabId, delegate(bool isSuccess,GetPlayerProfileResult loginResult) {
+		GetPlayerProfileInfo (result.PlayFabId, delegate(bool isSuccess,GetPlayerProfileResult profileResult) {
 			if (!isSuccess) {
 				LoginCallbackNow (false);
 			}
