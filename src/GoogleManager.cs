@@ -399,8 +399,7 @@ public class GoogleManager : MonoBehaviour {
     #region == byte tools
     byte[] ToBytes(string needToBytesString)
     {
-        byte[] bytes = Encoding.UTF8.GetBytes(needToBytesString);
-        return bytes;
+        return Encoding.UTF8.GetBytes(needToBytesString);
     }
     /// <summary>
     /// read from bytes
@@ -409,9 +408,7 @@ public class GoogleManager : MonoBehaviour {
     /// <returns>string encoded by the message</returns>
     string FromBytes(byte[] bytes)
     {
-        string s = Encoding.UTF8.GetString(bytes);
-
-        return s;
+        return Encoding.UTF8.GetString(bytes);
     }
 
     #endregion
