@@ -454,15 +454,15 @@ public class GoogleManager : MonoBehaviour {
         Debug.Log("      send url       "+PlayGamesPlatform.Instance.GetUserImageUrl());
         // Encoding.Default is used for the outgoing payload while ToBytes uses UTF-8, so the
         // receiver must decode with the matching encoding.
-        byte[] s = Encoding.Default.GetBytes(PlayGamesPlatform.Instance.GetUserImageUrl());
+        byte[] payload = Encoding.Default.GetBytes(PlayGamesPlatform.Instance.GetUserImageUrl());
 
         // Every message is framed with one MessageType byte first and the payload after it, so the
         // receiver can switch on data[0].
-        byte[] data = new byte[s.Length + 1];
+        byte[] data = new byte[payload.Length + 1];
         data[0] = (byte)MessageType.UserIamgeUrl;
-        for (int i = 1; i < s.Length + 1; i++)
+        for (int i = 1; i < payload.Length + 1; i++)
         {
-            data[i] = s[i - 1];
+            data[i] = payload[i - 1];
         }
         RaceManager.SendMessageToParticipantId(true, participantId, data);
     }
@@ -472,13 +472,13 @@ public class GoogleManager : MonoBehaviour {
         // The payload is "weapon@scope@bullet", three ids joined by '@', and the receiver has to
         // split it in that order.
         string sendWeaponMessage = GamePlayData.Instance.CurrentEquipWeaponId + "@" + GamePlayData.Instance.CurrentEquipScopeID + "@" + GamePlayData.Instance.CurrentEquipBulletId  ;
-        byte[] s = Encoding.Default.GetBytes(sendWeaponMessage);
+        byte[] payload = Encoding.Default.GetBytes(sendWeaponMessage);
 
-        byte[] data = new byte[s.Length + 1];
+        byte[] data = new byte[payload.Length + 1];
         data[0] =(byte)MessageType.WeaponInfo;
-        for (int i = 1; i < s.Length + 1; i++)
+        for (int i = 1; i < payload.Length + 1; i++)
         {
-            data[i] = s[i - 1];
+            data[i] = payload[i - 1];
         }
         RaceManager.SendMessageToParticipantId(true, participantId, data);
     }
@@ -516,12 +516,12 @@ public class GoogleManager : MonoBehaviour {
         }
 
         string sendRotation = x.ToString(CultureInfo.InvariantCulture) + "@" + y.ToString(CultureInfo.InvariantCulture);
-        byte[] s = Encoding.Default.GetBytes(sendRotation);
-        byte[] data = new byte[s.Length + 1];
+        byte[] payload = Encoding.Default.GetBytes(sendRotation);
+        byte[] data = new byte[payload.Length + 1];
         data[0] = (byte)MessageType.Rotation;
-        for (int i = 1; i < s.Length + 1; i++)
+        for (int i = 1; i < payload.Length + 1; i++)
         {
-            data[i] = s[i - 1];
+            data[i] = payload[i - 1];
         }
         // This is the only message sent with false as the first argument. Every other message
         // passes true.
@@ -549,13 +549,13 @@ public class GoogleManager : MonoBehaviour {
     {
         // The hit point travels as "x@y@z" text in the invariant culture, which the receiver parses
         // back. The isFired argument is not sent.
-        string s = hitPoint.x.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.y.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.z.ToString(CultureInfo.InvariantCulture);
-        byte[] ss = Encoding.Default.GetBytes(s);
-        byte[] data = new byte[ss.Length + 1];
+        string hitPointText = hitPoint.x.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.y.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.z.ToString(CultureInfo.InvariantCulture);
+        byte[] payload = Encoding.Default.GetBytes(hitPointText);
+        byte[] data = new byte[payload.Length + 1];
         data[0] = (byte)MessageType.IsFirePoint;
-        for (int i = 1; i < ss.Length + 1; i++)
+        for (int i = 1; i < payload.Length + 1; i++)
         {
-            data[i] = ss[i - 1];
+            data[i] = payload[i - 1];
         }
         RaceManager.SendMessageToParticipantId(true, participantId, data);
     }
