@@ -15,7 +15,7 @@ public class ResourceManager
 	/// Created on the first GetInstance call and never replaced, so every cache below lasts as long
 	/// as the program.
 	/// </summary>
-	private static ResourceManager urmIst = null;
+	private static ResourceManager instance = null;
 
 	public string localUIPath = "UIInterface/";
 
@@ -80,11 +80,11 @@ public class ResourceManager
 
 	public static ResourceManager GetInstance()
 	{
-		if (urmIst == null)
+		if (instance == null)
 		{
-			urmIst = new ResourceManager();
+			instance = new ResourceManager();
 		}
-		return urmIst;
+		return instance;
 	}
 
 	public List<AudioClip> GetAllAudioClip()
@@ -100,8 +100,7 @@ public class ResourceManager
 
 	public GameObject[] GetEnemyObjects()
 	{
-		string path = "Game/Enemy/";
-		return Resources.LoadAll<GameObject>(path);
+		return Resources.LoadAll<GameObject>("Game/Enemy/");
 	}
 
 	public GameObject GetParticleBlood()
@@ -118,8 +117,8 @@ public class ResourceManager
 	{
 		// The check ignores case: any name containing "white" gets the shotgun pickup and all
 		// others get the AK47. A null name throws.
-		string text = ((!itemName.ToLower().Contains("white")) ? "PickUp_AK47" : "PickUp_ShootGun");
-		return Resources.Load<GameObject>("Game/PickUpWeapons/" + text);
+		string prefabName = ((!itemName.ToLower().Contains("white")) ? "PickUp_AK47" : "PickUp_ShootGun");
+		return Resources.Load<GameObject>("Game/PickUpWeapons/" + prefabName);
 	}
 
 	public GameObject GetTips()
@@ -141,8 +140,8 @@ public class ResourceManager
 	{
 		TextAsset textAsset = Resources.Load("WeaponDescription/WeaponDescription") as TextAsset;
 		JsonData jsonData = JsonMapper.ToObject<JsonData>(textAsset.text);
-		JsonData jsonData2 = jsonData["weapons"];
-		foreach (JsonData item in (IEnumerable)jsonData2)
+		JsonData weapons = jsonData["weapons"];
+		foreach (JsonData item in weapons)
 		{
 		}
 	}
@@ -163,8 +162,7 @@ public class ResourceManager
 
 	public GameObject GetWindowPrefab(UIType type)
 	{
-		string uIPrefabPath = UIResourceDefines.GetUIPrefabPath(type);
-		return Resources.Load<GameObject>(uIPrefabPath);
+		return Resources.Load<GameObject>(UIResourceDefines.GetUIPrefabPath(type));
 	}
 
 	public Sprite GetBottomBtnSprite(bool isGray)
@@ -288,9 +286,9 @@ public class ResourceManager
 	/// <summary>
 	/// The enum member's name forms the path, so renaming a member breaks its lookup.
 	/// </summary>
-	public Sprite GetAddAttributeSprite(AddAttribute assetType)
+	public Sprite GetAddAttributeSprite(AddAttribute addAttribute)
 	{
-		return Resources.Load<SpriteRenderer>("Package/AddAttribute/" + assetType).sprite;
+		return Resources.Load<SpriteRenderer>("Package/AddAttribute/" + addAttribute).sprite;
 	}
 
 	public GameObject GetHitTarget(string targetName)
@@ -401,15 +399,15 @@ public class ResourceManager
 		return Resources.Load<FriendItem>("Friend/FriendItem");
 	}
 
-	public Sprite GetLuckDrawIcon(LuckDrawRewrdType gt)
+	public Sprite GetLuckDrawIcon(LuckDrawRewrdType rewardType)
 	{
-		return Resources.Load<SpriteRenderer>("LuckDraw/" + gt).sprite;
+		return Resources.Load<SpriteRenderer>("LuckDraw/" + rewardType).sprite;
 	}
 
-	public Sprite GetLuckDrawFrame(int gt, LuckDrawType type)
+	public Sprite GetLuckDrawFrame(int frameIndex, LuckDrawType type)
 	{
-		// Type name then number, for example "Frame_" + type name + "2" when gt is 2.
-		return Resources.Load<SpriteRenderer>("LuckDraw/Frame_" + type.ToString() + gt).sprite;
+		// Type name then number, for example "Frame_" + type name + "2" when frameIndex is 2.
+		return Resources.Load<SpriteRenderer>("LuckDraw/Frame_" + type.ToString() + frameIndex).sprite;
 	}
 
 	public LuckDrawItem GetLuckDrawItem()
