@@ -13,7 +13,7 @@ using System;
 /// </summary>
 public class GameUtility : MonoBehaviour {
     #region 获取赠送金币当前时间是否可以赠送
-    private static GameUtility ist;
+    private static GameUtility instance;
 
     private void Awake()
     {
@@ -22,17 +22,17 @@ public class GameUtility : MonoBehaviour {
 
     public void Init()
     {
-        ist = this;
+        instance = this;
     }
 
     public static GameUtility GetInstance()
     {
-        return ist;
+        return instance;
     }
 
     private void OnDestroy()
     {
-        ist = null;
+        instance = null;
     }
 
     /// <summary>
@@ -128,14 +128,14 @@ public class GameUtility : MonoBehaviour {
     {
         // Children are collected before destroying them. Destroy is deferred to the end of the
         // frame, so all of them are still attached while the loop runs.
-        List<GameObject> ss = new List<GameObject>();
+        List<GameObject> children = new List<GameObject>();
         for (int i = 0; i < tf.childCount; i++)
         {
-            ss.Add(tf.GetChild(i).gameObject);
+            children.Add(tf.GetChild(i).gameObject);
         }
-        foreach (GameObject s in ss)
+        foreach (GameObject child in children)
         {
-            Destroy(s);
+            Destroy(child);
         }
     }
 
@@ -185,8 +185,7 @@ public class GameUtility : MonoBehaviour {
         Debug.Log(string.Format("lastRecieve day{0} hour {1}  minute {2} seconds {3}", lastRecieveTime.Day, lastRecieveTime.Hour, lastRecieveTime.Minute, lastRecieveTime.Second));
         // Available only at or after 06:00 local time, and only if the last claim fell on another
         // day of the month or before 06:00 today.
-        bool isLargeTime = (time.Hour >= 6) && (lastRecieveTime.Day != time.Day || (lastRecieveTime.Day == time.Day && lastRecieveTime.Hour < 6));
-        return isLargeTime;
+        return (time.Hour >= 6) && (lastRecieveTime.Day != time.Day || (lastRecieveTime.Day == time.Day && lastRecieveTime.Hour < 6));
     }
 
     //今天是否可以抽奖幸运转盘
@@ -201,8 +200,7 @@ public class GameUtility : MonoBehaviour {
         System.DateTime lastRecieveTime = GetTimeByTimeStap(ArchiveData.GetInstance().GetLuckDrawServerCoinConvertDate() + "");
         Debug.Log(string.Format("now  day{0} hour {1}  minute {2} seconds {3}", System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second));
         Debug.Log(string.Format("lastRecieve day{0} hour {1}  minute {2} seconds {3}", lastRecieveTime.Day, lastRecieveTime.Hour, lastRecieveTime.Minute, lastRecieveTime.Second));
-        bool isLargeTime = (time.Hour >= 6) && (lastRecieveTime.Date != time.Date || (lastRecieveTime.Date == time.Date && lastRecieveTime.Hour < 6));
-        return isLargeTime;
+        return (time.Hour >= 6) && (lastRecieveTime.Date != time.Date || (lastRecieveTime.Date == time.Date && lastRecieveTime.Hour < 6));
     }
     #endregion
 
@@ -231,17 +229,17 @@ public class GameUtility : MonoBehaviour {
     /// <returns></returns>
     public static string GetLastRecieveFreeCoinStringTime()
     {
-        // a is the unlock time in epoch seconds. The remaining time is clamped at 0. Example:
+        // unlockTime is in epoch seconds. The remaining time is clamped at 0. Example:
         // claim at 1000, now 2800, gives 1800, shown as "00:30:00".
-        int a = freeTimeSeconds + ArchiveData.GetInstance().GetLastRecieveFreeCoinTimeDate();      
+        int unlockTime = freeTimeSeconds + ArchiveData.GetInstance().GetLastRecieveFreeCoinTimeDate();      
         int seconds = freeTimeSeconds;
-        if (a < ConvertDateTimeInt(System.DateTime.Now))
+        if (unlockTime < ConvertDateTimeInt(System.DateTime.Now))
         {
             seconds = 0;            //当前时间>领取时间+冷却时间
         }
         else
         {
-            seconds = a - ConvertDateTimeInt(System.DateTime.Now);      //当前时间<领取时间+冷却时间
+            seconds = unlockTime - ConvertDateTimeInt(System.DateTime.Now);      //当前时间<领取时间+冷却时间
         }
         return SecondToHour(seconds);
     }
@@ -284,22 +282,20 @@ public class GameUtility : MonoBehaviour {
         // Expects "RRGGBB" hex with no '#' prefix, otherwise int.Parse throws. Alpha is always 1.
         // Example: "FF8000" gives r=1, g≈0.502, b=0.
         int colorInt = int.Parse(colorString, System.Globalization.NumberStyles.HexNumber);
-        Color color = new Color
+        return new Color
         {
             a = 1f,
             r = Convert.ToByte((colorInt >> 16) & 255) / 255f,
             g = Convert.ToByte((colorInt >> 8) & 255) / 255f,
             b = Convert.ToByte((colorInt >> 0) & 255) / 255f,
         };
-        return color;
     }
 
     public static Sprite TextureToSprite(Texture texture)
     {
         // The texture must really be a Texture2D. The pivot at Vector2.zero is the bottom-left
         // corner.
-        Sprite sprite = Sprite.Create(texture as Texture2D, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-        return sprite;
+        return Sprite.Create(texture as Texture2D, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
     }
 
     public Texture2D CaptureScreenshot2(Rect rect)
