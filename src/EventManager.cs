@@ -186,8 +186,7 @@ public class EventManager
 	{
 		if (CheckIsCanRemoveListener (eventCode, listener)) {
 			// Same rule as above: the key is kept with a null value once the last handler goes.
-			System.Delegate del = (Action<T>)eventDict [eventCode] - listener;
-			eventDict [eventCode] = del;
+			eventDict [eventCode] = (Action<T>)eventDict [eventCode] - listener;
 		}
 	}
 

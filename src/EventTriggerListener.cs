@@ -107,13 +107,12 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IEventS
 
 	public static void OnToggleValueChangedListener(Toggle toggle, Action<bool> listener, bool isNeedClickAudio = true)
 	{
-		Toggle toggle2 = toggle;
-		if (toggle2 == null)
+		if (toggle == null)
 		{
 			return;
 		}
 		// AddListener stacks: registering twice calls the listener twice per change.
-		toggle2.onValueChanged.AddListener(delegate(bool value)
+		toggle.onValueChanged.AddListener(delegate(bool value)
 		{
 			if (isNeedClickAudio)
 			{
@@ -125,13 +124,12 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IEventS
 
 	public static void OnClickAddListener(Button button, Action listener, bool isNeedClickAudio = true)
 	{
-		Button button2 = button;
-		if (button2 == null)
+		if (button == null)
 		{
 			return;
 		}
 		// A null button is ignored silently. The click sound plays before the listener runs.
-		button2.onClick.AddListener(delegate
+		button.onClick.AddListener(delegate
 		{
 			if (isNeedClickAudio)
 			{
@@ -141,9 +139,8 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IEventS
 		});
 	}
 
-	public static void OnClickAddListener<T>(Button go, Action<T> listener, T p1)
+	public static void OnClickAddListener<T>(Button button, Action<T> listener, T p1)
 	{
-		Button button = go;
 		if (!(button == null))
 		{
 			// p1 is captured when the listener is registered, not when the click happens.
