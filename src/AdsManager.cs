@@ -197,18 +197,18 @@ public class AdsManager : MonoBehaviour
         var options = new ShowOptions();
         options.resultCallback = (ShowResult result) =>
         {
-            bool isCallBack = false;
+            bool isFinished = false;
             // Only a finished view counts as success. Skipped or failed views report false.
             if (result ==  ShowResult.Finished)
             {
-                isCallBack = true;
+                isFinished = true;
             }
             else
             {
-                isCallBack = false;
+                isFinished = false;
             }
 
-            EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<bool,AdsEnum>("On_Event_Ads_WasBeClose", isCallBack, AdsEnum.RewardVideo);
+            EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<bool,AdsEnum>("On_Event_Ads_WasBeClose", isFinished, AdsEnum.RewardVideo);
         };
 
         Advertisement.Show("rewardedVideo", options);
@@ -221,16 +221,16 @@ public class AdsManager : MonoBehaviour
         var options = new ShowOptions();
         options.resultCallback = (ShowResult result) =>
         {
-            bool isCallBack = false;
+            bool isFinished = false;
             if (result == ShowResult.Finished)
             {
-                isCallBack = true;
+                isFinished = true;
             }
             else
             {
-                isCallBack = false;
+                isFinished = false;
             }
-            EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<bool,AdsEnum>("On_Event_Ads_WasBeClose", isCallBack, AdsEnum.Interstitial);
+            EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<bool,AdsEnum>("On_Event_Ads_WasBeClose", isFinished, AdsEnum.Interstitial);
         };
 
         Advertisement.Show("video",options);
