@@ -210,8 +210,8 @@ public class PhotonRaceManager : MonoBehaviour
             Debug.Log("You Just Not In A Room Now");
             return;
         }
-        string isPointDownStatistics = isDown ? "1" : "0";
-        photonInstance.SendMessage_Reliable('E', isPointDownStatistics);
+        string pointDownDes = isDown ? "1" : "0";
+        photonInstance.SendMessage_Reliable('E', pointDownDes);
     }
 
     //开火状态
@@ -236,8 +236,8 @@ public class PhotonRaceManager : MonoBehaviour
             return;
         }
         // The emote goes as its enum integer, so enum values must match on both clients.
-        string towerDes = ((int)fst).ToString();
-        photonInstance.SendMessage_Reliable('H', towerDes);
+        string faceShowDes = ((int)fst).ToString();
+        photonInstance.SendMessage_Reliable('H', faceShowDes);
     }
 
     public void SendWindPower(Vector2 winPower)

@@ -109,9 +109,9 @@ public class RaceManager : RealTimeMultiplayerListener
                         messageData[i - 1] = data[i];
                     }
                     string rotatinStr = System.Text.Encoding.Default.GetString(messageData);
-                    string[] hors = rotatinStr.Split('@');
-                    float hor = float.Parse(hors[0], CultureInfo.InvariantCulture);
-                    float ver = float.Parse(hors[1], CultureInfo.InvariantCulture);
+                    string[] rotations = rotatinStr.Split('@');
+                    float hor = float.Parse(rotations[0], CultureInfo.InvariantCulture);
+                    float ver = float.Parse(rotations[1], CultureInfo.InvariantCulture);
                     Debug.Log(hor + "   rotation   " + ver);
                     if (GameManager.Instance != null)
                     {
@@ -139,10 +139,10 @@ public class RaceManager : RealTimeMultiplayerListener
                         messageData[i - 1] = data[i];
                     }
 
-                    string rotationStr = System.Text.Encoding.Default.GetString(messageData);
+                    string hitPointStr = System.Text.Encoding.Default.GetString(messageData);
 
 
-                    string[] infos = rotationStr.Split('@');
+                    string[] infos = hitPointStr.Split('@');
 
                     Vector3 destPos = new Vector3(Single.Parse(infos[0], CultureInfo.InvariantCulture), Single.Parse(infos[1], CultureInfo.InvariantCulture), Single.Parse(infos[2], CultureInfo.InvariantCulture));
 
