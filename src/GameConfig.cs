@@ -48,15 +48,15 @@ public class GameConfig
     {
         get
         {
-            // The float casts are needed because integer division of width by height would
+            // The float cast is needed because integer division of width by height would
             // truncate the ratio, giving 0 for any portrait screen.
-            if (((float)(UnityEngine.Screen.width) / (float)(UnityEngine.Screen.height)) < 0.565f)
+            if (((float)(UnityEngine.Screen.width) / UnityEngine.Screen.height) < 0.565f)
             {
                 return 750;
             }
             // Example: 1080x1920 gives 0.5625, below the threshold, so the result is 750.
             // 1536x2048 gives 0.75, so the result is 1334 * 0.75 = 1000.5.
-            return 1334 * ((float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height);
+            return 1334 * ((float)UnityEngine.Screen.width / UnityEngine.Screen.height);
         }
     }
 
