@@ -56,9 +56,9 @@ public class Gift
     /// <summary>
     /// Sets only type and count. Id, fromName and message stay null, and isFromServer stays false.
     /// </summary>
-    public Gift(GiftType gt, int count)
+    public Gift(GiftType giftType, int count)
     {
-        GiftType = gt;
+        GiftType = giftType;
         Count = count;
     }
 }

@@ -65,10 +65,10 @@ public class SignInManager {
 
 	private DateTime GetMonday (DateTime t)
 	{
-		int dayOfMonday = (int)t.DayOfWeek;
-		dayOfMonday = dayOfMonday == 0 ? 7 : dayOfMonday;
+		int dayOfWeek = (int)t.DayOfWeek;
+		dayOfWeek = dayOfWeek == 0 ? 7 : dayOfWeek;
 
-		return t.AddDays (1 - dayOfMonday);
+		return t.AddDays (1 - dayOfWeek);
 	}
 
 	private bool NeedClean ()
