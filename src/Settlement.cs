@@ -912,8 +912,8 @@ public class Settlement : UIBaseWindow
 
     bool _isStartCoinNumChanged = false;
 
-    float _v = 0;
-    float _v1 = 0;
+    float _totalCoinVelocity = 0;
+    float _playerCoinVelocity = 0;
 
     Text _winnerTxt;
 
@@ -922,10 +922,10 @@ public class Settlement : UIBaseWindow
         if(_isStartCoinNumChanged)
         {
             // Both values ease over roughly 0.2 s: the total moves toward 0 and the player's count
-            // moves toward _netTotalRewardNum. The _v and _v1 fields carry the SmoothDamp velocity
-            // between frames.
-            _totalCoinChangeNum = Mathf.SmoothDamp( _totalCoinChangeNum , 0 , ref _v , 0.2f);
-            _playerChangeCoinNum = Mathf.SmoothDamp( _playerChangeCoinNum , _netTotalRewardNum , ref _v1 , 0.2f);
+            // moves toward _netTotalRewardNum. The _totalCoinVelocity and _playerCoinVelocity fields
+            // carry the SmoothDamp velocity between frames.
+            _totalCoinChangeNum = Mathf.SmoothDamp( _totalCoinChangeNum , 0 , ref _totalCoinVelocity , 0.2f);
+            _playerChangeCoinNum = Mathf.SmoothDamp( _playerChangeCoinNum , _netTotalRewardNum , ref _playerCoinVelocity , 0.2f);
 
             // SmoothDamp only approaches its target without reaching it. Below 15 both values snap
             // to their final numbers and the count stops. With a 200 prize, the displayed amounts
