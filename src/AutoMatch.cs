@@ -66,8 +66,8 @@ public class AutoMatch : UIBaseWindow
     /// </summary>
     private float _playerChangeCoinNum = 0;
 
-    private float num;
-    private float num2;
+    private float _totalCoinVelocity;
+    private float _playerCoinVelocity;
 
     public float eachTextCharWidth = 42.0f;
 
@@ -452,8 +452,8 @@ public class AutoMatch : UIBaseWindow
         {
             // Both values ease over roughly 0.2 s. The pot climbs toward twice the cost while the
             // stakes drain toward zero.
-            _totalCoinChangeNum = Mathf.SmoothDamp(_totalCoinChangeNum, _currentLevelCostNum * 2, ref num, 0.2f);
-            _playerChangeCoinNum = Mathf.SmoothDamp(_playerChangeCoinNum, 0, ref num2, 0.2f);
+            _totalCoinChangeNum = Mathf.SmoothDamp(_totalCoinChangeNum, _currentLevelCostNum * 2, ref _totalCoinVelocity, 0.2f);
+            _playerChangeCoinNum = Mathf.SmoothDamp(_playerChangeCoinNum, 0, ref _playerCoinVelocity, 0.2f);
             // SmoothDamp only approaches its target, so the count snaps to the exact total once
             // within 10 coins. With a cost of 500 that happens at 990 or more.
             if (_totalCoinChangeNum >= _currentLevelCostNum * 2 - 10)
@@ -538,7 +538,7 @@ public class AutoMatch : UIBaseWindow
         KillStartAnimation();
     }
 
-    AsyncOperation newao;
+    AsyncOperation _sceneLoadOperation;
 
     void AsyncLoad(string sceneName)
     {
@@ -548,16 +548,16 @@ public class AutoMatch : UIBaseWindow
     private IEnumerator AsyncLoadScene(string sceneName)
     {
         Debug.LogWarning("LoadScenes");
-        newao = SceneManager.LoadSceneAsync(sceneName);
+        _sceneLoadOperation = SceneManager.LoadSceneAsync(sceneName);
         yield return new WaitForEndOfFrame();
         // Activation is held back once loading starts, so the players below are created before the
         // game scene becomes active.
-        newao.allowSceneActivation = false;
+        _sceneLoadOperation.allowSceneActivation = false;
         // With activation off, Unity reports progress stopping at 0.9, so that value means loading
         // is done.
-        while (newao.progress < 0.9f)
+        while (_sceneLoadOperation.progress < 0.9f)
         {
-            Debug.LogWarning(newao.progress);
+            Debug.LogWarning(_sceneLoadOperation.progress);
             yield return new WaitForEndOfFrame();
         }
         Debug.LogWarning("CreateTargetPlayer");
@@ -579,6 +579,6 @@ public class AutoMatch : UIBaseWindow
         }
         yield return new WaitForSeconds(2f);
         Debug.LogWarning("allowSceneActivation");
-        newao.allowSceneActivation = true;
+        _sceneLoadOperation.allowSceneActivation = true;
     }
 }
