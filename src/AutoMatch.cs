@@ -568,14 +568,12 @@ public class AutoMatch : UIBaseWindow
             LocalPlayer localPlayer = GameObject.Instantiate(ResourceManager.GetInstance().GetLocalPlayer());
             Debug.LogWarning("CreateTargetPlayer1");
             GamePlayData.Instance.networkPlayer = localPlayer;
-            LocalPlayer selfLocalPlayer = GameObject.Instantiate(ResourceManager.GetInstance().GetLocalPlayer());
-            GamePlayData.Instance.selfLocalPlayer = selfLocalPlayer;
+            GamePlayData.Instance.selfLocalPlayer = GameObject.Instantiate(ResourceManager.GetInstance().GetLocalPlayer());
             Debug.LogWarning("CreateTargetPlayer2");
         }
         else
         {
-            LocalPlayer selfLocalPlayer = PhotonRaceManager.instance.photonInstance.CreatePlayer("LocalPlayer_Net").GetComponent<LocalPlayer>();
-            GamePlayData.Instance.selfLocalPlayer = selfLocalPlayer;
+            GamePlayData.Instance.selfLocalPlayer = PhotonRaceManager.instance.photonInstance.CreatePlayer("LocalPlayer_Net").GetComponent<LocalPlayer>();
         }
         yield return new WaitForSeconds(2f);
         Debug.LogWarning("allowSceneActivation");
