@@ -304,7 +304,7 @@ public class GamingPlane : UIBaseWindow
 
         selfScoreTxt.color = Color.white;
         networkScoreTxt.color = Color.white;
-        var sequence = _roundResult.transform.DOScaleX(1, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
+        _roundResult.transform.DOScaleX(1, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
         {
             AudioManager.instance.PlayEffect(SoundType.Sound_MedalTake);
             selfScoreTxt.text = selfContent;
@@ -413,9 +413,9 @@ public class GamingPlane : UIBaseWindow
         targetCup.rectTransform.localEulerAngles = Vector3.zero;
         targetCup.gameObject.SetActive(true);
         targetCup.transform.localScale = Vector3.zero;
-        var positonSequence = targetCup.rectTransform.DOScale(1.3f, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
+        targetCup.rectTransform.DOScale(1.3f, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
         {
-            var overSequence = targetCup.rectTransform.DOScale(0.9f, 0.2f).SetEase(Ease.Linear);
+            targetCup.rectTransform.DOScale(0.9f, 0.2f).SetEase(Ease.Linear);
         });
         StartCoroutine(DelayTimeCallBack(0.8f, () =>
         {
@@ -430,7 +430,7 @@ public class GamingPlane : UIBaseWindow
                 Vector3 currentV3Position = targetMovePosition.x < 0 ? _networkSniperTop.GetNetWorkNextCupPosition() : _networkSniperTop.GetSelfNextCupPosition();
                 // The cup is hidden and the callback is run only when the move ends, so chained
                 // cups never overlap.
-                var tweener2 = targetCup.rectTransform.DOMove(currentV3Position, duationTime).SetEase(Ease.Linear).OnComplete(() =>
+                targetCup.rectTransform.DOMove(currentV3Position, duationTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     targetCup.gameObject.SetActive(false);
                     if (callBack != null)
@@ -438,7 +438,7 @@ public class GamingPlane : UIBaseWindow
                         callBack();
                     }
                 });
-                var tweener3 = targetCup.rectTransform.DOScale(Vector3.one * 0.5f, duationTime).SetEase(Ease.Linear);
+                targetCup.rectTransform.DOScale(Vector3.one * 0.5f, duationTime).SetEase(Ease.Linear);
             }));
 
         }));
