@@ -125,7 +125,7 @@ public class LocalPlayer : MonoBehaviour
     private void Start()
     {
         // The countdown lasts 25 s in network fights and 10 s otherwise.
-        _totalWaitTime = GamePlayData.Instance.GetGameMode() == GameMode.NetWorkFight ? 25 : 10;
+        _totalWaitTime = GamePlayData.Instance.GetGameMode() == GameMode.NetWorkFight ? GameConfig.networkWaitForFire : GameConfig.singleWaitForFire;
     }
 
 
