@@ -570,8 +570,8 @@ public class GameManager : MonoBehaviour
             // updates.
             if (x != 0 || y != 0)
             {
-                _nowPlayPlayer._xNum.Enqueue(x);
-                _nowPlayPlayer._yNum.Enqueue(y);
+                _nowPlayPlayer._xRotationQueue.Enqueue(x);
+                _nowPlayPlayer._yRotationQueue.Enqueue(y);
 
             }
         }

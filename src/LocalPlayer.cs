@@ -79,14 +79,14 @@ public class LocalPlayer : MonoBehaviour
     private bool _isCanSmoothRotate;
     private float _x_RotationNum;
     private float _y_RotationNum;
-    private float _refNum;
+    private float _rotationVelocity;
     private float _nextCheckTime;
     float smooth = 1.5f;
     Tweener parentRotate;
     Tweener childRotate;
 
-    public Queue<float> _xNum = new Queue<float>();
-    public Queue<float> _yNum = new Queue<float>();
+    public Queue<float> _xRotationQueue = new Queue<float>();
+    public Queue<float> _yRotationQueue = new Queue<float>();
     [HideInInspector]
     public float networkPlayerRotateTargetX;
     [HideInInspector]
@@ -163,14 +163,14 @@ public class LocalPlayer : MonoBehaviour
         {
             if (isAI && isStartRotate)
             {
-                Vector3 tarVecs = aiLookTarget - transform.position;
-                Quaternion lookRotation = Quaternion.LookRotation(tarVecs);
+                Vector3 targetDirection = aiLookTarget - transform.position;
+                Quaternion lookRotation = Quaternion.LookRotation(targetDirection);
                 // Each frame it turns a fixed fraction of the remaining angle: 5%, or 8% for
                 // headshot AI.
                 transform.localRotation = Quaternion.Slerp(transform.localRotation, lookRotation, angleSpeed);
                 // The AI counts as aligned under 0.1 degrees. A headshot AI then goes back to
                 // swaying, and a pending shot is fired once.
-                if (Vector3.Angle(tarVecs, transform.forward) < 0.1f)
+                if (Vector3.Angle(targetDirection, transform.forward) < 0.1f)
                 {
                     _isNeedTarget = true;
                     isStartRotate = false;
@@ -195,12 +195,12 @@ public class LocalPlayer : MonoBehaviour
                 transform.Rotate(Vector3.up * (Time.deltaTime * maxX * speeds)); //摆动 上下
                 transform.GetChild(0).transform.Rotate(Vector3.left * (Time.deltaTime * maxY * speeds));
             }
-            // Plays back one queued pitch and one yaw per frame. Only _xNum is counted, so both
-            // queues must be filled in pairs.
-            if (!isAI && isNetworkPlayer && isCanStartNetworkplayerRotate && _xNum.Count > 0)
+            // Plays back one queued pitch and one yaw per frame. Only _xRotationQueue is counted, so
+            // both queues must be filled in pairs.
+            if (!isAI && isNetworkPlayer && isCanStartNetworkplayerRotate && _xRotationQueue.Count > 0)
             {
-                transform.localEulerAngles = new Vector3(0, _yNum.Dequeue(), 0);
-                transform.GetChild(0).transform.localEulerAngles = new Vector3(_xNum.Dequeue(), 0, 0);
+                transform.localEulerAngles = new Vector3(0, _yRotationQueue.Dequeue(), 0);
+                transform.GetChild(0).transform.localEulerAngles = new Vector3(_xRotationQueue.Dequeue(), 0, 0);
             }
             // Pitch and yaw are reported each frame for the on-screen display.
             if (gameObject.activeSelf && GamingPlane.Instance != null)
@@ -216,8 +216,8 @@ public class LocalPlayer : MonoBehaviour
     {
         _isCanSmoothRotate = false;
         _timeToNetworkPlayerRotation.Clear();
-        _xNum.Clear();
-        _yNum.Clear();
+        _xRotationQueue.Clear();
+        _yRotationQueue.Clear();
     }
     public void AddNetworkPlayerRotation(Vector2 rotation)
     {
@@ -225,21 +225,21 @@ public class LocalPlayer : MonoBehaviour
         // All-zero rotations are dropped and never queued.
         if (rotation.x == 0 && rotation.y == 0) return;
 
-        RotationStruct temp;
-        temp = new RotationStruct();
-        temp.rotation = rotation;
-        temp.recieveMessageTime = GameUtility.ConvertDateTimeInt_MillSeconds(DateTime.Now);
+        RotationStruct receivedRotation;
+        receivedRotation = new RotationStruct();
+        receivedRotation.rotation = rotation;
+        receivedRotation.recieveMessageTime = GameUtility.ConvertDateTimeInt_MillSeconds(DateTime.Now);
         if (_timeToNetworkPlayerRotation.Count > 0)
         {
             // The interval is measured from the oldest queued message, not from the previous one.
             // Example: oldest at 1000 ms and this one at 1300 ms gives 0.3 s.
-            temp.rotateTime = (temp.recieveMessageTime - _timeToNetworkPlayerRotation.Peek().recieveMessageTime) / 1000f;
+            receivedRotation.rotateTime = (receivedRotation.recieveMessageTime - _timeToNetworkPlayerRotation.Peek().recieveMessageTime) / 1000f;
         }
         else
         {
-            temp.rotateTime = 0.1f;
+            receivedRotation.rotateTime = 0.1f;
         }
-        _timeToNetworkPlayerRotation.Enqueue(temp);
+        _timeToNetworkPlayerRotation.Enqueue(receivedRotation);
         ChcekIsCanStartSmoothRotation();
     }
 
@@ -271,8 +271,8 @@ public class LocalPlayer : MonoBehaviour
     {
         if (_isCanSmoothRotate)
         {
-            _x_RotationNum = Mathf.SmoothDamp(_x_RotationNum, targetRotationStruct.rotation.x, ref _refNum, targetRotationStruct.rotateTime);
-            _y_RotationNum = Mathf.SmoothDamp(_y_RotationNum, targetRotationStruct.rotation.y, ref _refNum, targetRotationStruct.rotateTime);
+            _x_RotationNum = Mathf.SmoothDamp(_x_RotationNum, targetRotationStruct.rotation.x, ref _rotationVelocity, targetRotationStruct.rotateTime);
+            _y_RotationNum = Mathf.SmoothDamp(_y_RotationNum, targetRotationStruct.rotation.y, ref _rotationVelocity, targetRotationStruct.rotateTime);
 
             transform.localEulerAngles = new Vector3(0, _y_RotationNum, 0);
             transform.GetChild(0).transform.localEulerAngles = new Vector3(_x_RotationNum, 0, 0);
@@ -583,23 +583,23 @@ public class LocalPlayer : MonoBehaviour
     /// Converts Euler angles to signed values: yaw above 40 and pitch above 30 have 360 subtracted,
     /// e.g. 350 becomes -10. Smaller values pass unchanged.
     /// </summary>
-    float GetSelfRotateNum(bool isX, float num)
+    float GetSelfRotateNum(bool isX, float angle)
     {
         if (!isX)
         {
-            if (num > 40 && num < 360)
+            if (angle > 40 && angle < 360)
             {
-                num -= 360;
+                angle -= 360;
             }
-            return num;
+            return angle;
         }
         else
         {
-            if (num > 30 && num < 360)
+            if (angle > 30 && angle < 360)
             {
-                num -= 360;
+                angle -= 360;
             }
-            return num;
+            return angle;
         }
 
     }
