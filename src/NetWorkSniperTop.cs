@@ -280,11 +280,10 @@ public class NetWorkSniperTop : MonoBehaviour {
         _nowScoreVsTxt.text = string.Format("{0}:{1}", selfPlayerPoint + " ", " " + networkPlayerPoint);
         if (score > 0) {
             if (GameManager.Instance._hitTargetModelType == HitTagetModelType.Circle || GameManager.Instance._hitTargetModelType == HitTagetModelType.Human) {
-                int tempScore = score;
                 StartCoroutine(DelayTimeCallBack(1f, () => {
                     // In the battle round a different sound variant with the NoPoints suffix is
                     // played.
-                    AudioManager.instance.PlayEffect((GameManager.Instance.CurrentGameState != GameState.BattleRound) ? "Sound_Points_" + tempScore : string.Format("Sound_Points_{0}_NoPoints", tempScore));
+                    AudioManager.instance.PlayEffect((GameManager.Instance.CurrentGameState != GameState.BattleRound) ? "Sound_Points_" + score : string.Format("Sound_Points_{0}_NoPoints", score));
                    
                 }));
             }
@@ -306,14 +305,12 @@ public class NetWorkSniperTop : MonoBehaviour {
     /// 显示表情
     /// </summary>
     public void ShowFace(bool isSelf, FaceShowType face) {
-		FaceShowType ft = face;
-		string faceName = System.Enum.GetName(typeof(FaceShowType), ft);
         if (isSelf) {
             _selfPlayerShowFace.gameObject.SetActive(true);
-            _selfPlayerShowFace.GetComponentInChildren<ShowFaceItem>().ShowFaceShop(ft);
+            _selfPlayerShowFace.GetComponentInChildren<ShowFaceItem>().ShowFaceShop(face);
         } else {
             _networkPlayerShowFace.gameObject.SetActive(true);
-            _networkPlayerShowFace.GetComponentInChildren<ShowFaceItem>().ShowFaceShop(ft);
+            _networkPlayerShowFace.GetComponentInChildren<ShowFaceItem>().ShowFaceShop(face);
         }
     }
 
