@@ -54,7 +54,7 @@ public class LocalSniperTop : MonoBehaviour {
         for (int i = 0; i < _starList.Count; i++) {
             // Places each star along the bar in proportion to its threshold over the third
             // threshold, e.g. thresholds 100/200/400 on a 600-wide bar give x = 150, 300 and 600.
-            _starList[i].transform.parent.GetComponent<RectTransform>().anchoredPosition = new Vector2((float)(_eachStarTargetScore[i] / (float)_lgi.eachStarTargetScore[2]) * _scoreImage_Slider.rectTransform.sizeDelta.x, 0);
+            _starList[i].transform.parent.GetComponent<RectTransform>().anchoredPosition = new Vector2(_eachStarTargetScore[i] / (float)_lgi.eachStarTargetScore[2] * _scoreImage_Slider.rectTransform.sizeDelta.x, 0);
         }
     }
 
@@ -66,7 +66,7 @@ public class LocalSniperTop : MonoBehaviour {
         _bulletNum--;
         // Fill is score over the third threshold; once the score passes it, fillAmount clamps at
         // 1.
-        _scoreImage_Slider.fillAmount = (float)(_nowScore / (float)_lgi.eachStarTargetScore[2]);
+        _scoreImage_Slider.fillAmount = _nowScore / (float)_lgi.eachStarTargetScore[2];
         _nowScoreTxt.text = _nowScore + "/" + _lgi.eachStarTargetScore[2];
         // Clamps at zero so further calls after the last bullet never show a negative count.
         _bulletNum = _bulletNum <= 0 ? 0 : _bulletNum;
@@ -81,10 +81,8 @@ public class LocalSniperTop : MonoBehaviour {
 
         if (getScoreNum > 0) {
             if(GameManager.Instance._hitTargetModelType == HitTagetModelType.Circle || GameManager.Instance._hitTargetModelType == HitTagetModelType.Human) {
-                // Copies the score so the delayed sound uses this shot's value.
-                int tempGetScoreNum = getScoreNum;
                 StartCoroutine(DelayTimeCallBack(1f, () => {
-                    AudioManager.instance.PlayEffect("Sound_Points_" + tempGetScoreNum);
+                    AudioManager.instance.PlayEffect("Sound_Points_" + getScoreNum);
                      
                 }));
             }
