@@ -67,8 +67,8 @@ public class TurnTips : MonoBehaviour {
             MatchPlayerInfo matchPlayerInfo = GamePlayData.Instance.GetNetworkMatchEnemyPlayerInfo();
             _headRawImage.sprite = matchPlayerInfo.headSprite;
 			// Long opponent names are cut to six characters to fit the banner.
-			string tempName = matchPlayerInfo.playerName.Length > 6 ? matchPlayerInfo.playerName.Substring (0, 6) : matchPlayerInfo.playerName;
-            _turnTipsTxt.text = "<size=25>" + tempName + "'s</size>\n" + "Turn";
+			string shortName = matchPlayerInfo.playerName.Length > 6 ? matchPlayerInfo.playerName.Substring (0, 6) : matchPlayerInfo.playerName;
+            _turnTipsTxt.text = "<size=25>" + shortName + "'s</size>\n" + "Turn";
         }
     }
 
