@@ -19,8 +19,8 @@ public class ShowFaceItem : MonoBehaviour {
     }
     //展示表情
     public void ShowFaceShop(FaceShowType fst ) {
-        string tempStr = System.Enum.GetName(typeof(FaceShowType), fst);
-        _faceImg.sprite = ResourceManager.GetInstance().GetFaceShow(tempStr);
+        string faceName = System.Enum.GetName(typeof(FaceShowType), fst);
+        _faceImg.sprite = ResourceManager.GetInstance().GetFaceShow(faceName);
         // Parent scale is zeroed before restarting so the pop-in always begins from nothing.
         base.transform.parent.localScale = Vector3.zero;
         _parentAnimation.DORestart(false);
