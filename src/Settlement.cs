@@ -885,7 +885,6 @@ public class Settlement : UIBaseWindow
         int _l_OwnScore = localSettlementInfo.getScore;
         int _l_GoldScore = localSettlementInfo.localGameLevelInfo.eachStarTargetScore[2];
         int _l_SilverScore = localSettlementInfo.localGameLevelInfo.eachStarTargetScore[1];
-        int _l_BronzeScore = localSettlementInfo.localGameLevelInfo.eachStarTargetScore[0];
 
         // A score below the silver target gets bronze even if it is also below the bronze target,
         // because the bronze target is never checked.
