@@ -25,16 +25,16 @@ public class LoadScenesManager  {
         SceneManager.LoadScene (sceneName);
 	}
 
-    AsyncOperation newao;
+    AsyncOperation _sceneLoadOperation;
 	public void AsyncLoadScene(string sceneName)
     {
         AsyncLoad(sceneName);
 	}
     void AsyncLoad(string sceneName)
     {
-        // Activation is allowed, so the scene switches as soon as loading finishes. newao keeps
-        // only the latest request.
-        newao = SceneManager.LoadSceneAsync(sceneName);
-        newao.allowSceneActivation = true;
+        // Activation is allowed, so the scene switches as soon as loading finishes.
+        // _sceneLoadOperation keeps only the latest request.
+        _sceneLoadOperation = SceneManager.LoadSceneAsync(sceneName);
+        _sceneLoadOperation.allowSceneActivation = true;
     }
 }

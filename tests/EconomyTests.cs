@@ -3,7 +3,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 using static TestGame;
 
-/// <summary>Shop, package, props and hearts, special gift box and the reward popup (issue 9).</summary>
+/// <summary>Shop, package, props and hearts, special gift box and the reward popup.</summary>
 public class EconomyTests
 {
     static GamePlayData Data => GamePlayData.Instance;
