@@ -379,7 +379,7 @@ public class GameManager : MonoBehaviour
     ///<summary>
     private void CreateScenesModel(string sceneName)
     {
-        GameObject scene = Instantiate(ResourceManager.GetInstance().GetSceneModel(sceneName), _environmentTrans) as GameObject;
+        GameObject scene = Instantiate(ResourceManager.GetInstance().GetSceneModel(sceneName), _environmentTrans);
         switch (sceneName)
         {
             //森林
@@ -410,7 +410,7 @@ public class GameManager : MonoBehaviour
     //创建标靶模型
     private void CreateTargetModel(string targetName)
     {
-        GameObject target = Instantiate(ResourceManager.GetInstance().GetHitTarget(targetName)) as GameObject;
+        GameObject target = Instantiate(ResourceManager.GetInstance().GetHitTarget(targetName));
         targetModelRootTransform = target.transform;
     }
     //创建玩家模型
@@ -913,7 +913,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    GameObject prefab = Instantiate(GetHittedHoleObj(_hitTargetModelType)) as GameObject;
+                    GameObject prefab = Instantiate(GetHittedHoleObj(_hitTargetModelType));
                     prefab.transform.transform.position = _hitted.point;
                     prefab.transform.parent = hit.transform;
                     // The hole size depends on the match's hit material, either 65 or 45
@@ -930,7 +930,7 @@ public class GameManager : MonoBehaviour
 
                     if (_nowPlayPlayer != null && _nowPlayPlayer.gunFireInstance._bulletHitParticlePrefab != null)
                     {
-                        GameObject hittedbulletparticle = Instantiate(_nowPlayPlayer.gunFireInstance._bulletHitParticlePrefab) as GameObject;
+                        GameObject hittedbulletparticle = Instantiate(_nowPlayPlayer.gunFireInstance._bulletHitParticlePrefab);
                         hittedbulletparticle.transform.parent = hit.transform;
                         hittedbulletparticle.transform.position = _hitted.point;
                         hittedbulletparticle.gameObject.SetActive(true);

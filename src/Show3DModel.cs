@@ -115,7 +115,7 @@ public class Show3DModel : MonoBehaviour {
 		
 		if(!isContain)
 		{
-			_show3Dmodel = (GameObject)Instantiate(ResourceManager.GetInstance().GetPackageItem(_pacakItemInfo.itemModelName),_l_showPackageTypeTransParent) ;
+			_show3Dmodel = Instantiate(ResourceManager.GetInstance().GetPackageItem(_pacakItemInfo.itemModelName),_l_showPackageTypeTransParent) ;
 			_createdShow3DModel.Add(_pacakItemInfo.packageType.ToString() + _pacakItemInfo.itemId, _show3Dmodel);
 		}
 		// The holder is reactivated and its StartAnimation restarted from time 0 after a 0.02
