@@ -489,12 +489,12 @@ public class GameManager : MonoBehaviour
             // A value from 1 to 99 above 30 lets the local player open. That is 69 of the 99
             // values, so against the computer opponent the local player shoots first about 70% of
             // the time.
-            int isSelf = UnityEngine.Random.Range(1, 100);
+            int firstShooterRoll = UnityEngine.Random.Range(1, 100);
 
-            _nowPlayPlayer = isSelf > 30 ? selfPlayer : networkPlayer;
+            _nowPlayPlayer = firstShooterRoll > 30 ? selfPlayer : networkPlayer;
             _nowPlayPlayer.gameObject.SetActive(true);
 
-            Debug.Log(isSelf + "        " + (isSelf > 99) + "     " + _nowPlayPlayer.name);
+            Debug.Log(firstShooterRoll + "        " + (firstShooterRoll > 99) + "     " + _nowPlayPlayer.name);
             if (_nowPlayPlayer != selfPlayer)
             {
                 AIPreparePlayer();
@@ -913,20 +913,20 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    GameObject prefab = Instantiate(GetHittedHoleObj(_hitTargetModelType));
-                    prefab.transform.transform.position = _hitted.point;
-                    prefab.transform.parent = hit.transform;
+                    GameObject bulletHole = Instantiate(GetHittedHoleObj(_hitTargetModelType));
+                    bulletHole.transform.transform.position = _hitted.point;
+                    bulletHole.transform.parent = hit.transform;
                     // The hole size depends on the match's hit material, either 65 or 45
                     // millionths of the parent's scale.
-                    prefab.transform.localScale = _hittedType == TargetHittedType.Iron ? Vector3.one * 65 * 0.000001f : Vector3.one * 45 * 0.000001f;
-                    prefab.gameObject.SetActive(true);
+                    bulletHole.transform.localScale = _hittedType == TargetHittedType.Iron ? Vector3.one * 65 * 0.000001f : Vector3.one * 45 * 0.000001f;
+                    bulletHole.gameObject.SetActive(true);
                     hit.transform.GetComponentInParent<HitTarget>().HitPoint = hit.point;
                     isCircleTarget = hit.transform.GetComponentInParent<HitTarget>().isCircleTarget;
-                    prefab.transform.localEulerAngles = new Vector3(90f, 0, 0);
+                    bulletHole.transform.localEulerAngles = new Vector3(90f, 0, 0);
                     // The decal sits at a small local z offset, and the offset differs between
                     // circle targets and other targets.
-                    prefab.transform.localPosition = new Vector3(prefab.transform.localPosition.x,
-                        prefab.transform.localPosition.y, isCircleTarget ? 0.0002f : 0.00185f);
+                    bulletHole.transform.localPosition = new Vector3(bulletHole.transform.localPosition.x,
+                        bulletHole.transform.localPosition.y, isCircleTarget ? 0.0002f : 0.00185f);
 
                     if (_nowPlayPlayer != null && _nowPlayPlayer.gunFireInstance._bulletHitParticlePrefab != null)
                     {
