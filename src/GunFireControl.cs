@@ -118,16 +118,16 @@ public class GunFireControl : MonoBehaviour
         // forward by (0.022, -0.022, 0).
         Vector3 fireDir = _sceneCamera.transform.forward + windPower;
         ray = new Ray(_sceneCamera.transform.position, fireDir);
-        // RaycastAll returns hits in no set order, so they are sorted before hitThs[0] is treated
+        // RaycastAll returns hits in no set order, so they are sorted before hits[0] is treated
         // as the first hit.
-        RaycastHit[] hitThs = Physics.RaycastAll(ray);
+        RaycastHit[] hits = Physics.RaycastAll(ray);
         // When nothing is hit, no bullet spawns, but the sound and the fired event below still
         // run.
-        if (hitThs.Length > 0)
+        if (hits.Length > 0)
         {
-            hitThs = SortByPosition(hitThs);
+            hits = SortByPosition(hits);
 
-            _hitPoint = hitThs[0].point;
+            _hitPoint = hits[0].point;
             float bulletSpeed = 1.0f;
             if (GameManager.Instance.selfPlayer != null)
             {
@@ -137,13 +137,13 @@ public class GunFireControl : MonoBehaviour
             }
             bulletSpeed = bulletSpeed > 16 ? 16f : bulletSpeed;
 
-            Debug.Log(hitThs[0].transform.name);
+            Debug.Log(hits[0].transform.name);
                 GameObject bulletObject = Instantiate(_bulletPrefab);
                 bulletObject.gameObject.SetActive(true);
 
                 bulletObject.transform.position = _firePositionTrans.transform.position;
 
-                bulletObject.GetComponent<GunBullet>().SetHittedMessage(_firePositionTrans.transform.position, hitThs, bulletSpeed, this);
+                bulletObject.GetComponent<GunBullet>().SetHittedMessage(_firePositionTrans.transform.position, hits, bulletSpeed, this);
 
                 _targetPos = _hitPoint;
 
@@ -176,10 +176,10 @@ public class GunFireControl : MonoBehaviour
 
         // Aims from the muzzle straight at the given point, with no wind.
         ray = new Ray(_firePositionTrans.transform.position, targetPosition - _firePositionTrans.transform.position);
-        RaycastHit[] hitThs = Physics.RaycastAll(ray);
-        if (hitThs.Length > 0)
+        RaycastHit[] hits = Physics.RaycastAll(ray);
+        if (hits.Length > 0)
         {
-            hitThs = SortByPosition(hitThs);
+            hits = SortByPosition(hits);
 
             float bulletSpeed = 1.0f;
             GameObject bulletObject = Instantiate(_bulletPrefab);
@@ -187,9 +187,9 @@ public class GunFireControl : MonoBehaviour
 
             bulletObject.transform.position = _firePositionTrans.transform.position;
 
-            bulletObject.GetComponent<GunBullet>().SetHittedMessage(_firePositionTrans.transform.position, hitThs, bulletSpeed, this);
+            bulletObject.GetComponent<GunBullet>().SetHittedMessage(_firePositionTrans.transform.position, hits, bulletSpeed, this);
 
-            _targetPos = hitThs[0].point;
+            _targetPos = hits[0].point;
 
             bulletObject.transform.LookAt(_targetPos);
 
@@ -197,7 +197,7 @@ public class GunFireControl : MonoBehaviour
 
             if (GameManager.Instance != null)
             {
-                _hitPoint = hitThs[0].point;
+                _hitPoint = hits[0].point;
                 GameManager.Instance.PlayerFire(_hitPoint, _firePositionTrans.transform.position);
                 PlayerFireFirstStep(_firePositionTrans.transform.position);
             }
@@ -258,13 +258,13 @@ public class GunFireControl : MonoBehaviour
     {
         // Each step adds 3.5 * 0.02 = 0.07. Starting from 0.01, about 15 steps reach the cap of 1,
         // and the waits shorten as time speeds up.
-        float ss = (Time.timeScale) + timeScaleAddSpeed  * 0.02f;
+        float newTimeScale = (Time.timeScale) + timeScaleAddSpeed  * 0.02f;
 
-        ss = ss > 1 ? 1 : ss;
+        newTimeScale = newTimeScale > 1 ? 1 : newTimeScale;
 
-        Time.timeScale = ss;
+        Time.timeScale = newTimeScale;
 
-        if (ss < 1)
+        if (newTimeScale < 1)
         {
             Invoke("AddTimeScale", 0.01f);
         }
@@ -384,21 +384,20 @@ public class GunFireControl : MonoBehaviour
     }
 
 
-    RaycastHit[] SortByPosition(RaycastHit[] hitTh)
+    RaycastHit[] SortByPosition(RaycastHit[] hits)
     {
-        List<RaycastHit> __hitThs = new List<RaycastHit>();
-        foreach (RaycastHit h in hitTh)
+        List<RaycastHit> hitList = new List<RaycastHit>();
+        foreach (RaycastHit h in hits)
         {
-            __hitThs.Add(h);
+            hitList.Add(h);
         }
 
         // Orders hits by ascending world z, matching GunBullet's z-only arrival test.
-        __hitThs.Sort(delegate (RaycastHit hit, RaycastHit hit2) {
+        hitList.Sort(delegate (RaycastHit hit, RaycastHit hit2) {
             return hit.point.z.CompareTo(hit2.point.z);
         });
 
-        RaycastHit[] h_Ts = __hitThs.ToArray();
-        return h_Ts;
+        return hitList.ToArray();
     }
 
     public void CameraShake()
