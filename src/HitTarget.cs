@@ -175,9 +175,9 @@ public class HitTarget : MonoBehaviour {
             if (GamePlayData.Instance.SelfOneBulletShootScore == 12) {
                 // Rolls from 21 to 90 give 12 with the head-shot flag, and rolls above 90 give 10.
                 // A roll of 20 or less falls through to the checks below.
-                int isTwinkle = Random.Range(1, 100);
-                if (isTwinkle > 20) {
-                    if (isTwinkle > 90) {
+                int headShotRoll = Random.Range(1, 100);
+                if (headShotRoll > 20) {
+                    if (headShotRoll > 90) {
                         return 10;
                     }
                     GameManager.Instance.networkPlayer.isHeadShoot = true;
@@ -188,8 +188,8 @@ public class HitTarget : MonoBehaviour {
 
         //if both players have shot at least two times and the AI is 10 to 14 points behind, it will be boosting up its shot
         if (GameManager.Instance._selfShootTimes >=2 && GameManager.Instance._networkPlayerShootTimes >= 2 && GamePlayData.Instance.SelfCurrentRoundScore - GamePlayData.Instance.OtherCurrentRoundScore >= 10 && GamePlayData.Instance.SelfCurrentRoundScore - GamePlayData.Instance.OtherCurrentRoundScore <= 14) {
-            int isTwinkle = Random.Range(1, 100);
-            if (isTwinkle > 20) {
+            int headShotRoll = Random.Range(1, 100);
+            if (headShotRoll > 20) {
                 GameManager.Instance.networkPlayer.isHeadShoot = true;
                 return 12;
             }
@@ -204,13 +204,13 @@ public class HitTarget : MonoBehaviour {
 
         // The roll runs from 0 to the total weight minus one and is matched against the running
         // sum. With an empty list the ring stays 8.
-        int tempWeChat = Random.Range(0, probabilityCount);
+        int weightRoll = Random.Range(0, probabilityCount);
         int currentIndex = 0;
 
         //get the ring number by random
         for (int i = 0; i < roundNumPro.Count; i++) {
             currentIndex += roundNumPro[i];
-            if (tempWeChat < currentIndex) {
+            if (weightRoll < currentIndex) {
                 tempRingNum = (i + 1);
 
                 //this condition is special,10 score AI is used to offsets,so it need to consider whether it will shoot 12 second time.
