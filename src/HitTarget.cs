@@ -52,9 +52,7 @@ public class HitTarget : MonoBehaviour {
     }
     //joystick eliminate inputError
     public float GetDistance(Vector3 v3) {
-        float distance = 0;
-        distance = Vector3.Distance(hitPoint, v3);
-        return distance;
+        return Vector3.Distance(hitPoint, v3);
     }
     
     //clear this target bling thing
@@ -135,7 +133,6 @@ public class HitTarget : MonoBehaviour {
 
     //get the accurate shooting point for the AI when the AI target horizontal  circular target  run target
     public Vector3 GetAIFireTarget() {
-        Vector3 _fireP = Vector3.zero; 
         HumanHitTarget curTarget = gameObject.GetComponent<HumanHitTarget>();
         int ringNum = GetAIRingNum();
 
@@ -160,8 +157,7 @@ public class HitTarget : MonoBehaviour {
         float yPos = Random.Range(minJitterDis, maxJitterDis) * (negativeRandom2 % 2 == 0 ? 1 : -1);
 
 
-        _fireP = middlePoint + new Vector3(xPos, yPos);
-        return _fireP;
+        return middlePoint + new Vector3(xPos, yPos);
     }
 
 
