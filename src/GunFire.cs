@@ -45,7 +45,7 @@ public class GunFire : MonoBehaviour
         {
             Debug.Log(" BulletFlyUpdate "+Time.timeScale);
             // Bullet-cam mode. The main camera follows and chases the live bullet until the
-            // bullet's finish callback or yieldw clears isStart.
+            // bullet's finish callback or RestoreAimingState clears isStart.
             Vector3 bulletPos = currentFireBullet.transform.position;
 
             m_mainCamera.transform.LookAt(bulletPos);
@@ -129,19 +129,19 @@ public class GunFire : MonoBehaviour
 
                     float distance = Vector3.Distance(m_mainCamera.transform.position, hits[0].point);
 
-                    // Target field of view shrinks with distance. At 51 units, t = 5.
-                    float t = 255 / distance;
+                    // Target field of view shrinks with distance. At 51 units, it is 5.
+                    float targetFieldOfView = 255 / distance;
 
                     // Zoom time is the field-of-view change at 150 degrees per second. Going from
                     // 70 to 5 gives 65 / 150 ≈ 0.43 s.
-                    float animationTime = (m_mainCamera.fieldOfView - t) / 150f;
+                    float animationTime = (m_mainCamera.fieldOfView - targetFieldOfView) / 150f;
                     m_mainCamera.GetComponent<Jun_TweenRuntime>().animationTime = animationTime;
-                    m_mainCamera.GetComponent<Jun_TweenRuntime>().SetFirstTweenValue(m_mainCamera.fieldOfView,t);
+                    m_mainCamera.GetComponent<Jun_TweenRuntime>().SetFirstTweenValue(m_mainCamera.fieldOfView,targetFieldOfView);
                     m_mainCamera.GetComponent<Jun_TweenRuntime>().Play();
 
                     // The reset waits for the zoom plus 1.5 s before restoring time scale and
                     // cameras.
-                    StartCoroutine(yieldw(animationTime+1.5f));
+                    StartCoroutine(RestoreAimingState(animationTime+1.5f));
                 });
                 //设置子弹运动方式 
                 {
@@ -207,7 +207,7 @@ public class GunFire : MonoBehaviour
     /// Restores the aiming state. Time scale goes back to 1, the gun camera is re-enabled, and the
     /// cameras go back to the stand field of view and their local rest poses.
     /// </summary>
-    IEnumerator yieldw(float time)
+    IEnumerator RestoreAimingState(float time)
     {
         yield return new WaitForSeconds(time);
 
@@ -238,7 +238,7 @@ public class GunFire : MonoBehaviour
 
     }
 
-    IEnumerator ss()
+    IEnumerator DelayedStartBulletFollow()
     {
         yield return new WaitForSeconds(0.01f);
         isStart = true;
