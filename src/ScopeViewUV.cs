@@ -20,7 +20,7 @@ public class ScopeViewUV : MonoBehaviour {
     [Header("RedDotSetting")]
     public float lensSize = 1;
 
-    bool isAI;
+    bool isNetworkPlayer;
 
     //新建一个RT将其作为屏幕外摄像机的cameratarget
 
@@ -68,7 +68,7 @@ public class ScopeViewUV : MonoBehaviour {
         downLeftPoint = new Vector3(minX, 0, minZ);
 
         //player（AI） or network player
-        isAI = this.transform.root.GetComponent<LocalPlayer>().isNetworkPlayer;
+        isNetworkPlayer = this.transform.root.GetComponent<LocalPlayer>().isNetworkPlayer;
     }
 
     // Update is called once per frame
@@ -77,11 +77,10 @@ public class ScopeViewUV : MonoBehaviour {
         scopeCamera.transform.position = mainCamera.transform.position;
         scopeCamera.fieldOfView = mainCamera.fieldOfView;
 
-        // Named cosTheta but holds an angle in degrees.
-        float cosTheta = Vector3.Angle(lens.transform.position - scopeCamera.transform.position, scopeCamera.transform.forward);
+        float theta = Vector3.Angle(lens.transform.position - scopeCamera.transform.position, scopeCamera.transform.forward);
         // The depth of the lens along the view direction; the gun camera's frustum slice is taken
         // at this depth.
-        float distance = Mathf.Cos(cosTheta * Mathf.Deg2Rad) * (lens.transform.position - gunCamera.transform.position).magnitude;
+        float distance = Mathf.Cos(theta * Mathf.Deg2Rad) * (lens.transform.position - gunCamera.transform.position).magnitude;
         Vector3[] corners = GetCorners(gunCamera, distance);
 
         Vector3 w_upLeft = lens.transform.TransformPoint(upLeftPoint);
@@ -104,7 +103,7 @@ public class ScopeViewUV : MonoBehaviour {
         {
             Vector2 uv = uvs[i];
 
-            if (!isAI)
+            if (!isNetworkPlayer)
             {
                 trueUVs[i] = new Vector2(startOffsetPertent + uv.x * lenghtX, startOffsetPertent2 + uv.y * lenghtY);
             }
