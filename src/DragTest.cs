@@ -25,8 +25,8 @@ public class DragTest : MonoBehaviour , IBeginDragHandler, IDragHandler, IEndDra
     private bool _isFirstDrag;
     private float speeds = 0.25f;
     public Text valueT;
-    private float maxX = 0;
-    private float maxY = 0;
+    private float rotateSpeedX = 0;
+    private float rotateSpeedY = 0;
     public int fingerId = -1;
 
     private Vector2 vect = new Vector2(0, 0);
@@ -84,29 +84,29 @@ public class DragTest : MonoBehaviour , IBeginDragHandler, IDragHandler, IEndDra
         {
             if (eventData.delta.x < -0.052f)
             {
-                maxX = 0;
+                rotateSpeedX = 0;
             }
             // Deltas add up, so a steady drag speeds the turn up. For example, three frames of +12
             // reach 36, which the clamp below cuts to 30.
-            maxX += eventData.delta.x;
+            rotateSpeedX += eventData.delta.x;
         }
 
         if (eventData.delta.x < 0)
         {
             if (eventData.delta.x > 0.052f)
             {
-                maxX = 0;
+                rotateSpeedX = 0;
             }
-            maxX += eventData.delta.x;
+            rotateSpeedX += eventData.delta.x;
         }
 
         if (eventData.delta.y > 0)
         {
             if (eventData.delta.y < -0.052f)
             {
-                maxY = 0;
+                rotateSpeedY = 0;
             }
-            maxY += eventData.delta.y;
+            rotateSpeedY += eventData.delta.y;
 
         }
 
@@ -114,14 +114,14 @@ public class DragTest : MonoBehaviour , IBeginDragHandler, IDragHandler, IEndDra
         {
             if (eventData.delta.y > 0.052f)
             {
-                maxY = 0;
+                rotateSpeedY = 0;
             }
-            maxY += eventData.delta.y;
+            rotateSpeedY += eventData.delta.y;
         }
         // Both rates stay within [minRotateSpeed, maxRotateSpeed]. They are not reset when the
         // drag ends, so turning continues until an opposite drag or DisableSelf.
-        maxX = maxX > maxRotateSpeed ? maxRotateSpeed : maxX < minRotateSpeed ? minRotateSpeed : maxX;
-        maxY = maxY > maxRotateSpeed ? maxRotateSpeed : maxY < minRotateSpeed ? minRotateSpeed : maxY;
+        rotateSpeedX = rotateSpeedX > maxRotateSpeed ? maxRotateSpeed : rotateSpeedX < minRotateSpeed ? minRotateSpeed : rotateSpeedX;
+        rotateSpeedY = rotateSpeedY > maxRotateSpeed ? maxRotateSpeed : rotateSpeedY < minRotateSpeed ? minRotateSpeed : rotateSpeedY;
     }
 
     public void OnEndDrag(PointerEventData eventData)
@@ -132,22 +132,22 @@ public class DragTest : MonoBehaviour , IBeginDragHandler, IDragHandler, IEndDra
     {
         // Clears the stored rates so rotation does not resume if the component is enabled again.
         vect = Vector2.zero;
-        maxX = 0f;
-        maxY = 0f;
+        rotateSpeedX = 0f;
+        rotateSpeedY = 0f;
         this.enabled = false;
     }
 
     // Update is called once per frame
     void Update()
     {
-        if ( maxX != 0)
+        if ( rotateSpeedX != 0)
         {
-            // The turn rate in degrees per second is maxX * speeds. For example, 30 * 0.25 = 7.5.
-            hero.transform.Rotate(Vector3.up * (Time.deltaTime * maxX * speeds));
+            // The turn rate in degrees per second is rotateSpeedX * speeds. For example, 30 * 0.25 = 7.5.
+            hero.transform.Rotate(Vector3.up * (Time.deltaTime * rotateSpeedX * speeds));
         }
-        if ( maxY != 0)
+        if ( rotateSpeedY != 0)
         {
-            hero.transform.GetChild(0).transform.Rotate(Vector3.left * (Time.deltaTime * maxY * speeds));
+            hero.transform.GetChild(0).transform.Rotate(Vector3.left * (Time.deltaTime * rotateSpeedY * speeds));
         }
         //左右旋转
         if (hero.transform.eulerAngles.y < 180)

@@ -14,8 +14,8 @@ public class PlayerDragCode : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     public  float minImumy = -60;
     public float maxRotateSpeed = 30f;
     public float minRotateSpeed = -30f;
-    private float maxX = 0;
-    private float maxY = 0;
+    private float rotateSpeedX = 0;
+    private float rotateSpeedY = 0;
     Transform localPlayer;
     private float speeds = 0.02f;
     public static PlayerDragCode Instance = null;
@@ -43,15 +43,15 @@ public class PlayerDragCode : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         if (isCanDragged)
         {
-            // maxX and maxY act as signed rotation rates built up from drag deltas. At the start
-            // rate of 320, yaw turns by 320 * 0.02 = 6.4 degrees per second.
-            if (maxX != 0)
+            // rotateSpeedX and rotateSpeedY are signed rotation rates built up from drag deltas. At
+            // the start rate of 320, yaw turns by 320 * 0.02 = 6.4 degrees per second.
+            if (rotateSpeedX != 0)
             {
-                localPlayer.transform.Rotate(Vector3.up * (Time.deltaTime * maxX * speeds));
+                localPlayer.transform.Rotate(Vector3.up * (Time.deltaTime * rotateSpeedX * speeds));
             }
-            if (maxY != 0)
+            if (rotateSpeedY != 0)
             {
-                localPlayer.transform.GetChild(0).transform.Rotate(Vector3.left * (Time.deltaTime * maxY * speeds));
+                localPlayer.transform.GetChild(0).transform.Rotate(Vector3.left * (Time.deltaTime * rotateSpeedY * speeds));
             }
 
             // eulerAngles come back in 0..360, so angles above 180 stand for negative ones. For
@@ -101,16 +101,16 @@ public class PlayerDragCode : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         isCanDragged = false;
         this.currentFingerId = withOutDragIdNum;
-        maxX = 0;
-        maxY = 0;
+        rotateSpeedX = 0;
+        rotateSpeedY = 0;
     }
     public void SetCanDrag()
     {
         Debug.Log("SetCanDrag    ");
         isCanDragged = true;
         this.currentFingerId = withOutDragIdNum;
-        maxX = 0;
-        maxY = 0;
+        rotateSpeedX = 0;
+        rotateSpeedY = 0;
     }
     public bool GetIsCanDrage()
     {
@@ -166,12 +166,12 @@ public class PlayerDragCode : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
 
         // Deltas build up and are never decayed here, so the rate stays at its last value until
         // the held finger changes or the drag state is reset.
-        maxX += eventData.delta.x;
-        maxY += eventData.delta.y;
+        rotateSpeedX += eventData.delta.x;
+        rotateSpeedY += eventData.delta.y;
         // Clamping keeps each rate within minRotateSpeed..maxRotateSpeed, which are ±320 after
         // Start.
-        maxX = maxX > maxRotateSpeed ? maxRotateSpeed : (maxX < minRotateSpeed ? minRotateSpeed : maxX);
-        maxY = maxY > maxRotateSpeed ? maxRotateSpeed : (maxY < minRotateSpeed ? minRotateSpeed : maxY);
+        rotateSpeedX = rotateSpeedX > maxRotateSpeed ? maxRotateSpeed : (rotateSpeedX < minRotateSpeed ? minRotateSpeed : rotateSpeedX);
+        rotateSpeedY = rotateSpeedY > maxRotateSpeed ? maxRotateSpeed : (rotateSpeedY < minRotateSpeed ? minRotateSpeed : rotateSpeedY);
 
     }
     public void OnEndDrag(PointerEventData eventData)
