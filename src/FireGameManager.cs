@@ -72,11 +72,11 @@ public class FireGameManager : MonoBehaviour
         
         // One magnitude is used for both axes, and each axis gets its sign from a separate 50/50
         // roll. For example, 2 gives (±2, ±2, 0), a diagonal push.
-        float getRealWindPower = Random.Range(minWind,maxWind);
-        int randA = Random.Range(0, 100) >= 50 ? 1 : -1;
-        int randB = Random.Range(0, 100) >= 50 ? 1 : -1;
-        wind = new Vector3(getRealWindPower * randA, getRealWindPower * randB, 0f);
-        GameManager.Instance.windPower2UI = getRealWindPower;
+        float realWindPower = Random.Range(minWind,maxWind);
+        int signX = Random.Range(0, 100) >= 50 ? 1 : -1;
+        int signY = Random.Range(0, 100) >= 50 ? 1 : -1;
+        wind = new Vector3(realWindPower * signX, realWindPower * signY, 0f);
+        GameManager.Instance.windPower2UI = realWindPower;
         Debug.Log("windPower2UI     "+ GameManager.Instance.windPower2UI);
         return wind;
     }
@@ -91,11 +91,11 @@ public class FireGameManager : MonoBehaviour
         float minWind = GamePlayData.Instance.currentClassicLevelInfo.windPower - 0.6f;
         float maxWind = GamePlayData.Instance.currentClassicLevelInfo.windPower;
 
-        float getRealWindPower = Random.Range(minWind, maxWind);
-        int randA = Random.Range(0, 100) >= 50 ? 1 : -1;
-        int randB = Random.Range(0, 100) >= 50 ? 1 : -1;
-        wind = new Vector3(getRealWindPower * randA, getRealWindPower * randB, 0f);
-        GameManager.Instance.windPower2UI = getRealWindPower;
+        float realWindPower = Random.Range(minWind, maxWind);
+        int signX = Random.Range(0, 100) >= 50 ? 1 : -1;
+        int signY = Random.Range(0, 100) >= 50 ? 1 : -1;
+        wind = new Vector3(realWindPower * signX, realWindPower * signY, 0f);
+        GameManager.Instance.windPower2UI = realWindPower;
         return wind;
     }
 
