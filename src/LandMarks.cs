@@ -11,18 +11,18 @@ public class LandMarks : MonoBehaviour
     void Awake()
     {
         instace = this;
-        Transform _leftPrefabs = GameUtility.FindDeepChild(this.gameObject, "LeftLandMark");
-        foreach(Transform tmp in _leftPrefabs)
+        Transform leftLandMarkRoot = GameUtility.FindDeepChild(this.gameObject, "LeftLandMark");
+        foreach(Transform landMark in leftLandMarkRoot)
         {
             // Child names must be whole numbers of the distance; a non-numeric or duplicate name
             // throws here.
-            _leftLandMarks.Add(int.Parse(tmp.name), tmp);
+            _leftLandMarks.Add(int.Parse(landMark.name), landMark);
         }
 
-        Transform _rightPerfabs = GameUtility.FindDeepChild(this.gameObject, "RightLandMark");
-        foreach (Transform tmp in _rightPerfabs)
+        Transform rightLandMarkRoot = GameUtility.FindDeepChild(this.gameObject, "RightLandMark");
+        foreach (Transform landMark in rightLandMarkRoot)
         {
-            _rightLandMarks.Add(int.Parse(tmp.name), tmp);
+            _rightLandMarks.Add(int.Parse(landMark.name), landMark);
         }
         scaleValue = transform.localScale.z;
         

@@ -73,9 +73,9 @@ public class SelfDownTarget : MonoBehaviour
         // Wraps to the first spot after the last, so spots are reused in turn; an empty
         // targetPosition list throws here.
         positionIndex = positionIndex >= targetPosition.Count ? 0 : positionIndex;
-        GameObject _tmpPrefab = Instantiate(_targetPrefab, transform);
-        _tmpPrefab.gameObject.SetActive(true);
-        _tmpPrefab.transform.localPosition = targetPosition[positionIndex];
+        GameObject newTarget = Instantiate(_targetPrefab, transform);
+        newTarget.gameObject.SetActive(true);
+        newTarget.transform.localPosition = targetPosition[positionIndex];
         AddTargetNum(true);
         positionIndex += 1;
     }
