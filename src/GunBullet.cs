@@ -103,8 +103,6 @@ public class GunBullet : MonoBehaviour
                 return;
             }
 
-            Vector3 pos = this.transform.position;
-
             targetPosition = _hits[_shootTargetId].point;
 
         }
