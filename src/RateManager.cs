@@ -17,7 +17,7 @@ public class RateManager
 	public bool ChceckIsNeedSendEmail(int starNum)
 	{
 		bool isNeedSend = false;
-		if (starNum < 5)
+		if (starNum < GameConfig.targetMinStarNum)
 			isNeedSend = true;
 
 		return isNeedSend;
