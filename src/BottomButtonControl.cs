@@ -16,7 +16,7 @@ public class BottomButtonControl : MonoBehaviour
     private Button _button_LikeOrReturn = null;
     private Button _button_back;
     private Button _button_Gift = null;
-    private Image _giftTipsSprite;
+    private Image _giftTipsImage;
     private Button _button_Fight = null;
     private Button _button_Equip = null;
     private Button _button_Shop = null;
@@ -60,7 +60,7 @@ public class BottomButtonControl : MonoBehaviour
         _button_LikeOrReturn =
             GameUtility.FindDeepChild<Button>(gameObject, "Button_Like");
         _button_Gift = GameUtility.FindDeepChild<Button>(gameObject, "Button_Gift");
-        _giftTipsSprite = GameUtility.FindDeepChild<Image>(_button_Gift.gameObject, "Image_Tips");
+        _giftTipsImage = GameUtility.FindDeepChild<Image>(_button_Gift.gameObject, "Image_Tips");
         _button_Fight = GameUtility.FindDeepChild<Button>(gameObject, "Button_Fight");
         _button_Equip = GameUtility.FindDeepChild<Button>(gameObject, "Button_Package");
         _button_Shop = GameUtility.FindDeepChild<Button>(gameObject, "Button_Shop");
@@ -74,7 +74,7 @@ public class BottomButtonControl : MonoBehaviour
         _index2ButtonDic.Add(3, _button_Fight);
         _index2ButtonDic.Add(4, _button_Equip);
         _index2ButtonDic.Add(5, _button_Shop);
-        _giftTipsSprite.gameObject.SetActive(false);
+        _giftTipsImage.gameObject.SetActive(false);
 
         EventTriggerListener.OnClickAddListener(_button_LikeOrReturn,
             delegate { OnClickLikeorReturnBtn(); });
@@ -133,10 +133,10 @@ public class BottomButtonControl : MonoBehaviour
 
             // The badge count is how many of the daily gift box and sign-in rewards are available,
             // so it shows 0, 1 or 2 items and is hidden at 0.
-            _giftTipsSprite.gameObject.SetActive(num > 0);
+            _giftTipsImage.gameObject.SetActive(num > 0);
             if (num > 0)
             {
-                _giftTipsSprite.GetComponentInChildren<Text>().text = num + string.Empty;
+                _giftTipsImage.GetComponentInChildren<Text>().text = num + string.Empty;
             }
         }
     }
