@@ -143,7 +143,7 @@ public class GameManager : MonoBehaviour
         _gameMode = GamePlayData.Instance.GetGameMode();
         // The shot time limit is 25 s in a duel and 10 s in every other mode. The countdown bar
         // and both timeout coroutines divide by or wait on this value.
-        waitforFireMaxTime = GamePlayData.Instance.GetGameMode() == GameMode.NetWorkFight ? 25f : 10f;
+        waitforFireMaxTime = GamePlayData.Instance.GetGameMode() == GameMode.NetWorkFight ? GameConfig.networkWaitForFire : GameConfig.singleWaitForFire;
         GamePlayData.Instance.ClearSettlement();
     }
 
