@@ -98,16 +98,16 @@ public class GunFireControl : MonoBehaviour
         // Wind factor: 0.011 minus attribute index 1 of the weapon and the bullet, each divided by
         // 10000. For example, 30 + 20 gives 0.006. The clamp at 0 means the wind can be cancelled
         // but never reversed.
-        float attributeMultiple = 0.011f;
+        float attributeMultiple = GameConfig.windPowerMax;
         if (GameManager.Instance.selfPlayer != null)
         {
             if (GameManager.Instance.selfPlayer.currentWeaponInfo._addAttributeNumList.Count > 1)
             {
-                attributeMultiple -= GameManager.Instance.selfPlayer.currentWeaponInfo._addAttributeNumList[1] / 10000f;
+                attributeMultiple -= GameManager.Instance.selfPlayer.currentWeaponInfo._addAttributeNumList[1] / GameConfig.windPowerAddProportion;
             }
             if (GameManager.Instance.selfPlayer.currentBulletInfo._addAttributeNumList.Count > 1)
             {
-                attributeMultiple -= GameManager.Instance.selfPlayer.currentBulletInfo._addAttributeNumList[1] / 10000f;
+                attributeMultiple -= GameManager.Instance.selfPlayer.currentBulletInfo._addAttributeNumList[1] / GameConfig.windPowerAddProportion;
             }
         }
         attributeMultiple = attributeMultiple < 0f ? 0f : attributeMultiple;
@@ -320,7 +320,7 @@ public class GunFireControl : MonoBehaviour
     public void PlayerPrepareForShooting(float targetCameraFOV)
     {
         // The scene camera zoom always starts from 70.
-        _sceneCamera.GetComponent<Jun_TweenRuntime>().SetFirstTweenValue(70, targetCameraFOV);
+        _sceneCamera.GetComponent<Jun_TweenRuntime>().SetFirstTweenValue(GameConfig.sceneCameraFOV, targetCameraFOV);
         _sceneCamera.GetComponent<Jun_TweenRuntime>().Play();
 
         _gunScoperViewCamera.GetComponent<Jun_TweenRuntime>().enabled = true;
