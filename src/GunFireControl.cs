@@ -225,13 +225,12 @@ public class GunFireControl : MonoBehaviour
         _isStartCameraFollowMove = false;
         _needWaitFps = 1;
 
-        Vector3 pos = firePos;
         Vector3 followBulletMoveCameraPos = Vector3.zero;
         // The last bullet gets a side view from the front and starts slow motion at timeScale
         // 0.01.
         if (IsLAstBulletFire)
         {
-             followBulletMoveCameraPos = new Vector3(pos.x, pos.y, pos.z)+  (Vector3.left * 2.34f) + (Vector3.up * 1.65f) + (Vector3.forward * 1.6f);
+             followBulletMoveCameraPos = new Vector3(firePos.x, firePos.y, firePos.z)+  (Vector3.left * 2.34f) + (Vector3.up * 1.65f) + (Vector3.forward * 1.6f);
 
             //设置慢速时间缩放
             Time.timeScale = 0.01f;
@@ -242,7 +241,7 @@ public class GunFireControl : MonoBehaviour
         }
         else
         {
-             followBulletMoveCameraPos = new Vector3(pos.x, pos.y, pos.z)  + (Vector3.left * 1.62f) + (Vector3.up * 0.6f) -(Vector3.forward*1.8f);
+             followBulletMoveCameraPos = new Vector3(firePos.x, firePos.y, firePos.z)  + (Vector3.left * 1.62f) + (Vector3.up * 0.6f) -(Vector3.forward*1.8f);
 
 
         }
