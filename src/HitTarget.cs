@@ -201,12 +201,12 @@ public class HitTarget : MonoBehaviour {
         // The roll runs from 0 to the total weight minus one and is matched against the running
         // sum. With an empty list the ring stays 8.
         int weightRoll = Random.Range(0, probabilityCount);
-        int currentIndex = 0;
+        int runningWeight = 0;
 
         //get the ring number by random
         for (int i = 0; i < roundNumPro.Count; i++) {
-            currentIndex += roundNumPro[i];
-            if (weightRoll < currentIndex) {
+            runningWeight += roundNumPro[i];
+            if (weightRoll < runningWeight) {
                 tempRingNum = (i + 1);
 
                 //this condition is special,10 score AI is used to offsets,so it need to consider whether it will shoot 12 second time.
