@@ -12,7 +12,7 @@ public class GunBullet : MonoBehaviour
     [Header("BulletSetting")]
     Jun_PositionTween tween;
     List<RaycastHit> _hits = new List<RaycastHit>();
-    public List<Transform> _hitstr = new List<Transform>();
+    public List<Transform> _hitTransforms = new List<Transform>();
     Vector3 _startPos;
     RaycastHit hit;
 
@@ -53,7 +53,7 @@ public class GunBullet : MonoBehaviour
         foreach (RaycastHit hit in rayHits)
         {
             _hits.Add(hit);
-            _hitstr.Add(hit.transform);
+            _hitTransforms.Add(hit.transform);
         }
 
         hit = _hits[0];
