@@ -76,7 +76,7 @@ public class ScorePoint : MonoBehaviour
         // Hold the panel for the slide-in duration plus one second, then move it back to the
         // hidden X.
         yield return new WaitForSeconds(_scoreAnimations.duration + 1f);
-        Tweener tween = ((RectTransform)transform).GetComponent<RectTransform>().DOLocalMoveX(_targetPosition, 0.2f);
+        Tweener tween = transform.GetComponent<RectTransform>().DOLocalMoveX(_targetPosition, 0.2f);
         tween.timeScale = 1f;
         tween.SetEase(Ease.Linear);
         tween.Play();
