@@ -10,9 +10,9 @@ public class ParticleLifeTime : MonoBehaviour
     {
         // A zero waitTime falls back to the particle system's main duration, so it then needs a
         // ParticleSystem on this object.
-        float t = waitTime == 0? GetComponent<ParticleSystem>().main.duration : waitTime;
+        float lifeTime = waitTime == 0? GetComponent<ParticleSystem>().main.duration : waitTime;
         Debug.Log("TimeScale  ParticleLifeTime.cs  "+Time.timeScale);
-        StartCoroutine(DelayTime(t));
+        StartCoroutine(DelayTime(lifeTime));
     }
 
     IEnumerator DelayTime(float delayTime)
