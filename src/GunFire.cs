@@ -64,9 +64,9 @@ public class GunFire : MonoBehaviour
             }
             //修改 time 
 
-            float t = Time.timeScale + 2.5f * Time.deltaTime;
-            t = t > 1 ? 1 : t;
-            Time.timeScale = t;
+            float newTimeScale = Time.timeScale + 2.5f * Time.deltaTime;
+            newTimeScale = newTimeScale > 1 ? 1 : newTimeScale;
+            Time.timeScale = newTimeScale;
 
             Debug.LogWarning(m_mainCamera.transform.position.x + "    " + m_mainCamera.transform.position.y + "  " + m_mainCamera.transform.position.z+"    "+Time.timeScale);
         }
@@ -148,15 +148,15 @@ public class GunFire : MonoBehaviour
                     newBulletJunPosInfo.fromVector = firePosition.position;
                     newBulletJunPosInfo.toVector = hits[0].point;
 
-                    float d = Vector3.Distance(firePosition.position, hits[0].point);
+                    float flightDistance = Vector3.Distance(firePosition.position, hits[0].point);
 
                     // The bullet travels at a fixed 70 units per second. At 140 units, the flight
                     // takes 2 s.
-                    newBulletJunPosInfo.animationTime = d / 70;
+                    newBulletJunPosInfo.animationTime = flightDistance / 70;
 
                     newBulletJunPosInfo.Play();
 
-                    Debug.LogError(d + "      " + newBulletJunPosInfo.animationTime);
+                    Debug.LogError(flightDistance + "      " + newBulletJunPosInfo.animationTime);
                 }
 
                 
