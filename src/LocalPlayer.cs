@@ -362,11 +362,11 @@ public class LocalPlayer : MonoBehaviour
         // coming from the network.
         if (isNetworkPlayer && !isNet) return;
         weaponId = itemId;
-        PackageItemInfo tempInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.Weapon, itemId);
+        PackageItemInfo selectedWeaponInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.Weapon, itemId);
         // This is a reference comparison; the same info object means no rebuild.
-        if (tempInfo != currentWeaponInfo)
+        if (selectedWeaponInfo != currentWeaponInfo)
         {
-            currentWeaponInfo = tempInfo;
+            currentWeaponInfo = selectedWeaponInfo;
             if (_currentWeapon != null)
             {
 
@@ -377,9 +377,9 @@ public class LocalPlayer : MonoBehaviour
                     _currentScope.transform.parent = null;
                     _currentScope.transform.gameObject.SetActive(false);
                 }
-                var temp = _currentWeapon;
+                var oldWeapon = _currentWeapon;
                 _currentWeapon = null;
-                Destroy(temp);
+                Destroy(oldWeapon);
             }
             _currentWeapon = Instantiate(ResourceManager.GetInstance().GetGameWeaponItem(currentWeaponInfo.itemModelName), _currentWeaponParent);
             _currentWeapon.transform.localScale = Vector3.one;
@@ -404,15 +404,15 @@ public class LocalPlayer : MonoBehaviour
     {
         if (isNetworkPlayer && !isNet) return;
         scopeId = itemId;
-        PackageItemInfo tempInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.SniperScope, itemId);
-        if (tempInfo != currentScopeInfo)
+        PackageItemInfo selectedScopeInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.SniperScope, itemId);
+        if (selectedScopeInfo != currentScopeInfo)
         {
-            currentScopeInfo = tempInfo;
+            currentScopeInfo = selectedScopeInfo;
             if (_currentScope != null)
             {
-                var temp = _currentScope;
+                var oldScope = _currentScope;
                 _currentScope = null;
-                Destroy(temp);
+                Destroy(oldScope);
             }
             // The scope needs the weapon's mount point, so the weapon is built first if it is
             // missing.
