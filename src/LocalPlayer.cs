@@ -331,8 +331,7 @@ public class LocalPlayer : MonoBehaviour
 
     IEnumerator DelayLookAt()
     {
-        var waittime = UnityEngine.Random.Range(3f, 5f);
-        yield return new WaitForSeconds(waittime);
+        yield return new WaitForSeconds(UnityEngine.Random.Range(3f, 5f));
         isStartRotate = true;
         selfRotateAi = false;
     }
@@ -500,10 +499,10 @@ public class LocalPlayer : MonoBehaviour
     public float GetLoadingAnimationCostTime()
     {
 
-        float val = _localPlayerAnimator.runtimeAnimatorController.animationClips[0].length;
+        float costTime = _localPlayerAnimator.runtimeAnimatorController.animationClips[0].length;
         // Dividing by 0.25 multiplies by 4. A 0.5 s first clip gives 2 s.
-        val /= 0.25f;
-        return val;
+        costTime /= 0.25f;
+        return costTime;
     }
 
     private void PlayerStateToAnimation()
