@@ -431,11 +431,11 @@ public class AutoMatch : UIBaseWindow
 
     private Sprite GetAIHeadImage()
     {
-        List<Sprite> list = ResourceManager.GetInstance().GetHeadSprites();
-        int index = UnityEngine.Random.Range(0, list.Count);
+        List<Sprite> headSprites = ResourceManager.GetInstance().GetHeadSprites();
+        int index = UnityEngine.Random.Range(0, headSprites.Count);
         // Random.Range(0, 0) returns 0, so the index is only used when the list isn't empty;
         // otherwise the no-network head is shown.
-        return list.Count > 0 ? list[index] : GameUtility.TextureToSprite(ResourceManager.GetInstance().NoNetHeadShow);
+        return headSprites.Count > 0 ? headSprites[index] : GameUtility.TextureToSprite(ResourceManager.GetInstance().NoNetHeadShow);
     }
 
     private void DealTotalRewardTxtFontSize()
