@@ -270,8 +270,7 @@ public class AutoMatch : UIBaseWindow
         {
             // A computer opponent's head appears after 0.3 to 1.5 seconds, so the reveal doesn't
             // happen instantly.
-            var delayTime = UnityEngine.Random.Range(0.3f, 1.5f);
-            StartCoroutine(DelayTimeCallBack(delayTime, () => _networkHeadRawImg.sprite = mpi.headSprite));
+            StartCoroutine(DelayTimeCallBack(UnityEngine.Random.Range(0.3f, 1.5f), () => _networkHeadRawImg.sprite = mpi.headSprite));
         }
         else
         {
