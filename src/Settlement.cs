@@ -461,10 +461,10 @@ public class Settlement : UIBaseWindow
 
         _l_WinOrLostText.transform.localScale = Vector3.one * 4;
         _l_WinOrLostText.gameObject.SetActive(true);
-        Tweener _l_WinAnimation = _l_WinOrLostText.transform.DOScale(1, 0.2f);
-        _l_WinAnimation.SetEase(Ease.Linear);
+        Tweener _l_WinOrLostAnimation = _l_WinOrLostText.transform.DOScale(1, 0.2f);
+        _l_WinOrLostAnimation.SetEase(Ease.Linear);
 
-        _l_WinAnimation.OnComplete(() =>
+        _l_WinOrLostAnimation.OnComplete(() =>
         {
             ShowSingleBtn(isWin);
 
