@@ -270,8 +270,7 @@ public class AutoMatch : UIBaseWindow
         {
             // A computer opponent's head appears after 0.3 to 1.5 seconds, so the reveal doesn't
             // happen instantly.
-            var delayTime = UnityEngine.Random.Range(0.3f, 1.5f);
-            StartCoroutine(DelayTimeCallBack(delayTime, () => _networkHeadRawImg.sprite = mpi.headSprite));
+            StartCoroutine(DelayTimeCallBack(UnityEngine.Random.Range(0.3f, 1.5f), () => _networkHeadRawImg.sprite = mpi.headSprite));
         }
         else
         {
@@ -431,11 +430,11 @@ public class AutoMatch : UIBaseWindow
 
     private Sprite GetAIHeadImage()
     {
-        List<Sprite> list = ResourceManager.GetInstance().GetHeadSprites();
-        int index = UnityEngine.Random.Range(0, list.Count);
+        List<Sprite> headSprites = ResourceManager.GetInstance().GetHeadSprites();
+        int index = UnityEngine.Random.Range(0, headSprites.Count);
         // Random.Range(0, 0) returns 0, so the index is only used when the list isn't empty;
         // otherwise the no-network head is shown.
-        return list.Count > 0 ? list[index] : GameUtility.TextureToSprite(ResourceManager.GetInstance().NoNetHeadShow);
+        return headSprites.Count > 0 ? headSprites[index] : GameUtility.TextureToSprite(ResourceManager.GetInstance().NoNetHeadShow);
     }
 
     private void DealTotalRewardTxtFontSize()

@@ -331,8 +331,7 @@ public class LocalPlayer : MonoBehaviour
 
     IEnumerator DelayLookAt()
     {
-        var waittime = UnityEngine.Random.Range(3f, 5f);
-        yield return new WaitForSeconds(waittime);
+        yield return new WaitForSeconds(UnityEngine.Random.Range(3f, 5f));
         isStartRotate = true;
         selfRotateAi = false;
     }
@@ -362,11 +361,11 @@ public class LocalPlayer : MonoBehaviour
         // coming from the network.
         if (isNetworkPlayer && !isNet) return;
         weaponId = itemId;
-        PackageItemInfo tempInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.Weapon, itemId);
+        PackageItemInfo selectedWeaponInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.Weapon, itemId);
         // This is a reference comparison; the same info object means no rebuild.
-        if (tempInfo != currentWeaponInfo)
+        if (selectedWeaponInfo != currentWeaponInfo)
         {
-            currentWeaponInfo = tempInfo;
+            currentWeaponInfo = selectedWeaponInfo;
             if (_currentWeapon != null)
             {
 
@@ -377,9 +376,9 @@ public class LocalPlayer : MonoBehaviour
                     _currentScope.transform.parent = null;
                     _currentScope.transform.gameObject.SetActive(false);
                 }
-                var temp = _currentWeapon;
+                var oldWeapon = _currentWeapon;
                 _currentWeapon = null;
-                Destroy(temp);
+                Destroy(oldWeapon);
             }
             _currentWeapon = Instantiate(ResourceManager.GetInstance().GetGameWeaponItem(currentWeaponInfo.itemModelName), _currentWeaponParent);
             _currentWeapon.transform.localScale = Vector3.one;
@@ -404,15 +403,15 @@ public class LocalPlayer : MonoBehaviour
     {
         if (isNetworkPlayer && !isNet) return;
         scopeId = itemId;
-        PackageItemInfo tempInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.SniperScope, itemId);
-        if (tempInfo != currentScopeInfo)
+        PackageItemInfo selectedScopeInfo = GamePlayData.Instance.GetPackageItemInfoByTypeAndId(PackageItemType.SniperScope, itemId);
+        if (selectedScopeInfo != currentScopeInfo)
         {
-            currentScopeInfo = tempInfo;
+            currentScopeInfo = selectedScopeInfo;
             if (_currentScope != null)
             {
-                var temp = _currentScope;
+                var oldScope = _currentScope;
                 _currentScope = null;
-                Destroy(temp);
+                Destroy(oldScope);
             }
             // The scope needs the weapon's mount point, so the weapon is built first if it is
             // missing.
@@ -500,10 +499,10 @@ public class LocalPlayer : MonoBehaviour
     public float GetLoadingAnimationCostTime()
     {
 
-        float val = _localPlayerAnimator.runtimeAnimatorController.animationClips[0].length;
+        float costTime = _localPlayerAnimator.runtimeAnimatorController.animationClips[0].length;
         // Dividing by 0.25 multiplies by 4. A 0.5 s first clip gives 2 s.
-        val /= 0.25f;
-        return val;
+        costTime /= 0.25f;
+        return costTime;
     }
 
     private void PlayerStateToAnimation()
