@@ -159,8 +159,8 @@ public class GameLobby : UIBaseWindow
 	/// Dos the gift box animation.
 	/// </summary>
 	private void DoGiftBoxAnimation () {
-		var giftBoxAnimation = _giftBoxBtn.GetComponentInChildren<Animator> ();
-		giftBoxAnimation.Play ("LockBtnAnimation", 0, 0f);
+		var giftBoxAnimator = _giftBoxBtn.GetComponentInChildren<Animator> ();
+		giftBoxAnimator.Play ("LockBtnAnimation", 0, 0f);
 		// The loop ends on its own once the button is hidden, such as after a purchase or going
 		// offline.
 		if (_giftBoxBtn.gameObject.activeSelf) {
