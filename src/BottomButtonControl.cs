@@ -120,23 +120,23 @@ public class BottomButtonControl : MonoBehaviour
         // When offline, the badge is left in its last state.
         if (GamePlayData.Instance.IsOffline == false)
         {
-            var num = 0;
+            var tipsNum = 0;
             if (GamePlayData.Instance.IsCanShowGiftBoxToday)
             {
-                num++;
+                tipsNum++;
             }
 
             if (GamePlayData.Instance.IsCanShowSignIn)
             {
-                num++;
+                tipsNum++;
             }
 
             // The badge count is how many of the daily gift box and sign-in rewards are available,
             // so it shows 0, 1 or 2 items and is hidden at 0.
-            _giftTipsImage.gameObject.SetActive(num > 0);
-            if (num > 0)
+            _giftTipsImage.gameObject.SetActive(tipsNum > 0);
+            if (tipsNum > 0)
             {
-                _giftTipsImage.GetComponentInChildren<Text>().text = num + string.Empty;
+                _giftTipsImage.GetComponentInChildren<Text>().text = tipsNum + string.Empty;
             }
         }
     }
