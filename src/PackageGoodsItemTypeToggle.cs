@@ -12,8 +12,8 @@ public class PackageGoodsItemTypeToggle : UnityEngine.MonoBehaviour
     private bool _ison;
     private Text _contentTxt;
     private string _contentValue;
-    private Color onColor16String = new Color(0.20392157f, 0.2f, 0.2f, 1);
-    private Color offColor16String = new Color(0.9098039f, 0.9098039f, 0.9098039f, 1);
+    private Color onColor = new Color(0.20392157f, 0.2f, 0.2f, 1);
+    private Color offColor = new Color(0.9098039f, 0.9098039f, 0.9098039f, 1);
     #endregion
 
     #region public variable...
@@ -47,7 +47,7 @@ public class PackageGoodsItemTypeToggle : UnityEngine.MonoBehaviour
             }
             );
         _contentTxt = GameUtility.FindDeepChild<Text>(this.gameObject, "Text_Content");
-        _contentTxt.color = offColor16String;
+        _contentTxt.color = offColor;
     }
     private void Update()
     {
@@ -62,13 +62,13 @@ public class PackageGoodsItemTypeToggle : UnityEngine.MonoBehaviour
         {
             // 广播当前选中物品类型信息
             EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<GoodsType, bool>("On_Package_Goods_Type_Changed", _packageGoodsItemType, false);
-            _contentTxt.color = onColor16String;
+            _contentTxt.color = onColor;
             _contentTxt.GetComponent<Shadow>().effectColor = new Color(1, 1, 1, 0.50196081f);
             _contentTxt.GetComponent<Shadow>().effectDistance = new Vector2(2, -2);
         }
         else
         {
-            _contentTxt.color = offColor16String;
+            _contentTxt.color = offColor;
             _contentTxt.GetComponent<Shadow>().effectColor = new Color(0f, 0f, 0f, 0.50196081f);
               _contentTxt.GetComponent<Shadow>().effectDistance = new Vector2(1, -1);
 

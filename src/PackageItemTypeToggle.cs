@@ -12,8 +12,8 @@ public class PackageItemTypeToggle : UnityEngine.MonoBehaviour
     private bool _ison;
     private Text _contentTxt;
     private string _contentValue;
-    private Color onColor16String = new Color(0.20392157f, 0.2f, 0.2f, 1);
-    private Color offColor16String = new Color(1, 1, 1, 1);
+    private Color onColor = new Color(0.20392157f, 0.2f, 0.2f, 1);
+    private Color offColor = new Color(1, 1, 1, 1);
     #endregion
 
     #region public variable...
@@ -52,7 +52,7 @@ public class PackageItemTypeToggle : UnityEngine.MonoBehaviour
     }
     private void OnEnable()
     {
-        _contentTxt.color = IsOn ? onColor16String : offColor16String;
+        _contentTxt.color = IsOn ? onColor : offColor;
     }
     private void Update()
     {
@@ -66,12 +66,12 @@ public class PackageItemTypeToggle : UnityEngine.MonoBehaviour
         {
             // 广播当前选中物品类型信息
             EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<PackageItemType>("On_PackageItem_Type_Changed", _packageItemType);
-            _contentTxt.color = onColor16String;
+            _contentTxt.color = onColor;
             _contentTxt.GetComponent<Shadow>().effectColor = new Color(0.97254902f, 0.97254902f, 0.97254902f, 0.50196081f);
         }
         else
         {
-            _contentTxt.color = offColor16String; 
+            _contentTxt.color = offColor; 
             _contentTxt.GetComponent<Shadow>().effectColor = new Color(0.07450981f, 0.07450981f, 0.07450981f, 0.07450981f);
         }
     }
