@@ -72,8 +72,7 @@ public class AssetItem : MonoBehaviour, EventListener
             BottomButtonControl.Instance.CurrentButtonIndex = 5;
         }
         UIMainController.GetInstance().Push(UIType.ShopPlane );
-        ShopBeSoldType sbst = (_assetType == AssetType.Coin ? ShopBeSoldType.Coin : ShopBeSoldType.Diamond);
-        UIWindowManager.GetInstance().GetWindow(UIType.ShopPlane ).GetComponent<ShopPlane>().ChangeContentParentTrans(sbst);
+        UIWindowManager.GetInstance().GetWindow(UIType.ShopPlane ).GetComponent<ShopPlane>().ChangeContentParentTrans(_assetType == AssetType.Coin ? ShopBeSoldType.Coin : ShopBeSoldType.Diamond);
     }
 
 }
