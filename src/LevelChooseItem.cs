@@ -141,10 +141,10 @@ public class LevelChooseItem : MonoBehaviour
         time = Random.Range(3f, 7f);
         yield return new WaitForSeconds(time);
 
-        int num = Random.Range(_currentPlayerNum - 5, _currentPlayerNum + 5);
+        int playerNum = Random.Range(_currentPlayerNum - 5, _currentPlayerNum + 5);
         // Counts below 10 are replaced by a value from 10 to 19.
-        num = num < 10 ? Random.Range(10, 20) : num;
-        _onLinerPlayerNumTxt.text = num + string.Empty;
+        playerNum = playerNum < 10 ? Random.Range(10, 20) : playerNum;
+        _onLinerPlayerNumTxt.text = playerNum + string.Empty;
         // Starts itself again, so the count refreshes every 3 to 7 seconds until disabled.
         StartCoroutine("ChangeOnLinePlayerNum");
         
