@@ -70,7 +70,7 @@ public class HeadRunQuick : MonoBehaviour
 
     private Sprite GetRandomSprite()
     {
-        int num = UnityEngine.Random.Range(0, _headSpriteList.Count);
-        return _headSpriteList[num];
+        int randomIndex = UnityEngine.Random.Range(0, _headSpriteList.Count);
+        return _headSpriteList[randomIndex];
     }
 }
