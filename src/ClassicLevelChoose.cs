@@ -42,10 +42,10 @@ public class ClassicLevelChoose : UIBaseWindow
         _levelChooseItemPartent = GameUtility.FindDeepChild(this.gameObject, "LevelScrollRect").GetComponent<RectTransform>();
         _goLeftBtn = GameUtility.FindDeepChild<Button>(this.gameObject, "Button_GoLeft");
         _goRightBtn = GameUtility.FindDeepChild<Button>(this.gameObject, "Button_GoRight");
-        foreach (RectTransform r in _levelChooseItemPartent)
+        foreach (RectTransform itemRect in _levelChooseItemPartent)
         {
-            r.GetComponent<LevelChooseItem>().AddBtnListener();
-            _levelChooseItemList.Add(r.GetComponent<LevelChooseItem>());
+            itemRect.GetComponent<LevelChooseItem>().AddBtnListener();
+            _levelChooseItemList.Add(itemRect.GetComponent<LevelChooseItem>());
         }
         // Items are ordered by object name, which must sort the same as the level list, since item
         // i is bound to level info i.
