@@ -49,7 +49,7 @@ public class SingleGameLevel : UIBaseWindow
 			instance.transform.localEulerAngles = Vector3.zero;
 			instance.Init(beginLevel);
 			_singleScenes.Add(instance);
-			beginLevel += 20;
+			beginLevel += GameConfig.eachMapLevelCount;
 		}
 		_pageView.enabled = true;
 		// Paging is delayed a tick so the page view can lay out the newly created groups first.
@@ -65,7 +65,7 @@ public class SingleGameLevel : UIBaseWindow
 		_currentSingleLevel = GamePlayData.Instance.CurrentSingleLevel;
 		// Converts a 1-based level to a 0-based page of 20: level 20 goes to page 0, level 21 to
 		// page 1, level 40 to page 1.
-		_pageView.pageTo(_currentSingleLevel % 20 == 0 ? (_currentSingleLevel / 20) - 1 : (_currentSingleLevel / 20));
+		_pageView.pageTo(_currentSingleLevel % GameConfig.eachMapLevelCount == 0 ? (_currentSingleLevel / GameConfig.eachMapLevelCount) - 1 : (_currentSingleLevel / GameConfig.eachMapLevelCount));
 	}
 
 	/// <summary>

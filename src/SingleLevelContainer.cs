@@ -50,7 +50,7 @@ public class SingleLevelContainer : MonoBehaviour
         {
             // The 20th point gets its own sorting canvas and raycaster so it draws and takes
             // clicks above the neighbouring page.
-            if (createIndex == 20)
+            if (createIndex == GameConfig.eachMapLevelCount)
             {
                 Canvas canvas = item.gameObject.AddComponent<Canvas>();
                 canvas.overrideSorting = true;
@@ -149,7 +149,7 @@ public class SingleLevelContainer : MonoBehaviour
         single.transform.localEulerAngles = Vector3.zero;
         single.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
         //Level（Clone）
-        single.LevelIndex = createIndex + _levelParentIndex * 20;
+        single.LevelIndex = createIndex + _levelParentIndex * GameConfig.eachMapLevelCount;
         single.transform.SetAsLastSibling();
         //_currentSingleLevelIndex 当前单局的下标是从1开始的
         if (single.LevelIndex == _currentSingleLevelIndex)

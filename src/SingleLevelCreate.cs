@@ -43,7 +43,7 @@ public class SingleLevelCreate : MonoBehaviour
 		int startIndex = _startLevel;
 		// Row = ceil(i / 4), so buttons 1 to 4 are row 1 and 5 to 8 are row 2. Every fourth button
 		// links vertically to the next row.
-		for (int i = 1; i <= 20; i++) {
+		for (int i = 1; i <= GameConfig.eachMapLevelCount; i++) {
 			//判断是第几列
 			int columnatelyRow = Mathf.CeilToInt (i / 4f);
 
@@ -55,7 +55,7 @@ public class SingleLevelCreate : MonoBehaviour
 			LineDirection starDirection = (j == 1 ? LineDirection.Left : LineDirection.Right);
 			starDirection = (rowNumber == 0)?((_startDirection == StartDirection.Down) ? LineDirection.Down : LineDirection.UP) :starDirection;
 
-			starDirection = (i == 20) ? LineDirection.Last : starDirection;
+			starDirection = (i == GameConfig.eachMapLevelCount) ? LineDirection.Last : starDirection;
 
 			// Without _isFirst, the first button is marked First, and this takes priority over the
 			// Last and vertical choices.
