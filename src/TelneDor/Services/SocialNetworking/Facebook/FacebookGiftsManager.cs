@@ -275,24 +275,24 @@ namespace TelneDor.Services.SocialNetworking.Facebook
             {
                 // Elements that are not dictionaries become null here, and the ForEach below would
                 // then throw on ContainsKey.
-                List<Dictionary<string, object>> list = (from obj in data
+                List<Dictionary<string, object>> requestDicts = (from obj in data
                                                          select obj as Dictionary<string, object>).ToList<Dictionary<string, object>>();
-                list.ForEach(delegate (Dictionary<string, object> dict)
+                requestDicts.ForEach(delegate (Dictionary<string, object> dict)
                 {
-                    string text = (!dict.ContainsKey("data")) ? null : (dict["data"] as string);
-                    Debug.Log("Gift Refresh    " + text);
-                    if (!string.IsNullOrEmpty(text))
+                    string dataText = (!dict.ContainsKey("data")) ? null : (dict["data"] as string);
+                    Debug.Log("Gift Refresh    " + dataText);
+                    if (!string.IsNullOrEmpty(dataText))
                     {
                         // The request's data field may arrive JSON-quoted. Stripping quotes lets
                         // Enum.Parse match the bare RequestType name.
-                        if (text.Contains("\""))
+                        if (dataText.Contains("\""))
                         {
-                            text = text.Replace("\"", string.Empty);
+                            dataText = dataText.Replace("\"", string.Empty);
                         }
                         Request request = new Request();
                         // A request whose data is not a RequestType name is skipped, and the rest
                         // of the batch goes on.
-                        if (!Enum.TryParse(text, out request.requesType))
+                        if (!Enum.TryParse(dataText, out request.requesType))
                         {
                             return;
                         }
@@ -352,7 +352,7 @@ namespace TelneDor.Services.SocialNetworking.Facebook
                     }
                 });
                 // This query is lazy and is re-evaluated for each claimed id in the filter below.
-                IEnumerable<string> reveivedRequestIds = from dict in list
+                IEnumerable<string> reveivedRequestIds = from dict in requestDicts
                                                          select (!dict.ContainsKey("id")) ? null : (dict["id"] as string);
                 // Only claimed ids that the server still reports are kept, so the list cannot grow
                 // past the current pending requests.
