@@ -73,12 +73,12 @@ namespace TelneDor.Services.SocialNetworking.Facebook
                 return;
             }
             Debug.Log("Create Friend Items _friendInfoList  " + _friendInfoList.Count);
-            foreach (IUser item in _friendInfoList)
+            foreach (IUser friendInfo in _friendInfoList)
             {
                 var friendItem = Instantiate<FriendItem>(ResourceManager.GetInstance().GetFriendItem());
                 friendItem.transform.SetParent(_friendItemParent);
                 friendItem.transform.localScale = Vector3.one;
-                friendItem.Init(item);
+                friendItem.Init(friendInfo);
             }
         }
 
