@@ -315,11 +315,11 @@ public class ArchiveData
     /// <summary>
     /// 设置商城道具的首次购买情况
     /// </summary>
-    /// <param name="shopItemId"></param>
-    public void SetShopItemFirstBuy(ShopBeSoldType shopItemId)
+    /// <param name="soldType"></param>
+    public void SetShopItemFirstBuy(ShopBeSoldType soldType)
     {
         // Only Coin and Diamond have a key. For any other type this writes nothing.
-        switch (shopItemId)
+        switch (soldType)
         {
             case ShopBeSoldType.Coin:
                 SetLocalArchiveData("ShopBeSoldTypeCoinF", 1);
@@ -333,12 +333,12 @@ public class ArchiveData
     /// <summary>
     /// 读取商城道具的首次购买情况
     /// </summary>
-    /// <param name="shopItemId"></param>
+    /// <param name="soldType"></param>
     /// <returns></returns>
-    public bool GetShopItemFirstBuy(ShopBeSoldType shopItemId)
+    public bool GetShopItemFirstBuy(ShopBeSoldType soldType)
     {
         // The flag is 1 once set and defaults to 0. Types without a key always read false.
-        switch (shopItemId)
+        switch (soldType)
         {
             case ShopBeSoldType.Coin:
                 return GetLocalArchiveData("ShopBeSoldTypeCoinF", 0) == 1 ? true : false;
