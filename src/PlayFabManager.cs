@@ -293,7 +293,7 @@ public class PlayFabManager : MonoBehaviour
 			var request = new UpdateAvatarUrlRequest {
 				ImageUrl=url
 			};	
-			PlayFabClientAPI.UpdateAvatarUrl (request, (EmptyResponse resultCallback) => {
+			PlayFabClientAPI.UpdateAvatarUrl (request, (EmptyResponse result) => {
 				PlayFabPlayerInfo info = GamePlayData.Instance.GetSelfPlayFabInfo ();
 				info.textureUrl = url;
 				GamePlayData.Instance.SetSelfPlayFabInfo (info);
@@ -310,11 +310,11 @@ public class PlayFabManager : MonoBehaviour
 			var request = new UpdateUserTitleDisplayNameRequest {
 				DisplayName = targetName
 			};
-			PlayFabClientAPI.UpdateUserTitleDisplayName (request, (UpdateUserTitleDisplayNameResult resultCallback) => {
-				Debug.Log ("Update DisPlayName Success   " + resultCallback.DisplayName);
+			PlayFabClientAPI.UpdateUserTitleDisplayName (request, (UpdateUserTitleDisplayNameResult result) => {
+				Debug.Log ("Update DisPlayName Success   " + result.DisplayName);
 
 				PlayFabPlayerInfo info = GamePlayData.Instance.GetSelfPlayFabInfo ();
-				info.displayName = resultCallback.DisplayName;
+				info.displayName = result.DisplayName;
 				GamePlayData.Instance.SetSelfPlayFabInfo (info);
 			}, PlayFabFailedCalllBack);
 		}
@@ -783,11 +783,11 @@ public class PlayFabManager : MonoBehaviour
 		
 		var request = new ExecuteCloudScriptRequest ();
 		request.FunctionName = "makeHTTPRequest";
-		PlayFabClientAPI.ExecuteCloudScript (request, (ExecuteCloudScriptResult resultCallback) => {
-			if (resultCallback.Error != null) {
-				Debug.LogError ("result  Error "+resultCallback.Error.Error);
+		PlayFabClientAPI.ExecuteCloudScript (request, (ExecuteCloudScriptResult result) => {
+			if (result.Error != null) {
+				Debug.LogError ("result  Error "+result.Error.Error);
 			} else {
-				Debug.LogError ("result  "+resultCallback.FunctionName +"  "+resultCallback.FunctionResult.ToString ());
+				Debug.LogError ("result  "+result.FunctionName +"  "+result.FunctionResult.ToString ());
 			}
 			
 		}, (PlayFabError error) => {
