@@ -223,12 +223,12 @@ public class PhotonRaceManager : MonoBehaviour
             return;
         }
         // Only the hit point is sent; the isFired flag is not part of the message.
-        string fired = hitPoint.x.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.y.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.z.ToString(CultureInfo.InvariantCulture);
-        photonInstance.SendMessage_Reliable('F', fired);
+        string hitPointDes = hitPoint.x.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.y.ToString(CultureInfo.InvariantCulture) + "@" + hitPoint.z.ToString(CultureInfo.InvariantCulture);
+        photonInstance.SendMessage_Reliable('F', hitPointDes);
     }
 
     //播放表情
-    public void SendFaseShow(FaceShowType fst)
+    public void SendFaseShow(FaceShowType faceShowType)
     {
         if (photonInstance == null || !PhotonNetwork.IsConnected || PhotonNetwork.CurrentRoom == null)
         {
@@ -236,7 +236,7 @@ public class PhotonRaceManager : MonoBehaviour
             return;
         }
         // The emote goes as its enum integer, so enum values must match on both clients.
-        string faceShowDes = ((int)fst).ToString();
+        string faceShowDes = ((int)faceShowType).ToString();
         photonInstance.SendMessage_Reliable('H', faceShowDes);
     }
 
