@@ -248,8 +248,7 @@ public class EventManager
 				try {
 					callBack ();
 				} catch (Exception e) {
-					string errorMsg = e.ToString ();
-					Debug.LogError (errorMsg);
+					Debug.LogError (e.ToString ());
 				}
 			}
 		}
@@ -286,8 +285,7 @@ public class EventManager
 				try {
 					callBack (params01);
 				} catch (Exception e) {
-					string errorMsg = e.ToString ();
-					Debug.LogError (errorMsg);
+					Debug.LogError (e.ToString ());
 				}
 			}
 		}
@@ -326,8 +324,7 @@ public class EventManager
 				try {
 					callBack (params01, params02);
 				} catch (Exception e) {
-					string errorMsg = e.ToString ();
-					Debug.LogError (errorMsg);
+					Debug.LogError (e.ToString ());
 				}
 			}
 		}
