@@ -97,12 +97,12 @@ public class DbManager : MonoBehaviour {
     /// </summary>
     void ReadDataTest()
     {
-        SQLiteQuery q = new SQLiteQuery(sqlDbManager, "SELECT * FROM PakkageWeapon;");
-        while (q.Step())
+        SQLiteQuery query = new SQLiteQuery(sqlDbManager, "SELECT * FROM PakkageWeapon;");
+        while (query.Step())
         {
         }
 
-        q.Release();
+        query.Release();
     }
 
     // Update is called once per frame
