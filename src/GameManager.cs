@@ -1478,22 +1478,22 @@ public class GameManager : MonoBehaviour
         });
 
     }
-    public void NetworkPlayerFaceShow(FaceShowType fst)
+    public void NetworkPlayerFaceShow(FaceShowType faceShowType)
     {
         if (networkPlayer != null)
         {
-            GamingPlane.Instance.UpdateFaceShow(fst, false);
+            GamingPlane.Instance.UpdateFaceShow(faceShowType, false);
         }
     }
 
-    public void SelfFaceShow(FaceShowType fst)
+    public void SelfFaceShow(FaceShowType faceShowType)
     {
         if (_gameMode == GameMode.NetWorkFight)
         {
-            GamingPlane.Instance.UpdateFaceShow(fst, true);
+            GamingPlane.Instance.UpdateFaceShow(faceShowType, true);
             if (PhotonRaceManager.instance != null)
             {
-                PhotonRaceManager.instance.SendFaseShow(fst);
+                PhotonRaceManager.instance.SendFaseShow(faceShowType);
             }
         }
     }

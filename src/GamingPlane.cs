@@ -456,9 +456,9 @@ public class GamingPlane : UIBaseWindow
         }
     }
 
-    public void UpdateFaceShow(FaceShowType fst, bool isSelf)
+    public void UpdateFaceShow(FaceShowType faceShowType, bool isSelf)
     {
-        _networkSniperTop.ShowFace(isSelf, fst);
+        _networkSniperTop.ShowFace(isSelf, faceShowType);
     }
 
 

@@ -562,12 +562,12 @@ public class GoogleManager : MonoBehaviour {
 	/// <summary>
 	/// 发送表情，对方也会触发表情动画
 	/// </summary>
-    public void SendFaseShow(FaceShowType fst)
+    public void SendFaseShow(FaceShowType faceShowType)
     {
         byte[] data = new byte[2];
         data[0] = (byte)MessageType.ShowFace;
         // The face type is sent as one byte, so FaceShowType values must fit in 0 to 255.
-        data[1] = (byte)fst;
+        data[1] = (byte)faceShowType;
         RaceManager.SendMessageToParticipantId(true, participantId, data);
     }
 

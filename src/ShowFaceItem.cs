@@ -18,8 +18,8 @@ public class ShowFaceItem : MonoBehaviour {
         _faceImg = transform.GetComponent<Image>();
     }
     //展示表情
-    public void ShowFaceShop(FaceShowType fst ) {
-        string faceName = System.Enum.GetName(typeof(FaceShowType), fst);
+    public void ShowFaceShop(FaceShowType faceShowType ) {
+        string faceName = System.Enum.GetName(typeof(FaceShowType), faceShowType);
         _faceImg.sprite = ResourceManager.GetInstance().GetFaceShow(faceName);
         // Parent scale is zeroed before restarting so the pop-in always begins from nothing.
         base.transform.parent.localScale = Vector3.zero;
